@@ -1,0 +1,9 @@
+using TELTATRA.BusinessCore.Business;
+
+namespace TELTATRA.Navigation.Business.ModuleInformationBusinessObjects
+{
+  [System.Serializable]
+  public class ServiceInformationEditCollection : Win911ChildObjectListBase<ServiceInformationEditCollection, ServiceInformationEdit>
+  {
+  }
+}

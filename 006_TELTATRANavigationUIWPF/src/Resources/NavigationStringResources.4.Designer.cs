@@ -1,0 +1,1388 @@
+#pragma warning disable 1591
+
+namespace TELTATRA.Navigation.UI.WPF.Resources {
+    
+    
+    /// <summary>
+    ///   A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    public partial class NavigationStringResources {
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_Effects {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_Effects", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_Effects_Strikethrough {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_Effects_Strikethrough", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_Effects_Subscript {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_Effects_Subscript", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_Effects_Superscript {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_Effects_Superscript", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_Font {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_Font", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_FontColor {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_FontColor", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_FontStyle {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_FontStyle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_FontStyles_Bold {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_FontStyles_Bold", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_FontStyles_BoldItalic {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_FontStyles_BoldItalic", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_FontStyles_Italic {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_FontStyles_Italic", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_FontStyles_Regular {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_FontStyles_Regular", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_HighlightColor {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_HighlightColor", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_Size {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_Size", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles_DashedLine {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles_DashedLine", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles_DotDashedLine {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles_DotDashedLine", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles_DotDotDashedLine {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles_DotDotDashedLine", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles_DottedLine {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles_DottedLine", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles_DoubleLine {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles_DoubleLine", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles_Line {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles_Line", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles_ThickLine {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles_ThickLine", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_FontPropertiesDialog_UnderlineStyles_Wave {
+            get {
+                return ResourceManager.GetString("Documents_FontPropertiesDialog_UnderlineStyles_Wave", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooter_SectionNumber {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooter_SectionNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_DefaultFooterLabel {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_DefaultFooterLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_DefaultHeaderLabel {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_DefaultHeaderLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_EvenPageFooterLabel {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_EvenPageFooterLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_EvenPageHeaderLabel {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_EvenPageHeaderLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_FirstPageFooterLabel {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_FirstPageFooterLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_FirstPageHeaderLabel {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_FirstPageHeaderLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_OddPageFooterLabel {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_OddPageFooterLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_OddPageHeaderLabel {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_OddPageHeaderLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_HeadersFooters_SameAsPrevious {
+            get {
+                return ResourceManager.GetString("Documents_HeadersFooters_SameAsPrevious", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageEditorDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_ImageEditorDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageMiniToolBar_Blur {
+            get {
+                return ResourceManager.GetString("Documents_ImageMiniToolBar_Blur", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageMiniToolBar_Crop {
+            get {
+                return ResourceManager.GetString("Documents_ImageMiniToolBar_Crop", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageMiniToolBar_FlipHorizontal {
+            get {
+                return ResourceManager.GetString("Documents_ImageMiniToolBar_FlipHorizontal", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageMiniToolBar_FlipVertical {
+            get {
+                return ResourceManager.GetString("Documents_ImageMiniToolBar_FlipVertical", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageMiniToolBar_Header {
+            get {
+                return ResourceManager.GetString("Documents_ImageMiniToolBar_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageMiniToolBar_Resize {
+            get {
+                return ResourceManager.GetString("Documents_ImageMiniToolBar_Resize", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageMiniToolBar_Rotate {
+            get {
+                return ResourceManager.GetString("Documents_ImageMiniToolBar_Rotate", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ImageMiniToolBar_Sharpen {
+            get {
+                return ResourceManager.GetString("Documents_ImageMiniToolBar_Sharpen", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Caption {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Caption", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_CaptionExamples {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_CaptionExamples", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_ChapterStartsWithStyle {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_ChapterStartsWithStyle", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Colon {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Colon", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_DeleteLabel {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_DeleteLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Examples {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Examples", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_ExcludeLabel {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_ExcludeLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Format {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Format", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Hyphen {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Hyphen", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_IncludeChapterNumber {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_IncludeChapterNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_InsertAboveSelection {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_InsertAboveSelection", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_InsertBelowSelection {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_InsertBelowSelection", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Label {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Label", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_NewLabel {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_NewLabel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Numbering {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Numbering", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Options {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Options", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Period {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Period", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_Position {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_Position", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCaptionDialog_UseSeparator {
+            get {
+                return ResourceManager.GetString("Documents_InsertCaptionDialog_UseSeparator", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_Header {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertAs_AboveBelow {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertAs_AboveBelow", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertAs_BookmarkText {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertAs_BookmarkText", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertAs_CaptionText {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertAs_CaptionText", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertAs_EntireCaption {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertAs_EntireCaption", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertAs_HeadingText {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertAs_HeadingText", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertAs_LabelAndNumber {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertAs_LabelAndNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertAs_PageNumber {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertAs_PageNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertAsHyperlink {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertAsHyperlink", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_InsertReferenceTo {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_InsertReferenceTo", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_ReferenceType {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_ReferenceType", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertCrossReferenceWindow_SelectElement {
+            get {
+                return ResourceManager.GetString("Documents_InsertCrossReferenceWindow_SelectElement", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertDateTimeDialog_AvailableFormats {
+            get {
+                return ResourceManager.GetString("Documents_InsertDateTimeDialog_AvailableFormats", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertDateTimeDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_InsertDateTimeDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertDateTimeDialog_UpdateAutomatically {
+            get {
+                return ResourceManager.GetString("Documents_InsertDateTimeDialog_UpdateAutomatically", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_Address {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_Address", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_ExistingFrameOrWebpage {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_ExistingFrameOrWebpage", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_InvalidAddress {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_InvalidAddress", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_InvalidBookmark {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_InvalidBookmark", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_InvalidText {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_InvalidText", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_LinkTo {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_LinkTo", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_NewWindow {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_NewWindow", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_PlaceInDocument {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_PlaceInDocument", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_SameFrame {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_SameFrame", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_SelectBookmark {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_SelectBookmark", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_SelectionInDocument {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_SelectionInDocument", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_TargetFrame {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_TargetFrame", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertHyperlinkDialog_TextToDisplay {
+            get {
+                return ResourceManager.GetString("Documents_InsertHyperlinkDialog_TextToDisplay", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_Filter {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_Filter", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_Font {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_Font", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_AllSymbols {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_AllSymbols", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_ClosePunctuation {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_ClosePunctuation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_ConnectorPunctuation {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_ConnectorPunctuation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_Control {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_Control", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_CurrencySymbol {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_CurrencySymbol", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_DashPunctuation {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_DashPunctuation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_DecimalDigitNumber {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_DecimalDigitNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_EnclosingMark {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_EnclosingMark", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_FinalQuotePunctuation {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_FinalQuotePunctuation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_Format {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_Format", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_InitialQuotePunctuation {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_InitialQuotePunctuation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_LetterNumber {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_LetterNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_LineSeparator {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_LineSeparator", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_LowercaseLetter {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_LowercaseLetter", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_MathSymbol {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_MathSymbol", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_ModifierLetter {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_ModifierLetter", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_ModifierSymbol {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_ModifierSymbol", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_NonSpacingMark {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_NonSpacingMark", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_OpenPunctuation {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_OpenPunctuation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_OtherLetter {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_OtherLetter", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_OtherNotAssigned {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_OtherNotAssigned", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_OtherNumber {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_OtherNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_OtherPunctuation {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_OtherPunctuation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_OtherSymbol {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_OtherSymbol", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_ParagraphSeparator {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_ParagraphSeparator", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_PrivateUse {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_PrivateUse", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_SpaceSeparator {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_SpaceSeparator", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_SpacingCombiningMark {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_SpacingCombiningMark", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_Surrogate {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_Surrogate", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_TitlecaseLetter {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_TitlecaseLetter", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertSymbolDialog_UnicodeCategory_UppercaseLetter {
+            get {
+                return ResourceManager.GetString("Documents_InsertSymbolDialog_UnicodeCategory_UppercaseLetter", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertTableDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_InsertTableDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertTableDialog_NumberMustBeBetween {
+            get {
+                return ResourceManager.GetString("Documents_InsertTableDialog_NumberMustBeBetween", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertTableDialog_NumberOfColumns {
+            get {
+                return ResourceManager.GetString("Documents_InsertTableDialog_NumberOfColumns", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertTableDialog_NumberOfRows {
+            get {
+                return ResourceManager.GetString("Documents_InsertTableDialog_NumberOfRows", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_InsertTableDialog_TableSize {
+            get {
+                return ResourceManager.GetString("Documents_InsertTableDialog_TableSize", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_LineDecoration_SingleLine {
+            get {
+                return ResourceManager.GetString("Documents_LineDecoration_SingleLine", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBibliographicSource_Preview {
+            get {
+                return ResourceManager.GetString("Documents_ManageBibliographicSource_Preview", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBibliographicSources_Close {
+            get {
+                return ResourceManager.GetString("Documents_ManageBibliographicSources_Close", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBibliographicSources_Delete {
+            get {
+                return ResourceManager.GetString("Documents_ManageBibliographicSources_Delete", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBibliographicSources_Edit {
+            get {
+                return ResourceManager.GetString("Documents_ManageBibliographicSources_Edit", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBibliographicSources_Header {
+            get {
+                return ResourceManager.GetString("Documents_ManageBibliographicSources_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBibliographicSources_New {
+            get {
+                return ResourceManager.GetString("Documents_ManageBibliographicSources_New", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBibliographicSources_PreviewExample {
+            get {
+                return ResourceManager.GetString("Documents_ManageBibliographicSources_PreviewExample", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBlibliographicSources_BibliographyEntry {
+            get {
+                return ResourceManager.GetString("Documents_ManageBlibliographicSources_BibliographyEntry", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBlibliographicSources_Citation {
+            get {
+                return ResourceManager.GetString("Documents_ManageBlibliographicSources_Citation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_Add {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_Add", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_BookmarkName {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_BookmarkName", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_Delete {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_Delete", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_GoTo {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_GoTo", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_HiddenBookmarks {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_HiddenBookmarks", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_SortBy {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_SortBy", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_SortByLocation {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_SortByLocation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageBookmarksDialog_SortByName {
+            get {
+                return ResourceManager.GetString("Documents_ManageBookmarksDialog_SortByName", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageStylesDialog_ClearAll {
+            get {
+                return ResourceManager.GetString("Documents_ManageStylesDialog_ClearAll", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageStylesDialog_DeleteStyle {
+            get {
+                return ResourceManager.GetString("Documents_ManageStylesDialog_DeleteStyle", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageStylesDialog_Header {
+            get {
+                return ResourceManager.GetString("Documents_ManageStylesDialog_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Gets the string resource.
+        /// </summary>
+        public static string Documents_ManageStylesDialog_ModifyStyle {
+            get {
+                return ResourceManager.GetString("Documents_ManageStylesDialog_ModifyStyle", resourceCulture);
+            }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace TELTATRA.BusinessCore;
+public class DataPortalProxy : Csla.Channels.Grpc.GrpcProxy
+{
+    public DataPortalProxy() { }
+}

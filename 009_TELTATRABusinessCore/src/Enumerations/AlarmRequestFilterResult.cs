@@ -1,0 +1,12 @@
+namespace TELTATRA.BusinessCore.Enumerations
+{
+	public enum AlarmRequestFilterResult
+	{
+		Error,
+		BadConnection,
+		Disallowed,
+		Filtered,
+		Allowed,
+		AllowedEmpty
+	}
+}

@@ -1,0 +1,8 @@
+namespace TELTATRA.BusinessCore.Enumerations
+{
+	public enum FetchCallbackOn
+	{
+		FirstPageComplete,
+		FetchComplete
+	}
+}

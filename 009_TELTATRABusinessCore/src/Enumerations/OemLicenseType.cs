@@ -1,0 +1,9 @@
+namespace TELTATRA.BusinessCore.Enumerations
+{
+	public enum OemLicenseType
+	{
+		None,
+		GE,
+		Galleto
+	}
+}

@@ -1,0 +1,21 @@
+using System.Threading.Tasks;
+using System.ServiceModel;
+using TELTATRA.BusinessCore.MessageData;
+
+namespace TELTATRA.BusinessCore.Interfaces
+{
+    [ServiceContract(Namespace = "TELTATRA.BusinessCore.Interfaces")]
+    public interface IAlarmAction
+    {
+        [OperationContract]
+        Task<GenericResult> RequestAck(AckRequestData ackRequestData);
+        [OperationContract]
+        Task<GenericResult> Shelve(ShelveRequestData requestData);
+        [OperationContract]
+        Task<GenericResult> Unshelve(ShelveRequestData requestData);
+        [OperationContract]
+        Task<GenericResult> ShelveGroup(ShelveGroupRequestData requestData);
+        [OperationContract]
+        Task<GenericResult> UnshelveGroup(ShelveGroupRequestData requestData);
+    }
+}

@@ -1,0 +1,10 @@
+using TELTATRA.BusinessCore.MessageData;
+
+namespace TELTATRA.BusinessCore.Interfaces
+{
+    public interface IDataSink
+    {
+        void SinkMessage(string message);
+        void SinkData(AlarmEvent data);
+    }
+}

@@ -1,0 +1,8 @@
+namespace TELTATRA.BusinessCore.Interfaces
+{
+    public interface IDatabaseInitializer
+    {
+        void FactoryReset();
+        void MigrateToLatestDatabase();
+    }
+}

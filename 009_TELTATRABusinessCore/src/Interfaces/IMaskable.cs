@@ -1,0 +1,7 @@
+namespace TELTATRA.BusinessCore.Interfaces
+{
+    public interface IMaskable
+    {
+        string Mask { get; }
+    }
+}

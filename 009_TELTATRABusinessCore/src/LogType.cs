@@ -1,0 +1,12 @@
+/// <summary>
+/// Specifies the type of log being delivered.
+/// </summary>
+public enum LogType
+{
+	None = 0,
+	Error = 1,
+	Warning = 2,
+	Important = 4,
+	Extended = 8,
+	Debug = 16
+}

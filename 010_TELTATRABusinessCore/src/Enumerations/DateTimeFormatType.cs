@@ -1,0 +1,14 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace TELTATRA.BusinessCore.Enumerations
+{
+    [ExcludeFromCodeCoverage]
+    public enum DateTimeFormatType
+    {
+        DateShortTime,
+        DateLongTime,
+        ShortTime,
+        LongTime,
+        CustomFormat,
+    }
+}

@@ -1,0 +1,13 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace TELTATRA.BusinessCore.Enumerations
+{
+    [ExcludeFromCodeCoverage]
+    public enum ModuleGroupType
+    {
+        None,
+        Source,
+        Notifier,
+        Support
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace TELTATRA.BusinessCore.Enumerations
+{
+    [Serializable]
+    [ExcludeFromCodeCoverage]
+    public enum OemLicenseType
+    {
+        None,
+        GE,
+        Galleto
+    }
+}

@@ -1,0 +1,15 @@
+using Csla;
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace TELTATRA.BusinessCore.Enumerations
+{
+    [ExcludeFromCodeCoverage]
+    [Flags]
+    public enum TargetDataTypes
+    {
+        None = 0,
+        Alarm = 1,
+        Report = 2
+    }
+}

@@ -1,0 +1,10 @@
+namespace TELTATRA.BusinessCore.Enumerations
+{
+    [System.Obsolete("Delete it")]
+    public enum TriState
+    {
+        UseDefault = -2,
+        True = -1,
+        False = 0
+    }
+}

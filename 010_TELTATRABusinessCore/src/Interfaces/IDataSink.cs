@@ -1,0 +1,15 @@
+using System.Diagnostics.CodeAnalysis;
+using TELTATRA.BusinessCore.EventArguments;
+using TELTATRA.BusinessCore.MessageData;
+using TELTATRA.BusinessCore.Objects;
+using Csla;
+
+namespace TELTATRA.BusinessCore.Interfaces
+{
+    [ExcludeFromCodeCoverage]
+    public interface IDataSink
+    {
+        void SinkMessage(string message);
+        void SinkData(AlarmEvent data);
+    }
+}

@@ -1,0 +1,13 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Threading.Tasks;
+using TELTATRA.BusinessCore.MessageData;
+using Csla;
+
+namespace TELTATRA.BusinessCore.Interfaces
+{
+    [ExcludeFromCodeCoverage]
+    public interface IDatabaseTest
+    {
+        ValueTask<GenericResult> TestConnection();
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace TELTATRA.BusinessCore.Interfaces
+{
+    [ExcludeFromCodeCoverage]
+    public interface ILogger
+    {
+        void Log(LogType type, string message);
+        void Log(LogType type, string messageFormat, params object[] args);
+        void Log(LogType type, int externalStackLevel, string message);
+        void Log(LogType type, int externalStackLevel, string messageFormat, params object[] args);
+        void Log(LogType type, int externalStackLevel, int eventId, string message);
+        void Log(LogType type, int externalStackLevel, int eventId, string messageFormat, params object[] args);
+        void LogTrace(int externalStackLevel = 0);
+        void LogTrace(int externalStackLevel, int eventId);
+        void LogTrace(int externalStackLevel, int eventId, string message);
+        void LogStart(int externalStackLevel = 0);
+        void LogFinish(int externalStackLevel = 0);
+        void LogException(Exception ex, int externalStackLevel = 0);
+        void LogException(Exception ex, int externalStackLevel, string message);
+        void LogException(Exception ex, int externalStackLevel, string messageFormat, params object[] args);
+        void LogException(Exception ex, int externalStackLevel, int eventId);
+        void LogException(Exception ex, int externalStackLevel, int eventId, string message);
+        void LogException(Exception ex, int externalStackLevel, int eventId, string messageFormat, params object[] args);
+        void AddToRedactedList(string redactedItem);
+        void RemoveFromRedactedList(string redactedItem);
+    }
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace TELTATRA.BusinessCore.MessageData.Requests.ReportingRuntime
+{
+    [DataContract]
+    public class DeliverEmptyAlarmRequestRequest
+    {
+        [DataMember(Order = 1)]
+        public string RequestId { get; set; }
+
+        [DataMember(Order = 2)]
+        public string ConnectionType { get; set; }
+
+        [DataMember(Order = 3)]
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace TELTATRA.BusinessCore.MessageData.Requests.ReportingRuntime
+{
+    [DataContract]
+    public class RequestAlarmsRequest
+    {
+        [DataMember(Order = 1)]
+        public string RequestId { get; set; }
+
+        [DataMember(Order = 2)]
+        public string ConnectionType { get; set; }
+
+        [DataMember(Order = 3)]
+        public string State { get; set; }
+
+        [DataMember(Order = 4)]
+        public int Severity { get; set; }
+    }
+}

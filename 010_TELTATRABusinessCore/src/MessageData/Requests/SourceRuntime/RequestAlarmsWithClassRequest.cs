@@ -1,0 +1,25 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+
+namespace TELTATRA.BusinessCore.MessageData.Requests.SourceRuntime
+{
+    [DataContract]
+    public class RequestAlarmsWithClassRequest
+    {
+        [DataMember(Order = 1)]
+        public string RequestId { get; set; }
+
+        [DataMember(Order = 2)]
+        public string ConnectionType { get; set; }
+
+        [DataMember(Order = 3)]
+        public string State { get; set; }
+
+        [DataMember(Order = 4)]
+        public int Severity { get; set; }
+
+        [DataMember(Order = 5)]
+        public Collection<Guid> Classes { get; set; }
+    }
+}

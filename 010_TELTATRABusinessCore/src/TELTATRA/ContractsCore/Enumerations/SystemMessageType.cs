@@ -1,0 +1,10 @@
+namespace TELTATRA.ContractsCore.Enumerations
+{
+    public enum SystemMessageType
+    {
+        Normal=0,
+        Information=1,
+        Warning=2,
+        Urgent=3
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace TELTATRA.ControlCenter.WPF.Dashboard
+{
+    public partial class DashboardsView : UserControl
+    {
+        public DashboardsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

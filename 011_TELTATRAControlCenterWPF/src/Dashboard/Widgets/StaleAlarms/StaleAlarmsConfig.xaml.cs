@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.StaleAlarms
+{
+    public partial class StaleAlarmsConfig : UserControl
+    {
+        public StaleAlarmsConfig()
+        {
+            // Loads this control's paired XAML layout; code touching its elements must follow this
+            // call.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TELTATRA.Navigation.UI.WPF.Resources {
+    /// <summary>
+    /// Provides unobfusticated access to common string resources.
+    /// </summary>
+    public class NavigationStringResourcesWrapper : NavigationStringResources {
+        public NavigationStringResourcesWrapper() {
+            
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System.Windows;
+using System.Windows.Controls;
+using TELTATRA.PresentationCore.Enumerations;
+using TELTATRA.PresentationCore.Interfaces;
+
+namespace TELTATRA.PresentationCore.Controls;
+
+/// <summary>
+///     Interaction logic for CollectionEditorTemplateCenter.xaml
+/// </summary>
+public partial class CollectionEditorTemplateCenter : UserControl, ICollectionEditorTemplate
+{
+    public CollectionEditorTemplateCenter() { InitializeComponent(); }
+
+    public DisplayLocationType DisplayTypeTemplate
+      => DisplayLocationType.Center;
+
+    ContentPresenter ICollectionEditorTemplate.CollectionSelectorContainerTemplate
+      => _collectionSelectorContainer;
+
+    Grid ICollectionEditorTemplate.ToolbarTemplate
+      => Toolbar;
+
+    Telerik.Windows.Controls.RadButton ICollectionEditorTemplate.AddButtonTemplate
+      => AddButton;
+
+    Telerik.Windows.Controls.RadButton ICollectionEditorTemplate.CopyButtonTemplate
+      => CopyButton;
+
+    Telerik.Windows.Controls.RadButton ICollectionEditorTemplate.ImportButtonTemplate
+      => ImportButton;
+
+    Telerik.Windows.Controls.RadButton ICollectionEditorTemplate.DeleteButtonTemplate
+      => DeleteButton;
+
+    Telerik.Windows.Controls.RadButton ICollectionEditorTemplate.ConfigureButtonTemplate
+      => ConfigureButton;
+
+    Telerik.Windows.Controls.RadPathButton ICollectionEditorTemplate.Collapse { get; }
+
+    Telerik.Windows.Controls.RadBusyIndicator ICollectionEditorTemplate.LicenseBusyIndicatorTemplate
+      => licenseBusyIndicator;
+
+    Telerik.Windows.Controls.RadBusyIndicator ICollectionEditorTemplate.UtilizerProviderBusyIndicatorTemplate
+      => UtilizerProviderBusyIndicator;
+
+    Telerik.Windows.Controls.RadBusyIndicator ICollectionEditorTemplate.DeletionBusyIndicatorTemplate
+      => DeletionBusyIndicator;
+
+    FrameworkElement ICollectionEditorTemplate.ButtonsContainer => Toolbar;
+}

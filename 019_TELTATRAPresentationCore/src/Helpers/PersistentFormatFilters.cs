@@ -1,0 +1,62 @@
+using Telerik.Windows.Data;
+using TELTATRA.BusinessCore.Helpers;
+using TELTATRA.PresentationCore.Controls.CollectionSelector;
+using TELTATRA.PresentationCore.Controls.GridViewControl;
+
+namespace TELTATRA.PresentationCore.Helpers;
+
+public static class PersistentFormatFilters
+{
+    /// <summary>
+    /// Allow for presistent filters between collection payload changes for example
+    /// users dont have to re-apply a filter for every user refresh
+    /// </summary>
+    private static readonly List<IFilterDescriptor> _filterDescriptors = new();
+
+    public static void StoreFilters(SearchableRadGridView grid)
+    {
+        try
+        {
+            var ofilters = grid.FilterDescriptors;
+            if (ofilters != null)
+            {
+                _filterDescriptors.Clear();
+                foreach (var filter in ofilters)
+                {
+                    _filterDescriptors.Add(filter);
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            Logger.LogException(ex, Module.PresentationCore, Error.UnableToStoreSelectedFilters);
+        }
+    }
+
+
+    public static void RefreshFilters(SearchableRadGridView grid)
+    {
+        try
+        {
+            if (_filterDescriptors.Any())
+            {
+                TelerikFilterHelper.LoadFilters(grid, _filterDescriptors);
+            }
+            else
+            {
+                TelerikFilterHelper.SetDefaultLanguageFilter(grid);
+               
+                var ofilters = grid.FilterDescriptors;
+                if (ofilters == null) return;
+                foreach (var filter in ofilters)
+                {
+                    _filterDescriptors.Add(filter);
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            Logger.LogException(ex, Module.PresentationCore, Error.UnableToStoreSelectedFilters);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace TELTATRA.PresentationCore.Icons.Commands
+{
+    public partial class ZoomIn : UserControl
+    {
+        public ZoomIn()
+        {
+            InitializeComponent();
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace TELTATRA.PresentationCore.Resources
+{
+    public class IconResourcesWrapper : IconResources
+    {
+        public IconResourcesWrapper()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using TELTATRA.StringResourceCore.Resources;
+
+namespace TELTATRA.PresentationCore.Resources
+{
+    public class StringResourcesWrapper : StringResources
+    {
+        public StringResourcesWrapper()
+        {
+        }
+    }
+}

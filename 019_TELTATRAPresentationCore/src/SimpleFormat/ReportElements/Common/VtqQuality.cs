@@ -1,0 +1,22 @@
+namespace TELTATRA.PresentationCore.SimpleFormat.ReportElements.Common
+{
+
+    public class VtqQuality : XsltNodes.ConditionallyPrimaryOrSecondaryValueNode
+    {
+        public override string PrimaryPropertyPath { get; }
+        public override string SecondaryPropertyPath { get; }
+        public override string Condition { get; }
+        public string XslStringForMatch { get; }
+
+        public static string Key { get; } = "[[[Item Quality]]]";
+
+        public VtqQuality()
+            : base(Key)
+        {
+            PrimaryPropertyPath = @"Vtq/Quality";
+            SecondaryPropertyPath = @"GenericResult/Error";
+            Condition = @"GenericResult/Succeeded = &#39;true&#39;";
+            XslStringForMatch = @"GenericResult/Succeeded = 'true'";
+        }
+    }
+}
