@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace Installers.Tests
+{
+    // A private LocalMachine for a helper program run under Mono: MONO_REGISTRY_PATH names the folder, where
+    // each key is a lower-cased directory holding its values in values.xml.
+    internal sealed class MonoRegistry : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "reg-" + Guid.NewGuid().ToString("N"));
+
+        string KeyFolder(string key) => Path.Combine(_folder, "LocalMachine", key.ToLowerInvariant().Replace('\\', Path.DirectorySeparatorChar));
+
+        public void Set(string key, string name, object value)
+        {
+            Directory.CreateDirectory(KeyFolder(key));
+            string file = Path.Combine(KeyFolder(key), "values.xml");
+            var values = File.Exists(file) ? XElement.Load(file) : new XElement("values");
+            values.Add(new XElement("value", new XAttribute("name", name), new XAttribute("type", value is int ? "int" : "string"), value));
+            values.Save(file);
+        }
+
+        public void CreateKey(string key) => Directory.CreateDirectory(KeyFolder(key));
+
+        public bool KeyExists(string key) => Directory.Exists(KeyFolder(key));
+
+        public Dictionary<string, string> Values(string key)
+        {
+            string file = Path.Combine(KeyFolder(key), "values.xml");
+            return File.Exists(file)
+                ? XElement.Load(file).Elements("value").ToDictionary(v => (string)v.Attribute("name"), v => v.Value)
+                : new Dictionary<string, string>();
+        }
+
+        public int Run(string exe)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\"") { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = _folder;
+            using (var process = Process.Start(start))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+        }
+    }
+}
