@@ -5,5 +5,22 @@ public enum LogType
     Warning = 2,
     Important = 4,
     Extended = 8,
-    Debug = 16
+    Debug = 16,
+
+    // Names the callers use; each logs at the level of the member it stands for.
+    Critical = Error,
+    Information = Important,
+    Info = Important,
+    Status = Important,
+    Success = Important,
+    FriendlyInformation = Important,
+    Log = Important,
+    Business = Extended,
+    Engineering = Extended,
+    DetailedWarning = Extended,
+    File = Extended,
+    Trace = Debug,
+    Diagnostic = Debug,
+    Verbose = Debug,
+    DetailedDebug = Debug
 }

@@ -22,6 +22,9 @@ namespace TELTATRA.Core.WPF.Helpers
     using TELTATRA.Core.WPF.Enumerations;
     using TELTATRA.Core.WPF.Extensions;
     using TELTATRA.Core.WPF.Resources;
+    using TELTATRA.BusinessCore.Enumerations;
+    using TELTATRA.BusinessCore.Extensions;
+    using ConfigurationData = TELTATRA.BusinessCore.Helpers.ConfigurationData;
 
     /// <summary>
     /// TELTATRA Logger

@@ -2,7 +2,6 @@ using Csla;
 using Csla.Serialization.Mobile;
 using System;
 using System.Threading.Tasks;
-using TELTATRA.BusinessCore.MessageData.DepartmentData;
 
 namespace TELTATRA.BusinessCore.Business
 {

@@ -14,7 +14,6 @@ using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.MessageData;
 using TELTATRA.BusinessCore.SearchCriteria;
-using TELTATRA.StringResourceCore.Extensions;
 using TELTATRA.StringResourceCore.Resources;
 
 namespace TELTATRA.BusinessCore.Business
@@ -211,7 +210,7 @@ namespace TELTATRA.BusinessCore.Business
 			if (ApplicationContext.ExecutionLocation == ApplicationContext.ExecutionLocations.Server)
 				source = source.Clone();
 
-			foreach (var propertyInfo in BusinessHelper.GetBusinessIPropertyInfos(typeof(T), includeReadOnlyProperties: true))
+			foreach (var propertyInfo in BusinessHelper.GetBusinessIPropertyInfos(typeof(T), flattenHierarchy: true))
 				LoadProperty(propertyInfo, source.GetProperty(propertyInfo));
 		}
 
@@ -243,7 +242,7 @@ namespace TELTATRA.BusinessCore.Business
 
 		protected virtual async Task PerformFetch(SearchCriteria<T> criteria)
 		{
-			var data = await BusinessHelper.Fetch(criteria, DalFactoryType);
+			var data = await BusinessHelper.Fetch<T>(criteria, DalFactoryType);
 
 			await LoadFromObject(data);
 		}
@@ -344,7 +343,7 @@ namespace TELTATRA.BusinessCore.Business
 	    {
 	        var skipped = new Dictionary<string, object>();
 
-	        foreach (var propertyInfo in BusinessHelper.GetBusinessIPropertyInfos(typeof(T), includeReadOnlyProperties: true))
+	        foreach (var propertyInfo in BusinessHelper.GetBusinessIPropertyInfos(typeof(T), flattenHierarchy: true))
 	        {
 	            var pi = typeof(T).GetProperty(propertyInfo.Name);
                 if (null != pi && BusinessHelper.IsBusinessObject(pi))

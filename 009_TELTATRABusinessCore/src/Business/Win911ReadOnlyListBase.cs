@@ -10,7 +10,6 @@ using TELTATRA.BusinessCore.Extensions;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.Ranks;
 using TELTATRA.BusinessCore.SearchCriteria;
 using TELTATRA.StringResourceCore.Resources;
 
@@ -23,7 +22,7 @@ namespace TELTATRA.BusinessCore.Business
     /// <typeparam name="TObject">The type of children that the collection will contain.</typeparam>
     /// <seealso cref="Win911ReadOnlyBase{TObject}" />
     [Serializable]
-    public abstract class Win911ReadOnlyListBase<TCollection, TObject> : ReadOnlyListBase<TCollection, TObject>, IWin911BusinessObjectCollection<TObject>, IWin911BusinessObjectCollection
+    public abstract class Win911ReadOnlyListBase<TCollection, TObject> : ReadOnlyListBase<TCollection, TObject>, IWin911BusinessObjectCollection<TObject>, IWin911BusinessObjectCollection, IReadOnly
         where TCollection : Win911ReadOnlyListBase<TCollection, TObject>, IWin911BusinessObjectCollection<TObject>
         where TObject : Win911ReadOnlyBase<TObject>
     {

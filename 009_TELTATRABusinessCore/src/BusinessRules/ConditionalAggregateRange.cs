@@ -210,7 +210,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
             foreach (var p in InputProperties.Where(p => p != _conditionalProperty))
                 valuesToSum.Add(context.InputPropertyValues[p]);
 
-            return valuesToSum.Aggregate((dynamic)0, (current, val) => current + val);
+            return valuesToSum.Aggregate((object)0, (current, val) => (dynamic)current + val);
         }
 
         protected bool CanExecute(IRuleContext context)

@@ -29,7 +29,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
                 isEnabledProperty == null ||
                 isEnabledProperty.Type != typeof(Boolean))
             {
-                throw new ArgumentException(Resources.StringResources.Error_ConditionallyLessThanNullParameters);
+                throw new ArgumentException(StringResourceCore.Resources.StringResources.Error_ConditionallyLessThanNullParameters);
             }
 
             MinValue = Math.Min(minValue, maxValue);
@@ -56,12 +56,12 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
                 if (value < MinValue)
                 {
-                    context.AddErrorResult(string.Format(Resources.StringResources.Error_MustNotBeLessThan, PrimaryPropertyName, MinValue));
+                    context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustNotBeLessThan, PrimaryPropertyName, MinValue));
                     
                 }
                 else if (value > MaxValue)
                 {
-                    context.AddErrorResult(string.Format(Resources.StringResources.Error_MustNotBeGreaterThan, PrimaryPropertyName, MaxValue));
+                    context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustNotBeGreaterThan, PrimaryPropertyName, MaxValue));
                 }
             }
         }

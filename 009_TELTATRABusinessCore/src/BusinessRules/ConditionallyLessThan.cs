@@ -29,7 +29,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
                 isEnabledProperty == null ||
                 isEnabledProperty.Type != typeof(Boolean))
             {
-                throw new ArgumentException(Resources.StringResources.Error_ConditionallyLessThanNullParameters);
+                throw new ArgumentException(StringResourceCore.Resources.StringResources.Error_ConditionallyLessThanNullParameters);
             }
 
             CompareTo = compareToProperty;
@@ -59,7 +59,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
                 if (value.CompareTo(toValue) >= 0)
                 {
-                    context.AddErrorResult(string.Format(Resources.StringResources.Error_MustBeLessThan, PrimaryPropertyName, CompareToName));
+                    context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustBeLessThan, PrimaryPropertyName, CompareToName));
                 }
             }
         }

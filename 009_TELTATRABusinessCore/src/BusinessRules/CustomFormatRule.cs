@@ -32,7 +32,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
       if (string.IsNullOrWhiteSpace(format))
       {
-        context.AddErrorResult(_customFormatProperty, string.Format(Resources.StringResources.Error_PropertyRequiredMsg, _customFormatProperty.FriendlyName));
+        context.AddErrorResult(_customFormatProperty, string.Format(StringResourceCore.Resources.StringResources.Error_PropertyRequiredMsg, _customFormatProperty.FriendlyName));
         return;
       }
 
@@ -42,7 +42,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
       }
       catch
       {
-        context.AddErrorResult(_customFormatProperty, Resources.StringResources.Error_InvalidDateTimeFormat);
+        context.AddErrorResult(_customFormatProperty, StringResourceCore.Resources.StringResources.Error_InvalidDateTimeFormat);
       }
     }
 

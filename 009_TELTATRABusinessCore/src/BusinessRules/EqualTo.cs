@@ -39,7 +39,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
             if (value.CompareTo(toValue) != 0)
             {
-                context.AddErrorResult(string.Format(Resources.StringResources.Error_MustBeTheSame, PrimaryPropertyName, CompareTo.FriendlyName));
+                context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustBeTheSame, PrimaryPropertyName, CompareTo.FriendlyName));
             }
         }
     }

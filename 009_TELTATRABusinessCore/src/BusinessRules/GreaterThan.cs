@@ -42,7 +42,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
             if (value.CompareTo(toValue) <= 0)
             {
-                context.AddErrorResult(string.Format(Resources.StringResources.Error_MustBeGreaterThan, PrimaryPropertyName, CompareToName));
+                context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustBeGreaterThan, PrimaryPropertyName, CompareToName));
             }
         }
     }

@@ -38,7 +38,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
             if (value <= TimeSpan.FromSeconds(0))
             {
-                context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_MustBeGreaterThan, PrimaryPropertyName, 0));
+                context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_MustBeGreaterThan, PrimaryPropertyName, 0));
             }
         }
     }

@@ -39,12 +39,12 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
             if (numbersOnly.Length < 1 || numbersOnly.Length > 4)
             {
-                context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_MustBeOneToFourDigits, PrimaryPropertyName, 0));
+                context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_MustBeOneToFourDigits, PrimaryPropertyName, 0));
             }
       
             if (countryCode.Length > 8)
             {
-              context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_CountryCodeLength, PrimaryPropertyName, 0));
+              context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_CountryCodeLength, PrimaryPropertyName, 0));
             }
           
         }

@@ -44,12 +44,12 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
             if (numbersOnly.Length < MinPhoneDigits || numbersOnly.Length > MaxPhoneDigits)
             {
-                context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_PhoneNumberDigits, PrimaryPropertyName, 0));
+                context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_PhoneNumberDigits, PrimaryPropertyName, 0));
             }
       
             if (phoneNumber.Length > 24)
             {
-              context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_PhoneNumberLength, PrimaryPropertyName, 0));
+              context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_PhoneNumberLength, PrimaryPropertyName, 0));
             }
           
         }

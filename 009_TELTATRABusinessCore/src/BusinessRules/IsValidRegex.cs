@@ -43,7 +43,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
             if (string.IsNullOrEmpty(value))
             {
-                context.AddErrorResult(string.Format(Resources.StringResources.Error_InvalidRegex, PrimaryPropertyName));
+                context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_InvalidRegex, PrimaryPropertyName));
                 return;
             }
 
@@ -53,7 +53,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
             }
             catch (ArgumentException)
             {
-                context.AddErrorResult(string.Format(Resources.StringResources.Error_InvalidRegex, PrimaryPropertyName));
+                context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_InvalidRegex, PrimaryPropertyName));
             }
         }
     }

@@ -68,7 +68,7 @@ public class IsValidXslAsync : PropertyRuleAsync
 
 		if(string.IsNullOrEmpty(xsl))
 		{
-			context.AddErrorResult(PrimaryProperty, Resources.StringResources.Error_XSLTEmpty);
+			context.AddErrorResult(PrimaryProperty, StringResourceCore.Resources.StringResources.Error_XSLTEmpty);
 			context.Complete();
             return;
 		}
@@ -82,12 +82,12 @@ public class IsValidXslAsync : PropertyRuleAsync
 
             if (result.Result.Error != null)
             {
-                context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_InvalidXSLT, result.Error));
+                context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_InvalidXSLT, result.Error));
             }
         }
         catch (Exception ex)
         {
-            context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_XSLTUnableToCheckValidity, ex.ToDebugString()));
+            context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_XSLTUnableToCheckValidity, ex.ToDebugString()));
         }
 
         context.Complete();

@@ -29,7 +29,7 @@ public class LessThan : CommonBusinessRule
 
         if (value1.CompareTo(value2) >= 0)
         {
-            context.AddErrorResult(string.Format(Resources.StringResources.Error_MustBeLessThan, PrimaryPropertyName, CompareToName));
+            context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustBeLessThan, PrimaryPropertyName, CompareToName));
         }
     }
 }

@@ -30,7 +30,7 @@ public class LessThanOrEqualTo : CommonBusinessRule
 
         if (value1.CompareTo(value2) > 0)
         {
-            context.AddErrorResult(string.Format(Resources.StringResources.Error_MustBeLessThan, PrimaryPropertyName, CompareToName));
+            context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustBeLessThan, PrimaryPropertyName, CompareToName));
         }
     }
 }

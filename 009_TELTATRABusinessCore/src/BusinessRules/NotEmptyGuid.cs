@@ -26,7 +26,7 @@ public class NotEmptyGuid : BusinessRule
         var value = (Guid)((Dictionary<IPropertyInfo, object>)context.InputPropertyValues)[PrimaryProperty];
         if (Guid.Empty.Equals(value))
         {
-            context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_ValueMustBeSpecified, PrimaryPropertyName));
+            context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_ValueMustBeSpecified, PrimaryPropertyName));
 		}
     }
 

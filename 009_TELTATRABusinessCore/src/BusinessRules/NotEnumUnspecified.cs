@@ -26,8 +26,8 @@ public class NotEnumUnspecified : BusinessRule
 	{
 		var enumVal = ((Dictionary<IPropertyInfo, object>)context.InputPropertyValues)[PrimaryProperty].ToString();
 
-		if (nameof(Enumerations.General.Unspecified) == enumVal) {
-			context.AddErrorResult(PrimaryProperty, string.Format(Resources.StringResources.Error_ValueMustBeSpecified, PrimaryPropertyName));
+		if ("Unspecified" == enumVal) {
+			context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_ValueMustBeSpecified, PrimaryPropertyName));
         }
 	}
 }

@@ -6,6 +6,7 @@ using TELTATRA.BusinessCore.Enumerations;
 using TELTATRA.BusinessCore.Extensions;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
+using TELTATRA.BusinessCore.DataAccess.Interfaces;
 
 namespace TELTATRA.BusinessCore.DataAccess
 {
@@ -69,7 +70,7 @@ namespace TELTATRA.BusinessCore.DataAccess
 				dal = null;
 			}
 
-			return null == dal;
+			return null != dal;
 		}
 
 		#endregion

@@ -105,7 +105,7 @@ namespace TELTATRA.BusinessCore.Discovery
         private async Task<GenericResult<TResult>> InvokeAtAddressAsync<TResult>(
             Func<TServiceContract, Task<TResult>> method, IEndpoint endpoint, bool log, TimeSpan retryDelay)
         {
-            var result = await DynamicInvoke(method, endpoint, LogType.Engineering, log);
+            var result = await DynamicInvoke(method, endpoint, LogType.Engineering, log, true);
             if (!result.Succeeded)
             {
                 await Task.Delay(retryDelay);
@@ -115,7 +115,7 @@ namespace TELTATRA.BusinessCore.Discovery
                         "Unable to contact all Services for {0}. Retrying...", endpoint.Information.Host);
                 }
 
-                result = await DynamicInvoke(method, endpoint, LogType.Error, log);
+                result = await DynamicInvoke(method, endpoint, LogType.Error, log, true);
             }
 
             if (!result.Succeeded && log)

@@ -41,7 +41,7 @@ namespace TELTATRA.BusinessCore.Discovery
                 }
 
                 CacheTimestamp = newCacheTimestamp;
-                var moduleNames = string.Join(',', modules.Select(m => m.Type).OrderBy(name => name));
+                var moduleNames = string.Join(",", modules.Select(m => m.Type).OrderBy(name => name));
                 _logger.Log(LogType.Engineering, $"Module is updating the service endpoint cache with timestamp {CacheTimestamp:O}. Modules: {moduleNames}");
                 var currentCache = _cache.Values.ToList();
                 _cache.Clear();

@@ -1,6 +1,7 @@
 using TELTATRA.BusinessCore.Discovery;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.MessageData;
+using TELTATRA.BusinessCore.Interfaces.Services;
 using TELTATRA.Extensions;
 
 namespace TELTATRA.BusinessCore.Factories

@@ -14,7 +14,6 @@ namespace TELTATRA.BusinessCore.Helpers
 
     using SearchCriteria;
 
-    using BusinessCore.Attributes;
     using BusinessCore.Business;
     using BusinessCore.DataAccess;
     using BusinessCore.DataAccess.Interfaces;

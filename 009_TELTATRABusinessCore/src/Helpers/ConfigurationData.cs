@@ -1,6 +1,5 @@
 using System;
 using System.Configuration;
-using TELTATRA.BusinessCore.Resources;
 
 
 namespace TELTATRA.BusinessCore.Helpers

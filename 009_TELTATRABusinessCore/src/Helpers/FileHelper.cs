@@ -17,7 +17,7 @@ namespace TELTATRA.BusinessCore.Helpers
         {
             try
             {
-                var fileData = await System.IO.File.ReadAllBytesAsync(path, CancellationToken.None);
+                var fileData = await Task.Run(() => System.IO.File.ReadAllBytes(path), CancellationToken.None);
                 return new GenericResult<byte[]>(fileData);
             }
             catch (Exception ex)

@@ -10,7 +10,6 @@ using Csla.Data;
 using TELTATRA.BusinessCore.EventArguments;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.Resources.Extensions;
 using TELTATRA.BusinessCore.SearchCriteria;
 namespace TELTATRA.BusinessCore.Helpers;
 
@@ -272,12 +271,12 @@ TObject : Csla.Core.BindableBase, IWin911BusinessObject, IComparable<TObject>
     {
         try
         {
-            Logger.Log(LogType.INFORMATION, 0, 901, $"{typeof(TObject).Name} Getting Page: {page}");
+            Logger.Log(LogType.Information, 0, 901, $"{typeof(TObject).Name} Getting Page: {page}");
             int size = pageSize ?? PageSize;
             TCollection result = await (parentId.HasValue ?
                 DataPortal.FetchAsync<TCollection>( new ChildPagedCriteria(parentId.Value, page, size)): 
                 DataPortal.FetchAsync<TCollection>( new PagedCriteria(page, size)));
-            Logger.Log(LogType.INFORMATION, 0, 901, $"Fetch Complete for Page {page} of object {typeof(TObject).Name}. Total Records: {result.Count}");
+            Logger.Log(LogType.Information, 0, 901, $"Fetch Complete for Page {page} of object {typeof(TObject).Name}. Total Records: {result.Count}");
 
             RunWithPropertiesDisabled(() =>
             {

@@ -1,5 +1,4 @@
 using System;
-using TELTATRA.BusinessCore.Licensing.Info;
 using TELTATRA.ContractsCore.Enumerations;
 using TELTATRA.StringResourceCore.Resources;
 

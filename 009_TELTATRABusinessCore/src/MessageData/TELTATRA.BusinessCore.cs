@@ -16,6 +16,7 @@ using System.Runtime.Serialization;
 using TELTATRA.BusinessCore.Enumerations;
 using TELTATRA.BusinessCore.Helpers;
 
+#if WCF_ERA_COPIES // older copies of the message types; the 010 copies are built
 namespace TELTATRA.BusinessCore.MessageData {
 
     /// <summary>
@@ -520,6 +521,7 @@ namespace TELTATRA.BusinessCore.MessageData.Reporting {
         public Guid Id { get; set; }
     }
 }
+#endif
 
 namespace TELTATRA.BusinessCore.Extensions {
 

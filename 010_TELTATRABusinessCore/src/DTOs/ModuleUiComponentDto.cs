@@ -36,5 +36,32 @@ namespace TELTATRA.BusinessCore.DTOs
             get { return ReadProperty(FileNameProperty); }
             set { LoadProperty(FileNameProperty, value); }
         }
+
+        public static PropertyInfo<string> TypeProperty = RegisterProperty<string>("Type");
+
+        [DataMember(Order = 4)]
+        public string Type
+        {
+            get { return ReadProperty(TypeProperty); }
+            set { LoadProperty(TypeProperty, value); }
+        }
+
+        public static PropertyInfo<string> RelativePathProperty = RegisterProperty<string>("RelativePath");
+
+        [DataMember(Order = 5)]
+        public string RelativePath
+        {
+            get { return ReadProperty(RelativePathProperty); }
+            set { LoadProperty(RelativePathProperty, value); }
+        }
+
+        public static PropertyInfo<bool> UseGuiServiceProperty = RegisterProperty<bool>("UseGuiService");
+
+        [DataMember(Order = 6)]
+        public bool UseGuiService
+        {
+            get { return ReadProperty(UseGuiServiceProperty); }
+            set { LoadProperty(UseGuiServiceProperty, value); }
+        }
     }
 }

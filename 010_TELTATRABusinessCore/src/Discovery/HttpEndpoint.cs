@@ -206,7 +206,7 @@ namespace TELTATRA.BusinessCore.Discovery
 
             // The thumbprints are loaded only for their success check; their value is not used
             // here. A failure in either load stops creation of a secured channel.
-            var thumbPrintsResult = await _certificateManager.LoadThumbprints();
+            var thumbPrintsResult = await _certificateManager.LoadThumbprints(false);
 
             if (!thumbPrintsResult.Succeeded)
                 return new GenericResult<System.Security.Cryptography.X509Certificates.X509Certificate2>(false, "Failed to load certificate Thumbprints. " + thumbPrintsResult.Error);

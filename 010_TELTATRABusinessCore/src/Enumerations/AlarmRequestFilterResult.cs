@@ -10,6 +10,13 @@ namespace TELTATRA.BusinessCore.Enumerations
         Disallowed,
         Filtered,
         Allowed,
-        AllowedEmpty
+        AllowedEmpty,
+
+        // Names the callers use
+        ConnectionIsInvalid,
+        NoMatches,
+        PartialMatch,
+        RequestEmptyAndConnectionEmpty,
+        Success
     }
 }

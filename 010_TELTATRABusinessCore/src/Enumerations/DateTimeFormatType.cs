@@ -10,5 +10,11 @@ namespace TELTATRA.BusinessCore.Enumerations
         ShortTime,
         LongTime,
         CustomFormat,
+
+        // Names the callers use
+        Custom = CustomFormat,
+        ShortDate = 5,
+        FullDate = 6,
+        FullTime = 7
     }
 }

@@ -7,5 +7,12 @@ namespace TELTATRA.BusinessCore.Enumerations
     {
         FirstPageComplete,
         FetchComplete,
+
+        // Names the callers use
+        FetchSuccess = FetchComplete,
+        DeserializationComplete = 2,
+        ReturnEndOfExecution = 3,
+        MainThread = 4,
+        All = 5
     }
 }

@@ -9,6 +9,10 @@ namespace TELTATRA.BusinessCore.Enumerations
     {
         None,
         TELTATRA,
-        OEM
+        OEM,
+
+        // Names the callers use
+        Teltatra = TELTATRA,
+        Oem = OEM
     }
 }

@@ -24,6 +24,9 @@ namespace TELTATRA.BusinessCore.Enumerations
         /// <summary>
         /// Specifies rich text message formatting.
         /// </summary>
-        [Description("Rich Text")] RichText = 2
+        [Description("Rich Text")] RichText = 2,
+
+        // Names the callers use
+        Email = 3
     }
 }

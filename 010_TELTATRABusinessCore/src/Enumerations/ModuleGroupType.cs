@@ -8,6 +8,9 @@ namespace TELTATRA.BusinessCore.Enumerations
         None,
         Source,
         Notifier,
-        Support
+        Support,
+
+        // Names the callers use
+        Common = 4
     }
 }

@@ -9,6 +9,11 @@ namespace TELTATRA.BusinessCore.Enumerations
     {
         None,
         GE,
-        Galleto
+        Galleto,
+
+        // Names the callers use
+        Ge = GE,
+        Standard = 3,
+        Expert = 4
     }
 }

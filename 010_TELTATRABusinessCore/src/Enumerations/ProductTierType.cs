@@ -11,6 +11,13 @@ namespace TELTATRA.BusinessCore.Enumerations
         Standard,
         Interactive,
         Advanced,
-        Aquaculture
+        Aquaculture,
+
+        // Names the callers use
+        Unlicensed = 5,
+        Basic = 6,
+        Professional = 7,
+        Expert = 8,
+        Ultimate = 9
     }
 }

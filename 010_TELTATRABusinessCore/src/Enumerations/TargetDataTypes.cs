@@ -10,6 +10,12 @@ namespace TELTATRA.BusinessCore.Enumerations
     {
         None = 0,
         Alarm = 1,
-        Report = 2
+        Report = 2,
+
+        // Names the callers use
+        Unknown = 3,
+        Event = 4,
+        Ack = 5,
+        DeclarativeCondition = 6
     }
 }

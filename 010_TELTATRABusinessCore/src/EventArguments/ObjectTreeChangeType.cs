@@ -7,6 +7,11 @@ namespace TELTATRA.BusinessCore.EventArguments
     {
         Updated,
         Added,
-        Removed
+        Removed,
+
+        // Names the callers use
+        AddedToModelTree = Added,
+        RemovedFromModelTree = Removed,
+        BrokenRulesUpdated = 3
     }
 }

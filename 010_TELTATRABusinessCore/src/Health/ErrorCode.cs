@@ -36,6 +36,13 @@ namespace TELTATRA.BusinessCore.Health
         Dispatcher_SubscriptionLicenseWarning = 4001,
 
         // Status Service
-        Status_NoModulesMapped = 5000
+        Status_NoModulesMapped = 5000,
+
+        // Names the callers use
+        ModuleLicense = Module_ModuleLicenseNotFound,
+        ModuleLicenseViolation = Module_LicenseViolated,
+        ModuleLicenseEvaluationExpired = Module_DemoLicenseExpired,
+        SqlUnresponsive = Module_SqlConnectionError,
+        HostingServerUnreachable = Module_HostedServiceNotReachable
     }
 }

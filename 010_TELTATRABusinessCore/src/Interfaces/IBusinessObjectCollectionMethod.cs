@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.Objects;
-using TELTATRA.BusinessCore.Objects.Lists;
-using TELTATRA.BusinessCore.Objects.Lists.Alarm;
 
 namespace TELTATRA.BusinessCore.Interfaces
 {

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using TELTATRA.BusinessCore.EventArguments;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.Objects;
 using Csla;
 
 namespace TELTATRA.BusinessCore.Interfaces

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using TELTATRA.BusinessCore.MessageData;
 using Csla;
-using TELTATRA.BusinessCore.Objects;
 
 namespace TELTATRA.BusinessCore.Interfaces
 {

@@ -16,5 +16,7 @@ namespace TELTATRA.BusinessCore.Interfaces
         void CheckAllRules();
         List<IWin911BusinessBase> GetInvalidObjectTree();
         List<IWin911BusinessBase> GetObjectTree();
+        System.Threading.Tasks.Task WaitUntilNotBusy();
+        Csla.Rules.BrokenRulesCollection RebuildAllBrokenRules();
     }
 }

@@ -5,7 +5,6 @@ using System.Data.SqlTypes;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.Extensions.CollectionExtensions;
 using ArgumentException = System.ArgumentException;
 using EventArgs = System.EventArgs;
 

@@ -8,9 +8,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using TELTATRA.BusinessCore.EventArguments;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.Objects.Lists;
-using TELTATRA.BusinessCore.Objects.Lists.Alarm;
-using TELTATRA.Extensions.CollectionExtensions;
 
 namespace TELTATRA.BusinessCore.Interfaces
 {

@@ -12,7 +12,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using JetBrains.Annotations;
-using TELTATRA.BusinessCore.Coding;
 
 namespace TELTATRA.BusinessCore.MessageData
 {

@@ -3,7 +3,6 @@
  */
 using System;
 using System.Runtime.Serialization;
-using TELTATRA.BusinessCore.Coding;
 
 namespace TELTATRA.BusinessCore.MessageData
 {

@@ -15,12 +15,9 @@ using System.Threading.Tasks;
 using TELTATRA.BusinessCore.Enumerations;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
-using TELTATRA.BusinessCore.ModuleManager;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.Objects;
-using TELTATRA.BusinessCore.Profiles;
 using TELTATRA.Extensions;
-using TELTATRA.Serializers;
+using ErrorEventArgs = System.IO.ErrorEventArgs;
 
 #endregion
 

@@ -12,7 +12,17 @@ namespace TELTATRA.ContractsCore.DistributedObserver
         Remove,
         Replace,
         Update,
-        Clear
+        Clear,
+
+        // Names the callers use
+        Added = Add,
+        Removed = Remove,
+        Replaced = Replace,
+        Updated = Update,
+        Cleared = Clear,
+        Snapshot = InitialSnapshot,
+        Reset = 6,
+        NotifyInPlaceUpdate = 7
     }
     #endregion
     #region Interfaces

@@ -5,6 +5,11 @@ namespace TELTATRA.ContractsCore.Enumerations
         Normal=0,
         Information=1,
         Warning=2,
-        Urgent=3
+        Urgent=3,
+
+        // Names the callers use
+        None = Normal,
+        Notify = Information,
+        Critical = Urgent
     }
 }

@@ -3,7 +3,6 @@
 using TELTATRA.ContractsCore.Enumerations;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
-using TELTATRA.Serializers;
 using System;
 using System.Runtime.Serialization;
 
