@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using TELTATRA.BusinessCore.MessageData;
+using TELTATRA.BusinessCore.MessageData.Requests;
 using TELTATRA.ContractsCore.DistributedObserver;
 
 namespace TELTATRA.Dispatcher.Contracts.ActiveNotificationEventObserver
@@ -18,13 +19,13 @@ namespace TELTATRA.Dispatcher.Contracts.ActiveNotificationEventObserver
         /// <summary>
         /// This overload is limited to the given strategies.
         /// </summary>
-        [OperationContract]
+        [OperationContract(Name = "SubscribeStrategies")]
         IAsyncEnumerable<DictionaryChangedEvent<Guid, NotificationEvent>> Subscribe(IEnumerable<Guid> strategies);
 
         /// <summary>
         /// This overload is limited to a single strategy.
         /// </summary>
-        [OperationContract]
-        IAsyncEnumerable<DictionaryChangedEvent<Guid, NotificationEvent>> Subscribe(Guid filterStrategy);
+        [OperationContract(Name = "SubscribeStrategy")]
+        IAsyncEnumerable<DictionaryChangedEvent<Guid, NotificationEvent>> Subscribe(RequestParameter<Guid> filterStrategy);
     }
 }
