@@ -21,9 +21,7 @@ namespace TELTATRA.BackupRestore
             if (args.Length == 0)
             {
                 Logger.WriteLogEntry("GUI Mode");
-                var app = new App();
-                app.InitializeComponent();
-                app.Run();
+                StartGui();
             }
             // Start background automated mode
             else
@@ -34,6 +32,13 @@ namespace TELTATRA.BackupRestore
 
             // say goodbye
             return 0;
+        }
+
+        private static void StartGui()
+        {
+            var app = new App();
+            app.InitializeComponent();
+            app.Run();
         }
     }
 }

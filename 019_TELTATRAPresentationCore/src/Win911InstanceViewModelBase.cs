@@ -67,14 +67,14 @@ public abstract class Win911InstanceViewModelBase<TViewModel, TObject> : Win911V
 	public override async Task<GenericResult> RefreshVM()
 	{
 		if (Model == null || Model is BusinessBase { IsNew: true })
-			return await Run.Safe(() => RefreshAsync(async () => await DataPortal.CreateAsync<TObject>()));
+			return await Run.Safe(() => RefreshAsync<TObject>(async () => await DataPortal.CreateAsync<TObject>()));
 
 		return await RefreshVM(Model.Id);
 	}
 
 	public virtual async Task<GenericResult> RefreshVM(Guid id)
 	{
-		return await Run.Safe(() => RefreshAsync(async () => await DataPortal.FetchAsync<TObject>(id)));
+		return await Run.Safe(() => RefreshAsync<TObject>(async () => await DataPortal.FetchAsync<TObject>(id)));
 	}
 
 	public virtual Task<GenericResult<List<Guid>>> GetUtilizerCollectionAsync(List<Guid> idsGuids)

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Csla;
-using TELTATRA.BusinessCore.DomainObjects;
 using TELTATRA.BusinessCore.Exceptions;
 using TELTATRA.BusinessCore.Extensions;
 using TELTATRA.BusinessCore.Interfaces;

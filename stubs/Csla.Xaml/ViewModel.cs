@@ -21,7 +21,7 @@ namespace Csla.Xaml
         public object TriggerParameter { get; set; }
     }
 
-    public class ViewModel<T> : INotifyPropertyChanged, IViewModel
+    public class ViewModel<T> : DependencyObject, INotifyPropertyChanged, IViewModel
     {
         private T _model;
         private bool _isBusy;

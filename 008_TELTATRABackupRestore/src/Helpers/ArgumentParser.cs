@@ -81,7 +81,7 @@ namespace TELTATRA.BackupRestore.Helpers
             if (! await SqlManager.SetInstanceAndCheckPermissions(SqlInstance)) { Logger.WriteLogEntry(BackupRestoreStringResources.Error_SqlPermission); System.Environment.Exit(1); }
             if (! await SqlManager.HasWin911Databases(LogicalSystem)) { Logger.WriteLogEntry(string.Format(BackupRestoreStringResources.Error_NoWin911Databases, SqlInstance)); System.Environment.Exit(1); }
 
-            var result = await SqlManager.BeginBackup(BackupFolder);
+            var result = await SqlManager.BeginBackup(BackupFolder, null);
             if (result.Success)
             {
                 Logger.WriteLogEntry("Backup Completed.");

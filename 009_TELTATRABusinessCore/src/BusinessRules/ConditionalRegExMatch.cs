@@ -37,7 +37,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
       if (_isValid)
       {
         var sourceValue = (IComparable)context.InputPropertyValues[_conditionalProperty];
-        if (sourceValue == null) return _matchObject == null == _invertCondition;
+        if (sourceValue == null) return _matchObject == null != _invertCondition;
         if (_matchObject == null) return _invertCondition;
         return (sourceValue.CompareTo(_matchObject) == 0) ^ _invertCondition;
       }

@@ -79,7 +79,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
         if (sourceValue == null)
         {
           //true if matchObject is null, but not if _invertCondition is set
-          return _matchObject == null == _invertCondition;
+          return _matchObject == null != _invertCondition;
         }
 
         //source property isn't null, but matchObject is

@@ -82,7 +82,7 @@ public class IsValidXslAsync : PropertyRuleAsync
 
             if (result.Result.Error != null)
             {
-                context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_InvalidXSLT, result.Error));
+                context.AddErrorResult(PrimaryProperty, string.Format(StringResourceCore.Resources.StringResources.Error_InvalidXSLT, result.Result.Error));
             }
         }
         catch (Exception ex)

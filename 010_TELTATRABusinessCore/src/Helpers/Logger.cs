@@ -118,6 +118,12 @@ namespace TELTATRA.BusinessCore.Helpers
             }
         }
 
+        public static void Log(LogType type, int externalStackLevel, LogCategory category, string message) =>
+            Log(type, externalStackLevel.SafeIncrement().SafeIncrement(), (int)category, message);
+
+        public static void Log(LogType type, Module module, Error error, string message) =>
+            Log(type, 2, (int)error, module + ": " + message);
+
         public static void LogTrace(int externalStackLevel = 0) =>
             Log(LogType.Debug, externalStackLevel.SafeIncrement(), string.Empty);
 
@@ -144,6 +150,15 @@ namespace TELTATRA.BusinessCore.Helpers
 
         public static void LogException(Exception ex, int externalStackLevel, int eventId, string messageFormat, params object[] args) =>
             LogException(ex, externalStackLevel.SafeIncrement(), eventId, Format(messageFormat, args));
+
+        public static void LogException(Exception ex, int externalStackLevel, LogCategory category) =>
+            LogException(ex, externalStackLevel.SafeIncrement(), (int)category, string.Empty);
+
+        public static void LogException(Exception ex, Module module, Error error) =>
+            LogException(ex, 1, (int)error, module.ToString());
+
+        public static void LogException(Exception ex, WIN911ExceptionReason reason, string message) =>
+            LogException(ex, 1, (int)reason, message);
 
         public static void LogException(Exception ex, int externalStackLevel, int eventId, string message)
         {

@@ -1,6 +1,6 @@
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.Licensing;
-using TELTATRA.PresentationCore.Controls;
+using TELTATRA.PresentationCore.Controls.CollectionEditor;
 using TELTATRA.PresentationCore.Interfaces;
 using TELTATRA.PresentationCore.WPF.Controls;
 

@@ -13,7 +13,6 @@ using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.Licensing;
 using TELTATRA.BusinessCore.Messages;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.UIMessages;
 using TELTATRA.PresentationCore;
 using TELTATRA.PresentationCore.Converters;
 using TELTATRA.PresentationCore.Enumerations;
@@ -23,10 +22,9 @@ using TELTATRA.PresentationCore.ViewModels;
 using Csla;
 using Csla.Core;
 using Telerik.Windows.Controls;
-using TELTATRA.BusinessCore.EnumTypes;
 using TELTATRA.StringResourceCore.Resources;
 
-namespace TELTATRA.PresentationCore.Controls;
+namespace TELTATRA.PresentationCore.Controls.CollectionEditor;
 
 public abstract class CollectionEditor<TObjectViewModel, TObject, TObjectCollection, TLicense, TViewTemplate> :
         TemplateControl<TViewTemplate>, ICollectionEditor, IEditViewModeControl, IInvalidateWorkspaces
@@ -401,7 +399,7 @@ public abstract class CollectionEditor<TObjectViewModel, TObject, TObjectCollect
 
     public virtual async void CopyButtonClick(object sender, RoutedEventArgs args)
     {
-        await (ObjectViewModel?.Model as INotifyDataErrorInfo).WaitForNoErrors();
+        await (((IWin911ViewModel)ObjectViewModel)?.Model as INotifyDataErrorInfo).WaitForNoErrors();
 
         var originalViewModel = ObjectViewModel;
         TObject copy;

@@ -14,7 +14,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Csla.Reflection;
 using TELTATRA.ContractsCore;
-using TELTATRA.ContractsCore.Access;
 using TELTATRA.BusinessCore;
 using TELTATRA.BusinessCore.Commands;
 using TELTATRA.BusinessCore.Exceptions;
@@ -22,6 +21,7 @@ using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.Licensing;
 using TELTATRA.StringResourceCore.Resources;
+using TELTATRA.PresentationCore.Controls.CollectionEditor;
 using TELTATRA.PresentationCore.Interfaces;
 using TELTATRA.PresentationCore.Licensing;
 

@@ -10,7 +10,7 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using TELTATRA.StringResourceCore.Resources;
 
-namespace TELTATRA.PresentationCore.Controls
+namespace TELTATRA.PresentationCore.Controls.ModuleTypeSelector
 {
     public partial class ModuleTypeSelector
     {

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using TELTATRA.BusinessCore.MessageData;
+using TELTATRA.PresentationCore.Layouts.Elements;
 using TELTATRA.PresentationCore.Enumerations;
 using TELTATRA.PresentationCore.Resources;
 using TELTATRA.StringResourceCore.Resources;
@@ -141,14 +142,26 @@ public static class DialogHelper
     /// </summary>
     /// <param name="title">The dialog title</param>
     /// <param name="view">The usercontrol to display for editing or viewing</param>
+    /// <param name="acceptAndCancel">Wraps the view with OK and Cancel buttons (Cancel hidden with hideCancel)</param>
+    /// <param name="promptClose">Wraps the view with a Close button</param>
     public static bool ShowWindow(string title, UserControl view, bool useMinWindowSize = false,
-        bool canClose = true, bool hideMaximizeButton = true, bool isTopmost = true)
+        bool canClose = true, bool hideMaximizeButton = true, bool isTopmost = true, bool resizable = true,
+        bool acceptAndCancel = false, bool hideCancel = false, bool promptClose = false)
     {
         if (view == null)
         {
             return false;
         }
-        var window = GetNewWindow(title, view, useMinWindowSize, canClose, hideMaximizeButton, isTopmost);
+        UserControl content = acceptAndCancel ? new ChildDialog(view) : promptClose ? new CloseChildDialog(view) : view;
+        if (hideCancel && content is ChildDialog childDialog)
+        {
+            childDialog.CancelButton.Visibility = Visibility.Collapsed;
+        }
+        var window = GetNewWindow(title, content, useMinWindowSize, canClose, hideMaximizeButton, isTopmost);
+        if (!resizable)
+        {
+            window.ResizeMode = ResizeMode.NoResize;
+        }
         var res = window.ShowDialog();
         return res.HasValue && res.Value;
     }

@@ -2,7 +2,6 @@ using System.Reflection;
 using System.Windows.Data;
 using Telerik.Windows.Controls;
 using TELTATRA.BusinessCore.Interfaces;
-using TELTATRA.PresentationCore.Controls.Toolbar;
 
 namespace TELTATRA.PresentationCore.Helpers;
 

@@ -1,7 +1,6 @@
 using Telerik.Windows.Data;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.PresentationCore.Controls.CollectionSelector;
-using TELTATRA.PresentationCore.Controls.GridViewControl;
 
 namespace TELTATRA.PresentationCore.Helpers;
 

@@ -138,7 +138,7 @@ public abstract class Win911ViewModel<TViewModel, TObject> :
     }
     protected virtual void UntrackModelBrokenRules(IGetAllBrokenRules model)
     {
-        if (model == null || !_trackingModels.Remove(model, out var eventHandler))
+        if (model == null || !_trackingModels.TryGetValue(model, out var eventHandler) || !_trackingModels.Remove(model))
             return;
 
         model.AreBrokenRulesPropagated = false;
@@ -517,6 +517,8 @@ public abstract class Win911ViewModel<TViewModel, TObject> :
     }
 
     TObject IWin911ViewModel<TObject>.Model => Model;
+
+    object IWin911ViewModel.Model => Model;
 
     bool IWin911ViewModel.IsBusy => IsBusy;
 

@@ -7,7 +7,7 @@ namespace TELTATRA.PresentationCore.SimpleFormat.AlarmElements
     {
         public AlarmAckState(TargetDataTypes targetDataTypes) : base(Key)
         {
-            if (targetDataTypes == TargetDataTypes.Ack)
+            if (targetDataTypes == TargetDataTypes.Report)
             {
                 Condition = "State/IsAcked = &#39;true&#39;";
                 XslStringForMatch = "State/IsAcked = 'true'";

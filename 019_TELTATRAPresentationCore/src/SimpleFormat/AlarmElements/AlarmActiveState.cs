@@ -8,7 +8,7 @@ namespace TELTATRA.PresentationCore.SimpleFormat.AlarmElements
 
         public AlarmActiveState(TargetDataTypes targetDataTypes) : base(Key)
         {
-            if (targetDataTypes == TargetDataTypes.Ack)
+            if (targetDataTypes == TargetDataTypes.Report)
             {
                 Condition = "State/IsActive = &#39;true&#39;";
                 XslStringForMatch = "State/IsActive = 'true'";

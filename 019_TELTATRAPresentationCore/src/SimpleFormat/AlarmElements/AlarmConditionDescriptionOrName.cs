@@ -7,7 +7,7 @@ namespace TELTATRA.PresentationCore.SimpleFormat.AlarmElements
     {
         public AlarmConditionDescriptionOrName(TargetDataTypes targetDataTypes) : base(Key)
         {
-            if (targetDataTypes == TargetDataTypes.Ack)
+            if (targetDataTypes == TargetDataTypes.Report)
             {
                 PrimaryPropertyPath = "ConditionInfo/Description";
                 SecondaryPropertyPath = "ConditionInfo/Name";

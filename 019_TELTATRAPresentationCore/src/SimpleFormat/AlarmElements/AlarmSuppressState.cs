@@ -7,7 +7,7 @@ namespace TELTATRA.PresentationCore.SimpleFormat.AlarmElements
     {
         public AlarmSuppressState(TargetDataTypes targetDataTypes) : base(Key)
         {
-            if (targetDataTypes == TargetDataTypes.Ack)
+            if (targetDataTypes == TargetDataTypes.Report)
             {
                 Condition = "State/IsSuppressed = &#39;true&#39;";
                 XslStringForMatch = "State/IsSuppressed = 'true'";

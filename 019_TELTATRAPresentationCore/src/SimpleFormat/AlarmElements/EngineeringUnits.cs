@@ -7,7 +7,7 @@ namespace TELTATRA.PresentationCore.SimpleFormat.AlarmElements
     {
         public EngineeringUnits(TargetDataTypes targetDataTypes) : base(Key)
         {
-            PrimaryPropertyPath = (targetDataTypes == TargetDataTypes.Ack) ? "EngineeringUnits" : "NotificationEvent/AlarmEvent/Condition/EngineeringUnits";
+            PrimaryPropertyPath = (targetDataTypes == TargetDataTypes.Report) ? "EngineeringUnits" : "NotificationEvent/AlarmEvent/Condition/EngineeringUnits";
         }
 
         public override string PrimaryPropertyPath { get; }

@@ -7,7 +7,7 @@ namespace TELTATRA.PresentationCore.SimpleFormat.AlarmElements
     {
         public EventTime(TargetDataTypes targetDataTypes) : base(Key)
         {
-            PrimaryPropertyPath = (targetDataTypes == TargetDataTypes.Ack) ? "Vtq/EventTime" : "NotificationEvent/AlarmEvent/Vtq/EventTime";
+            PrimaryPropertyPath = (targetDataTypes == TargetDataTypes.Report) ? "Vtq/EventTime" : "NotificationEvent/AlarmEvent/Vtq/EventTime";
         }
 
         public override string PrimaryPropertyPath { get; }

@@ -7,7 +7,7 @@ namespace TELTATRA.PresentationCore.SimpleFormat.AlarmElements
     {
         public Labels(TargetDataTypes targetDataTypes) : base(Key)
         {
-            if (targetDataTypes == TargetDataTypes.Ack)
+            if (targetDataTypes == TargetDataTypes.Report)
             {
                 PrimaryPropertyPath = "Labels/LabelInfo";
             }

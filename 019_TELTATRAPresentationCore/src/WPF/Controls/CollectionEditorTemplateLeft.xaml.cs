@@ -7,6 +7,11 @@ namespace TELTATRA.PresentationCore.WPF.Controls
 {
     public partial class CollectionEditorTemplateLeft : UserControl, ICollectionEditorTemplate
     {
+        public CollectionEditorTemplateLeft()
+        {
+            InitializeComponent();
+        }
+
         public DisplayLocationType DisplayTypeTemplate => DisplayLocationType.Left;
 
         ContentPresenter ICollectionEditorTemplate.CollectionSelectorContainerTemplate => _collectionSelectorContainer;

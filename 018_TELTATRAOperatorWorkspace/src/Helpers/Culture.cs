@@ -1,0 +1,7 @@
+namespace TELTATRA.OperatorWorkspace.Helpers
+{
+    public class Culture
+    {
+        public string CultureCode { get; set; }
+    }
+}

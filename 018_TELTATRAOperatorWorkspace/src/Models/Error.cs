@@ -1,0 +1,7 @@
+namespace TELTATRA.OperatorWorkspace.Models
+{
+    public class Error
+    {
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace TELTATRA.PresentationCore.Enumerations
+{
+    public enum DialogStyle
+    {
+        Alert,
+        Success,
+        Error,
+        Warning,
+        Exclamation,
+        Ok,
+        OK,
+        OkOnly,
+        Retry,
+        Confirmation
+    }
+}

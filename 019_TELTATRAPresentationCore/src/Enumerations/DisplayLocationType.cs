@@ -1,0 +1,11 @@
+namespace TELTATRA.PresentationCore.Enumerations
+{
+    public enum DisplayLocationType
+    {
+        Left,
+        Center,
+        Top,
+        LEFT = Left,
+        None
+    }
+}

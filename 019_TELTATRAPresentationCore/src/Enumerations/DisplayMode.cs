@@ -1,0 +1,8 @@
+namespace TELTATRA.PresentationCore.Enumerations
+{
+    public enum DisplayMode
+    {
+        View,
+        Edit
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELTATRA.PresentationCore.Helpers;
+
+public enum ButtonAlignment
+{
+    Left,
+    Right
+}

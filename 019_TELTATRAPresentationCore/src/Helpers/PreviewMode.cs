@@ -1,0 +1,8 @@
+namespace TELTATRA.PresentationCore.Helpers;
+
+public enum PreviewMode
+{
+    Html,
+    Text,
+    Speech
+}

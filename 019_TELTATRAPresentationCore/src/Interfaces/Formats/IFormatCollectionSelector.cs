@@ -1,0 +1,7 @@
+namespace TELTATRA.PresentationCore.Interfaces.Formats
+{
+    public interface IFormatCollectionSelector
+    {
+        IFormatViewCollectionViewModel ViewModel { get; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+using Telerik.Windows.Controls;
+
+namespace TELTATRA.PresentationCore.Interfaces
+{
+    public interface ICollectionSelector
+    {
+        event EventHandler<SelectionChangeEventArgs> SelectionChanged;
+        event EventHandler ItemsRefreshing;
+        event EventHandler ItemsRefreshed;
+        event EventHandler ModelLoaded;
+        IChildDisplayProvider Navigation { get; set; }
+        bool IsViewModelInitialized { get; }
+        object DataContext { get; set; }
+        void UnselectAll();
+        Task RefreshCollection();
+        Task RefreshCollection(List<Guid> deletedIds);
+        void SelectItem(Guid id);
+        void SelectItems(IEnumerable<Guid> ids);
+        Collection<Guid> GetSelection();
+        bool Contains(Guid id);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using Telerik.Windows.Controls;
+
+namespace TELTATRA.PresentationCore.Interfaces
+{
+    public interface IComboBoxCollectionSelectorTemplate : ICollectionSelectorTemplate
+    {
+        RadComboBox SelectorComboBox { get; }
+        Telerik.Windows.Controls.Label SelectorLabel { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace TELTATRA.PresentationCore.Interfaces
+{
+    public interface IEditViewModeControl
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELTATRA.PresentationCore.Interfaces
+{
+    public interface IGatewayCollectionSelector
+    {
+        IGatewayViewCollectionViewModel ViewModel { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using TELTATRA.BusinessCore.Interfaces;
+
+namespace TELTATRA.PresentationCore.Interfaces
+{
+    public interface IGatewayEditCollection : IWin911BusinessObjectCollection<IGatewayEdit>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TELTATRA.PresentationCore.Interfaces
+{
+    public interface IItemName
+    {
+        string GetItemName(object item);
+    }
+}
