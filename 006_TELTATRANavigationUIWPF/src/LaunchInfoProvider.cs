@@ -8,7 +8,6 @@ using TELTATRA.BusinessCore.MessageData;
 using TELTATRA.BusinessCore.Security;
 using TELTATRA.Extensions;
 using TELTATRA.Navigation.UI.WPF.Resources;
-using LogType = TELTATRA.BusinessCore.Enumerations.LogType;
 using UiResources = TELTATRA.Navigation.Strings.Resources.NavigationStringResources;
 
 namespace TELTATRA.Navigation.UI.WPF

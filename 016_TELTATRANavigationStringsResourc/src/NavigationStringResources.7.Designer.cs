@@ -1,51 +1,6 @@
 namespace TELTATRA.Navigation.Strings.Resources {
     using System;
     public partial class NavigationStringResources {
-        public static string Message_UnableToFindFormatManagerFor {
-            get {
-                return ResourceManager.GetString("Message_UnableToFindFormatManagerFor", resourceCulture);
-            }
-        }
-        public static string Message_UnableToFindFormatManagerForOne {
-            get {
-                return ResourceManager.GetString("Message_UnableToFindFormatManagerForOne", resourceCulture);
-            }
-        }
-        public static string Message_UnableToFindModuleToDisplayObject {
-            get {
-                return ResourceManager.GetString("Message_UnableToFindModuleToDisplayObject", resourceCulture);
-            }
-        }
-        public static string Message_UnableToLoadAllWIN911Modules {
-            get {
-                return ResourceManager.GetString("Message_UnableToLoadAllWIN911Modules", resourceCulture);
-            }
-        }
-        public static string Message_UnableToLoadMenu {
-            get {
-                return ResourceManager.GetString("Message_UnableToLoadMenu", resourceCulture);
-            }
-        }
-        public static string Message_UnhandledErrorInApplication {
-            get {
-                return ResourceManager.GetString("Message_UnhandledErrorInApplication", resourceCulture);
-            }
-        }
-        public static string Message_WaitingForWIN911Modules {
-            get {
-                return ResourceManager.GetString("Message_WaitingForWIN911Modules", resourceCulture);
-            }
-        }
-        public static string Message_WaitingNavigationService {
-            get {
-                return ResourceManager.GetString("Message_WaitingNavigationService", resourceCulture);
-            }
-        }
-        public static string Message_WaitingSqlServer {
-            get {
-                return ResourceManager.GetString("Message_WaitingSqlServer", resourceCulture);
-            }
-        }
         public static string Minimize {
             get {
                 return ResourceManager.GetString("Minimize", resourceCulture);

@@ -18,15 +18,18 @@ namespace TELTATRA.Navigation.UI.WPF
 	using BusinessCore.Helpers;
 	using BusinessCore.MessageData;
 	using global::Telerik.Windows.Controls;
-	using Northwoods.GoXam;
 	using PresentationCore.Helpers;
 	using PresentationCore.Interfaces;
-	using Resources;
-	using ServiceModel;
+	using Strings.Resources;
 	using Helpers;
 	using MainPage;
 	using Business.Commands;
-	using GuiHostService;
+	using BusinessCore.Discovery;
+	using BusinessCore.Interfaces;
+	using BusinessCore.Interfaces.Services;
+	using BusinessCore.Security;
+	using ProtoBuf.Grpc.Client;
+	using TELTATRA.Extensions;
 	using BusinessCore.Extensions;
 
 	/// <summary>
@@ -46,6 +49,8 @@ namespace TELTATRA.Navigation.UI.WPF
 
 		private static readonly List<ComposablePartCatalog> _catalogs =
 			new List<ComposablePartCatalog>();
+
+		public static IAppSettings AppSettings { get; } = new AppSettings(null, null);
 
 		public static async Task<GenericResult> InitializeContainer()
 		{
@@ -115,7 +120,7 @@ namespace TELTATRA.Navigation.UI.WPF
 
 		private static async Task<GenericResult> PopulateCatalogs(List<ModuleUiComponentDto> packages)
 		{
-			DataPortalProxy.UpdatePaths(packages);
+			DataPortalProxy.UpdateEndpoints(packages.Select(p => CreateEndpoint(p.ModuleInformation)).ToList());
 			DisposeContainer();
 
 			// First we need to find the modules that needs to be downloaded
@@ -209,11 +214,16 @@ namespace TELTATRA.Navigation.UI.WPF
 		{
 			if (package.UseGuiService)
 			{
-				using (var service = new GuiHostClient())
+				using (var endpoint = CreateEndpoint(package.ModuleInformation))
 				{
-					service.Endpoint.Address = new System.ServiceModel.EndpointAddress(new Uri(package.RelativePath), service.Endpoint.Address.Identity, service.Endpoint.Address.Headers);
+					var channel = await endpoint.GetCallInvoker();
+					if (!channel.Succeeded)
+					{
+						throw new Exception(channel.Error);
+					}
+
 					// open the file only when there is content
-					var serviceResult = await service.GetZipFileAsync();
+					var serviceResult = await channel.Result.CreateGrpcService<IGuiHost>().GetZipFile();
 					if (!serviceResult.Succeeded)
 					{
 						throw new Exception(string.Format(
@@ -290,6 +300,13 @@ namespace TELTATRA.Navigation.UI.WPF
 				+ @"\TELTATRA Software\Workspace Cache\" + (fileName ?? string.Empty);
 		}
 
+		private static Endpoint CreateEndpoint(ModuleInformation information)
+		{
+			var logger = new RuntimeLogger();
+			var lockFactory = new AsyncLockFactory();
+			return new Endpoint(information, lockFactory, AppSettings, new CertificateManager(lockFactory, new CryptoHelper(), logger), logger, null, AppSettings.IsSecure);
+		}
+
 		private static string GetFileName(string path)
 		{
 			return path.Split('/').Last().Split('?').First();
@@ -339,6 +356,16 @@ namespace TELTATRA.Navigation.UI.WPF
 			Container.ComposeParts(attributedParts);
 		}
 
+		public IEnumerable<Lazy<T, TMetadata>> GetLazyExports<T, TMetadata>()
+		{
+			return Container?.GetExports<T, TMetadata>() ?? Enumerable.Empty<Lazy<T, TMetadata>>();
+		}
+
+		public IEnumerable<T> GetTransientExports<T>()
+		{
+			return Container?.GetExportedValues<T>() ?? Enumerable.Empty<T>();
+		}
+
 		#endregion
 
 		#region Construction
@@ -350,7 +377,7 @@ namespace TELTATRA.Navigation.UI.WPF
 			AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 			AppDomain.CurrentDomain.TypeResolve += CurrentDomain_TypeResolve;
 			DispatcherUnhandledException += Application_UnhandledException;
-			PresentationCore.Resources.Win911ThemeManager.Singleton.InitializeTheme(false, Helpers.NavigationStoredUserSettings.Configuration.IsDarkMode);
+			PresentationCore.Resources.Win911ThemeManager.Singleton.InitializeTheme(AppSettings, false, Helpers.NavigationStoredUserSettings.Configuration.IsDarkMode);
 			PresentationCore.Resources.Win911ThemeManager.Singleton.ChangedLightDarkMode += (s, e) =>
 			{
 				Helpers.NavigationStoredUserSettings.Configuration.IsDarkMode = e;
@@ -361,7 +388,6 @@ namespace TELTATRA.Navigation.UI.WPF
 				ResourceManager = NavigationStringResources.ResourceManager
 			};
 			LocalizationManager.UseDynamicLocalization = true;
-			Diagram.LicenseKey = "YOUR_GOXAM_LICENSE_KEY";
 		}
 
 		private Assembly CurrentDomainOnReflectionOnlyAssemblyResolve(object sender, ResolveEventArgs args)
@@ -470,8 +496,9 @@ namespace TELTATRA.Navigation.UI.WPF
 		/// <param name="e"></param>
 		protected override void OnStartup(StartupEventArgs e)
 		{
-			BusinessCore.Extensions.Run.Dispatcher = Current.Dispatcher;
+			BusinessCore.Extensions.Run.UiSynchronizationContext = new DispatcherSynchronizationContext(Current.Dispatcher);
 			base.OnStartup(e);
+			LaunchInfoProvider.SetUpLaunchCondition(Environment.GetCommandLineArgs(), AppSettings);
 			MainPage.MainPage.Instance.Show();
 		}
 

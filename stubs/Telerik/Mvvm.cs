@@ -6,7 +6,7 @@ using System.Windows.Input;
 
 namespace Telerik.Windows.Controls
 {
-    public abstract class ViewModelBase : INotifyPropertyChanged
+    public abstract class ViewModelBase : INotifyPropertyChanged, IDisposable
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -32,6 +32,15 @@ namespace Telerik.Windows.Controls
         protected void RaisePropertyChanged(string propertyName)
         {
             OnPropertyChanged(propertyName);
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
         }
     }
 

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Threading.Tasks;
 using Csla;
 using TELTATRA.BusinessCore.BusinessObjects;
-using TELTATRA.BusinessCore.Culture;
+using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.MessageData;
 
 
@@ -35,7 +35,7 @@ namespace TELTATRA.Navigation.Business.Commands
 
     protected override async Task PerformExecuteAsync()
     {
-      var result = await CultureManagerProgramData.GetCultureFromProgramData();
+      var result = await CultureManagerProgramData.GetCultureFromProgramDataAsync();
       CultureCode = result;
     }
   }

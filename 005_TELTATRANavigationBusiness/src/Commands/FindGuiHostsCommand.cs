@@ -5,12 +5,11 @@ using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.Interfaces.Services;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.MessageData.Responses;
 using TELTATRA.Navigation.Strings.Resources;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using BusinessCoreModuleInformation = TELTATRA.BusinessCore.Discovery.ModuleInformation;
+using BusinessCoreModuleInformation = TELTATRA.BusinessCore.MessageData.ModuleInformation;
 
 namespace TELTATRA.Navigation.Business.Commands
 {

@@ -76,7 +76,7 @@ namespace TELTATRA.Navigation.Business.Info
       var license = (License)ModuleSettings.ServiceProvider.GetService(typeof(ILicense));
       HasSerialNumber = !string.IsNullOrWhiteSpace(license.SerialNumber.ToString());
 
-      return ValueTask.CompletedTask;
+      return default;
     }
 
     public void SetCultureCode(string cultureCode)

@@ -1,4 +1,5 @@
 using TELTATRA.BusinessCore.Enumerations;
+using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.Licensing;
 using TELTATRA.BusinessCore.Licensing.LicenseInfoProvider;
@@ -11,12 +12,14 @@ namespace TELTATRA.Navigation.Business.Licensing
   {
     public const int SERIAL_PRODUCT_CODE = 1;
 
+    public static License Instance => (License)ModuleSettings.ServiceProvider.GetService(typeof(ILicense));
+
     public const int GE_MODULE_PRODUCT_CODE = 17;
     public const int WW_MODULE_PRODUCT_CODE = 17;
 
     public uint SerialNumber
     {
-      get { return GetFeatureMapValue(SERIAL_PRODUCT_CODE); }
+      get { return GetFeatureMapValue(SERIAL_PRODUCT_CODE, 0, 0); }
     }
 
     public License(string moduleFriendlyName, IAppSettings appSettings, ILogger logger)

@@ -5,7 +5,6 @@ using TELTATRA.BusinessCore.Enumerations;
 using Csla;
 using TELTATRA.BusinessCore.Business;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.Dtos;
 using TELTATRA.BusinessCore.Interfaces;
 using System.Collections.Generic;
 

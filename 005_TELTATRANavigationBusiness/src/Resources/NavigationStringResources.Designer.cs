@@ -1,38 +1,6 @@
-namespace TELTATRA.Navigation.Business.Resources
+namespace TELTATRA.Navigation.Strings.Resources
 {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
-    [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class NavigationStringResources {
-        
-        private static System.Resources.ResourceManager resourceMan;
-        
-        private static System.Globalization.CultureInfo resourceCulture;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal NavigationStringResources() {
-        }
-        
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        public static System.Resources.ResourceManager ResourceManager {
-            get {
-                if (object.ReferenceEquals(resourceMan, null)) {
-                    System.Resources.ResourceManager temp = new System.Resources.ResourceManager("TELTATRA.Navigation.Business.Resources.NavigationStringResources", typeof(NavigationStringResources).Assembly);
-                    resourceMan = temp;
-                }
-                return resourceMan;
-            }
-        }
-        
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        public static System.Globalization.CultureInfo Culture {
-            get {
-                return resourceCulture;
-            }
-            set {
-                resourceCulture = value;
-            }
-        }
+    public partial class NavigationStringResources {
         
         /// <summary>
         ///   Looks up a localized string similar to Source: Customer Care Code for Notifications and NaviLink Earned exceeds maximum allowable code length.
@@ -115,31 +83,5 @@ namespace TELTATRA.Navigation.Business.Resources
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized string similar to Unknown.
-        /// </summary>
-        public static string Label_Unkown {
-            get {
-                return ResourceManager.GetString("Label_Unkown", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Navigation.
-        /// </summary>
-        public static string ModuleInfo_ModuleFriendlyName_Navigation {
-            get {
-                return ResourceManager.GetString("ModuleInfo_ModuleFriendlyName_Navigation", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Contact formats.
-        /// </summary>
-        public static string NavLink_Contact_Formats_ShortTitle {
-            get {
-                return ResourceManager.GetString("NavLink_Contact_Formats_ShortTitle", resourceCulture);
-            }
-        }
     }
 }

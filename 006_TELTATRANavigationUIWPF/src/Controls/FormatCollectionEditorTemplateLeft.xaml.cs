@@ -8,6 +8,11 @@ namespace TELTATRA.Navigation.UI.WPF.Controls;
 
 public partial class FormatCollectionEditorTemplateLeft : UserControl, ICollectionEditorTemplate
 {
+    public FormatCollectionEditorTemplateLeft()
+    {
+        InitializeComponent();
+    }
+
     public DisplayLocationType DisplayTypeTemplate => DisplayLocationType.LEFT;
     
     ContentPresenter ICollectionEditorTemplate.CollectionSelectorContainerTemplate => _collectionSelectorContainer;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using TELTATRA.PresentationCore.Controls.ModuleTypeSelector;
+using static TELTATRA.PresentationCore.Controls.ModuleTypeSelector.ModuleTypeSelector;
 using TELTATRA.Navigation.Strings.Resources;
 namespace TELTATRA.Navigation.UI.WPF.Controls
 {
@@ -48,4 +48,8 @@ namespace TELTATRA.Navigation.UI.WPF.Controls
             window.Close();
         }
     }
+
+    public delegate void AddModuleFormatDelegate(string moduleType);
+
+    public delegate void FilterByFormatTypeDelegate(bool IsSimpleFormatFilter);
 }

@@ -15,7 +15,7 @@ namespace TELTATRA.Navigation.UI.WPF.FormatsContainer
     using Controls;
     using PresentationCore.Controls.CollectionEditor;
     using PresentationCore.Controls.CollectionSelector;
-    using PresentationCore.Controls.ModuleTypeSelector;
+    using static PresentationCore.Controls.ModuleTypeSelector.ModuleTypeSelector;
     using PresentationCore.Enumerations;
     using PresentationCore.Helpers;
     using PresentationCore.Interfaces;

@@ -5,19 +5,14 @@ namespace TELTATRA.Navigation.UI.WPF.FormatsContainer
   using System.Collections.ObjectModel;
   using System.Linq;
   using System.Threading.Tasks;
-  using TELTATRA.BusinessCore.Constants;
-  using TELTATRA.BusinessCore.EntityParameters;
   using TELTATRA.BusinessCore.EventArguments;
   using TELTATRA.BusinessCore.Extensions;
   using TELTATRA.BusinessCore.Interfaces;
   using TELTATRA.BusinessCore.MessageData;
-  using ErrorMessageHelper = TELTATRA.BusinessCore.Helpers.ErrorMessageHelper;
-  using TELTATRA.BusinessCore.Logging;
 
   using TELTATRA.Navigation.Strings.Resources;
 
   using Csla;
-  using TELTATRA.BusinessCore.BusinessObjectCollection;
 
   /// <summary>
   /// Format view collection.

@@ -15,7 +15,6 @@ using TELTATRA.PresentationCore.Interfaces.Formats;
 using TELTATRA.PresentationCore.SimpleFormat;
 using TELTATRA.PresentationCore.ViewModels;
 using TELTATRA.Navigation.Strings.Resources;
-using TELTATRA.PresentationCore.Extensions;
 
 namespace TELTATRA.Navigation.UI.WPF.FormatsContainer
 {

@@ -15,7 +15,8 @@ using TELTATRA.PresentationCore.Enumerations;
 using TELTATRA.PresentationCore.Helpers;
 using TELTATRA.PresentationCore.Interfaces;
 using TELTATRA.StringResourceCore.Resources;
-using static TELTATRA.PresentationCore.Controls.ModuleTypeSelector;
+using TELTATRA.PresentationCore.Controls.ModuleTypeSelector;
+using static TELTATRA.PresentationCore.Controls.ModuleTypeSelector.ModuleTypeSelector;
 
 namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
 {

@@ -4,17 +4,7 @@ using TELTATRA.Navigation.Business.Licensing;
 using TELTATRA.PresentationCore;
 using System;
 using System.IO;
-using TELTATRA.BusinessCore.NodeUtility;
-using TELTATRA.Navigation.Business.Gdi;
-using TELTATRA.Navigation.Business.Notification;
-using TELTATRA.Navigation.Business.Pagers;
-using TELTATRA.Navigation.Business.Stats;
-using TELTATRA.Navigation.Business.Voice;
-using TELTATRA.Navigation.UI.WPF.Gdi;
 using TELTATRA.PresentationCore.Helpers;
-using TELTATRA.Navigation.UI.WPF.NodeProperties;
-using TELTATRA.Navigation.UI.WPF.PagerGateway;
-using TELTATRA.Navigation.UI.WPF.Projects;
 
 namespace TELTATRA.Navigation.UI.WPF.Helpers
 {

@@ -1,5 +1,4 @@
 using Csla;
-using TELTATRA.BusinessCore.Culture;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.ContractsCore.Enumerations;
 using TELTATRA.Navigation.Business.Info;
@@ -16,20 +15,16 @@ using System.Windows;
 using System.Xml.Serialization;
 using TELTATRA.BusinessCore.Business;
 using TELTATRA.BusinessCore.Enumerations;
-using TELTATRA.BusinessCore.Information;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.Licensing;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.Providers;
 using TELTATRA.Navigation.Strings.Resources;
 using TELTATRA.PresentationCore.Controls;
 using TELTATRA.PresentationCore.Interfaces;
 using TELTATRA.PresentationCore.Licensing;
 using TELTATRA.PresentationCore.Resources;
-using TELTATRA.PresentationCore.Utilities;
 using TELTATRA.PresentationCore.ViewModels;
 using Telerik.Windows.Controls;
-using TELTATRA.ContractsCore.Extensions;
 
 
 namespace TELTATRA.Navigation.UI.WPF.Info
@@ -234,7 +229,7 @@ namespace TELTATRA.Navigation.UI.WPF.Info
             finally
             {
                 LanguageChanged = false;
-                OnPropertyChanged(nameof(HasSerialNumber));
+                OnPropertyChanged(nameof(Model.HasSerialNumber));
 
                 ProcessCustomerCareExpiration();
             }

@@ -1,4 +1,3 @@
-using TELTATRA.BusinessCore.Providers;
 using TELTATRA.Navigation.Strings.Resources;
 using TELTATRA.PresentationCore.Attributes;
 using TELTATRA.PresentationCore.Controls;
@@ -22,7 +21,7 @@ namespace TELTATRA.Navigation.UI.WPF.Info
     [EditorWorkspaceExport(Path = "/System/Info", PathRank = 1000, WorkspaceInfoType = typeof(InfoWorkspaceInfo))]
     public class InfoManagementWorkspace : ManagementWorkspace<LicenseView>
     {
-        public override string Module => ModuleInfo.ModuleType;
+        public override string Module => Business.ModuleInfo.ModuleType;
 
         public InfoManagementWorkspace() : base(LicenseInfo.Singleton)
         {

@@ -1,4 +1,4 @@
-namespace TELTATRA.Navigation.UI.WPF.Resources {
+namespace TELTATRA.Navigation.Strings.Resources {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

@@ -15,7 +15,6 @@ using TELTATRA.BusinessCore.MessageData;
 using TELTATRA.BusinessCore.MessageData.Requests;
 using TELTATRA.Extensions;
 using TELTATRA.Navigation.Business.Info;
-using TELTATRA.Navigation.Business.Templates;
 using TELTATRA.Navigation.Business.ServiceInterfaces;
 using TELTATRA.Navigation.Strings.Resources;
 using TELTATRA.Navigation.UI.WPF.Helpers;
@@ -314,7 +313,7 @@ namespace TELTATRA.Navigation.UI.WPF.Startup
       {
          Message = UiResources.Message_LoadingModules;
 
-         var result = await AppMef.InitializeContainer();
+         var result = await App.InitializeContainer();
          var succeeded = result.Succeeded;
 
          if (!succeeded)

@@ -5,7 +5,7 @@ using System.Windows.Controls.Primitives;
 using Telerik.Windows.Controls;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.Navigation.UI.WPF.MainPage;
-using TELTATRA.Navigation.UI.WPF.Resources;
+using TELTATRA.Navigation.Strings.Resources;
 using TELTATRA.PresentationCore.Icons.Navigation;
 using TELTATRA.PresentationCore.Interfaces;
 

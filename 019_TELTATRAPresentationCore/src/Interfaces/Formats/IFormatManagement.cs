@@ -7,5 +7,6 @@ namespace TELTATRA.PresentationCore.Interfaces.Formats
     {
         Interfaces.IEditorForm EditorForm { get; }
         IFormatCollectionEditor FormatCollectionEditor { get; }
+        IFormatEditForm FormatEditForm { get; }
     }
 }

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Extensions.Configuration;
+using TELTATRA.BusinessCore.Helpers;
+using TELTATRA.Navigation.UI.WPF;
+using Xunit;
+
+namespace TELTATRA.Navigation.Tests
+{
+    public class LaunchInfoProviderTests
+    {
+        private static AppSettings Settings(Dictionary<string, string> values)
+        {
+            TestServices.Use();
+            return new AppSettings(new ConfigurationBuilder().AddInMemoryCollection(values).Build(), null);
+        }
+
+        [Fact]
+        public void SwitchesFromTheLaunchUtilityChooseTheNavigationServer()
+        {
+            var settings = Settings(new Dictionary<string, string> { ["NavigationMachineName"] = "navhost", ["NavigationPort"] = "4123" });
+
+            LaunchInfoProvider.SetUpLaunchCondition(new[] { "shell.exe", "-m", "127.0.0.1", "-p", "4321", "-s", "-n", "Plant" }, settings);
+            Assert.True(LaunchInfoProvider.IsLaunchedFromUtility);
+            Assert.Equal("127.0.0.1", LaunchInfoProvider.LaunchEndpoint.Information.MachineName);
+            Assert.Equal(4321, LaunchInfoProvider.LaunchEndpoint.Information.Port);
+            Assert.True(LaunchInfoProvider.LaunchEndpoint.IsSecured);
+            Assert.Equal("Plant", LaunchInfoProvider.Name);
+
+            // -m without -p and -n: the port comes from the settings, the name is the machine
+            LaunchInfoProvider.SetUpLaunchCondition(new[] { "shell.exe", "-m", "localhost" }, settings);
+            Assert.Equal("localhost", LaunchInfoProvider.LaunchEndpoint.Information.MachineName);
+            Assert.Equal(4123, LaunchInfoProvider.LaunchEndpoint.Information.Port);
+            Assert.False(LaunchInfoProvider.LaunchEndpoint.IsSecured);
+            Assert.Equal("localhost", LaunchInfoProvider.Name);
+        }
+
+        [Fact]
+        public void WithoutSwitchesTheSettingsAndThenTheDefaultsAreUsed()
+        {
+            LaunchInfoProvider.SetUpLaunchCondition(new[] { "shell.exe" }, Settings(new Dictionary<string, string> { ["NavigationMachineName"] = "navhost", ["NavigationPort"] = "4123" }));
+            Assert.False(LaunchInfoProvider.IsLaunchedFromUtility);
+            Assert.Equal("navhost", LaunchInfoProvider.LaunchEndpoint.Information.MachineName);
+            Assert.Equal(4123, LaunchInfoProvider.LaunchEndpoint.Information.Port);
+
+            LaunchInfoProvider.SetUpLaunchCondition(new[] { "shell.exe" }, Settings(new Dictionary<string, string>()));
+            Assert.Equal(Environment.MachineName, LaunchInfoProvider.LaunchEndpoint.Information.MachineName);
+            Assert.Equal(4020, LaunchInfoProvider.LaunchEndpoint.Information.Port);
+        }
+    }
+}
