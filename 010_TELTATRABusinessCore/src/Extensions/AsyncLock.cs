@@ -15,6 +15,8 @@ namespace TELTATRA.Extensions
         Task<T> ExecuteAsync<T>(Func<T> function);
         Task ExecuteAsync(Func<Task> function);
         Task<T> ExecuteAsync<T>(Func<Task<T>> function);
+        Task ExecuteAsync(Action action, CancellationToken cancellationToken);
+        Task ExecuteAsync(Func<Task> function, CancellationToken cancellationToken);
     }
 
     public interface IAsyncLockFactory
@@ -42,9 +44,25 @@ namespace TELTATRA.Extensions
                 return true;
             });
 
-        public async Task<T> ExecuteAsync<T>(Func<Task<T>> function)
+        public Task<T> ExecuteAsync<T>(Func<Task<T>> function) => ExecuteAsync(function, CancellationToken.None);
+
+        public Task ExecuteAsync(Action action, CancellationToken cancellationToken) =>
+            ExecuteAsync(() =>
+            {
+                action();
+                return Task.FromResult(true);
+            }, cancellationToken);
+
+        public Task ExecuteAsync(Func<Task> function, CancellationToken cancellationToken) =>
+            ExecuteAsync(async () =>
+            {
+                await function();
+                return true;
+            }, cancellationToken);
+
+        private async Task<T> ExecuteAsync<T>(Func<Task<T>> function, CancellationToken cancellationToken)
         {
-            await _semaphore.WaitAsync().ConfigureAwait(false);
+            await _semaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
             try
             {
                 return await function();

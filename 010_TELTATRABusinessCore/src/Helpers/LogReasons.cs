@@ -24,4 +24,16 @@ namespace TELTATRA.BusinessCore.Helpers
     {
         Unknown = 0
     }
+
+    /// <summary>Severity an exception is logged with.</summary>
+    public enum LogLevel
+    {
+        Error = LogType.Error
+    }
+
+    /// <summary>Event ids of entries written without a category.</summary>
+    public enum LoggingEventId
+    {
+        None = 0
+    }
 }

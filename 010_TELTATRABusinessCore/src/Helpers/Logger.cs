@@ -124,6 +124,9 @@ namespace TELTATRA.BusinessCore.Helpers
         public static void Log(LogType type, Module module, Error error, string message) =>
             Log(type, 2, (int)error, module + ": " + message);
 
+        public static void Log(LogType type, LoggingEventId eventId, string message) =>
+            Log(type, 2, (int)eventId, message);
+
         public static void LogTrace(int externalStackLevel = 0) =>
             Log(LogType.Debug, externalStackLevel.SafeIncrement(), string.Empty);
 
@@ -156,6 +159,15 @@ namespace TELTATRA.BusinessCore.Helpers
 
         public static void LogException(Exception ex, Module module, Error error) =>
             LogException(ex, 1, (int)error, module.ToString());
+
+        public static void LogException(Exception ex, string comment) =>
+            LogException(ex, 1, 0, comment);
+
+        public static void LogException(Exception ex, LogLevel level, string message) =>
+            LogException(ex, 1, 0, message);
+
+        public static void LogException(Exception ex, LoggingEventId eventId, string message) =>
+            LogException(ex, 1, (int)eventId, message);
 
         public static void LogException(Exception ex, WIN911ExceptionReason reason, string message) =>
             LogException(ex, 1, (int)reason, message);

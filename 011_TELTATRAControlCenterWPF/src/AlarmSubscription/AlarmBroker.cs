@@ -206,7 +206,7 @@ public class AlarmBroker : BackgroundService
 
         // Invoke, not BeginInvoke: the broker waits for the UI thread, so changes reach the UI in
         // queue order, and a blocked UI thread stalls the whole queue.
-        System.Windows.Application.Current.Dispatcher.Invoke(
+        InvokeOnUiThread(
             () => { Safe(() => { ProcessNotificationEvent?.Invoke(configuration.Id, isInStandByMode, broadcast); }); });
     }
 
@@ -217,7 +217,7 @@ public class AlarmBroker : BackgroundService
 
         Safe(() => { InvalidateNotificationEventBackground?.Invoke(configuration.Id, alarmId); });
 
-        System.Windows.Application.Current.Dispatcher.Invoke(
+        InvokeOnUiThread(
             () => { Safe(() => { InvalidateNotificationEvent?.Invoke(configuration.Id, alarmId); }); });
     }
 
@@ -227,7 +227,7 @@ public class AlarmBroker : BackgroundService
 
         Safe(() => { InvalidateDispatcherEventsBackground?.Invoke(configuration.Id); });
 
-        System.Windows.Application.Current.Dispatcher.Invoke(
+        InvokeOnUiThread(
             () => { Safe(() => { InvalidateDispatcherEvents?.Invoke(configuration.Id); }); });
     }
 
@@ -242,11 +242,16 @@ public class AlarmBroker : BackgroundService
 
         Safe(() => { DispatcherConnectionChangedBackground?.Invoke(configuration.Id, isConnected); });
 
-        System.Windows.Application.Current.Dispatcher.Invoke(() =>
+        InvokeOnUiThread(() =>
         {
             Safe(() => { DispatcherConnectionChanged?.Invoke(configuration.Id, isConnected); });
         });
     }
+
+    /// <summary>
+    /// Kept apart so that the background raise does not depend on WPF being loaded.
+    /// </summary>
+    private static void InvokeOnUiThread(Action action) => System.Windows.Application.Current.Dispatcher.Invoke(action);
 
     /// <summary>
     /// Swallows and logs listener exceptions so one faulty subscriber neither kills the broker loop

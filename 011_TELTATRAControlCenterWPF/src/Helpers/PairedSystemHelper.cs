@@ -32,7 +32,7 @@ public static class PairedSystemHelper
     /// </summary>
     private static void TryRefreshSystems()
     {
-        if (Environment.TickCount64 - _lastRefresh > MinRefreshMs)
+        if ((DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond) - _lastRefresh > MinRefreshMs)
         {
             RefreshSystems();
         }
@@ -133,15 +133,15 @@ public static class PairedSystemHelper
                 // always Active.
                 if (primary != null)
                 {
-                    _pairedSystems.Remove(primary.Name, out PairedSystemDetails _);
+                    _pairedSystems.TryRemove(primary.Name, out PairedSystemDetails _);
                 }
                 if (secondary != null)
                 {
-                    _pairedSystems.Remove(secondary.Name, out PairedSystemDetails _);
+                    _pairedSystems.TryRemove(secondary.Name, out PairedSystemDetails _);
                 }
             }
         }
-        _lastRefresh = Environment.TickCount64;
+        _lastRefresh = (DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond);
     }
 
     /// <summary>

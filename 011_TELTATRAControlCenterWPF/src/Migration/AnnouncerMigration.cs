@@ -7,7 +7,6 @@ using System.Threading;
 using System.IO;
 using TELTATRA.ControlCenter.WPF.DataRepository.Models;
 using TELTATRA.ControlCenter.WPF.DataRepository.Repositories;
-using TELTATRA.ControlCenter.WPF.DataRepository.Repositories.DatabaseProvider;
 using TELTATRA.ControlCenter.WPF.Resources;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.MessageData;

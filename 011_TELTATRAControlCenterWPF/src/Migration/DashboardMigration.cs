@@ -8,7 +8,6 @@ using TELTATRA.ControlCenter.WPF.Dashboard.Widgets.StaleAlarms;
 using TELTATRA.ControlCenter.WPF.Dashboard.Widgets.StandingAlarms;
 using TELTATRA.ControlCenter.WPF.DataRepository.Models;
 using TELTATRA.ControlCenter.WPF.DataRepository.Repositories;
-using TELTATRA.ControlCenter.WPF.DataRepository.Repositories.DatabaseProvider;
 using TELTATRA.BusinessCore.MessageData;
 
 namespace TELTATRA.ControlCenter.WPF.Migration

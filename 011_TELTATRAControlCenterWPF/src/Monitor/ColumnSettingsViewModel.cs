@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.ControlCenter.WPF.Common;
-using TELTATRA.ControlCenter.WPF.Controls;
 using TELTATRA.ControlCenter.WPF.DataRepository.Models;
 using TELTATRA.ControlCenter.WPF.DataRepository.Repositories;
 using TELTATRA.ControlCenter.WPF.Enums;

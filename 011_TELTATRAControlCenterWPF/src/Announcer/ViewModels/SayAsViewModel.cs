@@ -10,10 +10,10 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Input;
 using TELTATRA.ControlCenter.WPF.Announcer.Helpers;
-using TELTATRA.ControlCenter.WPF.Communication;
 using TELTATRA.ControlCenter.WPF.DataRepository.Models;
 using TELTATRA.ControlCenter.WPF.DataRepository.Repositories;
 using TELTATRA.ControlCenter.WPF.Helpers;
+using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.ControlCenter.WPF.Resources;
 using Telerik.Windows.Controls;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
@@ -100,6 +100,17 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.ViewModels
         /// Export Say As Item command
         /// </summary>
         public ICommand ExportCommand => new DelegateCommand(o => { Export(); });
+        #endregion
+
+        #region Constructors
+
+        public SayAsViewModel()
+        {
+            SayAsRepository = new SayAsRepository();
+            _openFileDialog = new OpenFileDialog { Filter = "CSV (*.csv)|*.csv", DefaultExt = "csv" };
+            _saveFileDialog = new SaveFileDialog { Filter = "CSV (*.csv)|*.csv", DefaultExt = "csv", FileName = "SayAs.csv" };
+        }
+
         #endregion
 
         #region Methods
@@ -338,7 +349,7 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.ViewModels
             {
                 // FileMode.Open throws FileNotFoundException, an IOException, if the file vanished
                 // after it was picked; that case is shown as an error dialog.
-                await using FileStream file = File.Open(filePath, FileMode.Open);
+                using FileStream file = File.Open(filePath, FileMode.Open);
                 await Import(file);
             }
             catch (IOException exception)
@@ -518,7 +529,7 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.ViewModels
             try
             {
                 // StreamWriter overwrites an existing file and uses UTF-8 encoding.
-                await using StreamWriter streamWriter = new StreamWriter(filePath);
+                using StreamWriter streamWriter = new StreamWriter(filePath);
                 await streamWriter.WriteAsync(stringBuilder.ToString());
                 return true;
             }

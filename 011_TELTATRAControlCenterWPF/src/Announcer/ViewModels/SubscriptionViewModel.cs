@@ -13,10 +13,12 @@ using TELTATRA.BusinessCore.DTOs;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.BusinessCore.Interfaces.Services;
 using TELTATRA.ControlCenter.WPF.AlarmSubscription;
+using Subscription = TELTATRA.ControlCenter.WPF.DataRepository.Models.Subscription;
 using TELTATRA.ControlCenter.WPF.Configuration;
 using TELTATRA.ControlCenter.WPF.DataRepository.Models;
 using TELTATRA.ControlCenter.WPF.DataRepository.Repositories;
 using TELTATRA.ControlCenter.WPF.Helpers;
+using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.ControlCenter.WPF.Resources;
 
 namespace TELTATRA.ControlCenter.WPF.Announcer.ViewModels

@@ -7,19 +7,6 @@
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
-using TELTATRA.BusinessCore;
-using TELTATRA.BusinessCore.Models.Core;
-using TELTATRA.BusinessCore.Models.DB.Tables;
-using TELTATRA.BusinessCore.Tables.DbReadersWriters;
-using TELTATRA.Contracts.BCO.ExceptionHandling;
-using TELTATRA.Contracts.BCO.GlobalHelpers;
-using TELTATRA.Contracts.BCO.ImageConversion;
-using TELTATRA.Contracts.DCO.Addressbook;
-using TELTATRA.Contracts.DCO.CoreModels;
-using TELTATRA.Contracts.DCO.Incidents;
-using TELTATRA.ControlCenter.WPF.Windows;
-using TELTATRA.Extensions;
-using TELTATRA.StringResource;
 
 namespace TELTATRA.ControlCenter.WPF.Helpers.XlReporterHelpers;
 public record Request

@@ -7,18 +7,6 @@ using System.Text.Json.Nodes;
 using System.Windows;
 using System.Windows.Forms;
 
-using TELTATRA.ControlCenter.WPF.Windows;
-using TELTATRA.Contracts.DCO.CoreModels;
-using TELTATRA.BusinessCore;
-using TELTATRA.BusinessCore.Models.Core;
-using TELTATRA.Contracts.BCO.ExceptionHandling;
-using TELTATRA.BusinessCore.Tables.DbReadersWriters;
-using TELTATRA.BusinessCore.Models.DB.Tables;
-using TELTATRA.Contracts.DCO.Incidents;
-using TELTATRA.Contracts.DCO.Addressbook;
-using TELTATRA.BusinessCore.CrossWindowTasks;
-using TELTATRA.Contracts.BCO.GlobalHelpers;
-using TELTATRA.Contracts.BCO.ImageConversion;
 
 using NAudio.Wave;
 using TELTATRA.Extensions;

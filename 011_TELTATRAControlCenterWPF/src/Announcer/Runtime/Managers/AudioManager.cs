@@ -202,7 +202,7 @@ public class AudioManager : IAudioManager
         _playbacks.AddOrUpdate(playId, player, (id, old) => player);
         player.Play();
         var played = await playbackCompletion.Task;
-        _playbacks.Remove(playId, out _);
+        _playbacks.TryRemove(playId, out _);
         return played;
     }
 
@@ -232,7 +232,7 @@ public class AudioManager : IAudioManager
         SetSettings(synthesizer, settings);
         // The text is escaped before it goes into SSML. Otherwise comparison signs and ampersands
         // would break the markup or be dropped.
-        var ssml = SsmlHelper.GetSsml(CleanupText(text), synthesizer.Voice);
+        var ssml = TELTATRA.Core.WPF.Helpers.SsmlHelper.GetSsml(CleanupText(text), synthesizer.Voice);
         Logger.Log(level: LogType.INFO, message: $"SSML Text to announce {ssml}");
         var ms = new MemoryStream();
         synthesizer.SetOutputToWaveStream(ms);
@@ -367,6 +367,6 @@ public class AudioManager : IAudioManager
         public Stream Stream { get; }
         public IWaveProvider WaveProvider { get; }
 
-        public async ValueTask DisposeAsync() => await Stream.DisposeAsync();
+        public ValueTask DisposeAsync() { Stream.Dispose(); return default; }
     }
 }

@@ -44,8 +44,20 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AlarmFloods
             var end = DateTime.Now;
             var start = end.Add(Configuration.StartTimeAgo);
             var filter = context.Strategies.Where(x => x.StartTime > start && x.StartTime <= end).Select( y => y.StartTime).ToList();
+            _value = CountFloodIntervals(filter, start, Configuration.StartTimeAgo, Configuration.Operators);
+
+            RaisePropertyChanged(nameof(Value));
+            RaisePropertyChanged(nameof(SystemName));
+        }
+
+        /// <summary>
+        /// The ten-minute intervals from start over the range in which the alarms that started
+        /// outnumber the operators.
+        /// </summary>
+        internal static int CountFloodIntervals(List<DateTime> filter, DateTime start, TimeSpan startTimeAgo, int operators)
+        {
             // One slot per ten-minute interval. For the 30-day range that is 43200 / 10 = 4320.
-            var numIntevalsInRange = (int)Math.Abs(Configuration.StartTimeAgo.TotalMinutes) / 10;
+            var numIntevalsInRange = (int)Math.Abs(startTimeAgo.TotalMinutes) / 10;
 
             // Floors to a ten-minute boundary so each slot's start equals a grouping key.
             start = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute / 10 * 10, 0);
@@ -60,15 +72,12 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AlarmFloods
                     var intervalStart = start.AddMinutes(i * 10);
                     // Intervals with no alarms read as 0 and never count as floods.
                     alarmsGroupedByInterval.TryGetValue(intervalStart, out var alarmCount);
-                    return (double)alarmCount / Configuration.Operators;
+                    return (double)alarmCount / operators;
                 })
                 .Where(ratio => ratio > 1)
                 .Count();
 
-            _value = intervalsAboveAverageLoad;
-
-            RaisePropertyChanged(nameof(Value));
-            RaisePropertyChanged(nameof(SystemName));
+            return intervalsAboveAverageLoad;
         }
     }
 }

@@ -45,8 +45,20 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AverageAlarmsPerHourDurin
             var end = DateTime.Now;
             var start = end.Add(Configuration.StartTimeAgo);
             var filter = context.Strategies.Where(x => x.StartTime > start && x.StartTime <= end).Select(y => y.StartTime).ToList();
+            _value = AverageDuringFlood(filter, start, end, Configuration.StartTimeAgo, Configuration.Operators);
+
+            RaisePropertyChanged(nameof(Value));
+            RaisePropertyChanged(nameof(SystemName));
+        }
+
+        /// <summary>
+        /// Alarms per hour from start to end, counting only the ten-minute intervals in flood
+        /// (more alarms than operators), rounded to one decimal.
+        /// </summary>
+        internal static string AverageDuringFlood(List<DateTime> filter, DateTime start, DateTime end, TimeSpan startTimeAgo, int operators)
+        {
             // With a negative StartTimeAgo of -7 days this gives 10080 / 10 = 1008 intervals.
-            var numIntevalsInRange = (int)Math.Abs(Configuration.StartTimeAgo.TotalMinutes) / 10;
+            var numIntevalsInRange = (int)Math.Abs(startTimeAgo.TotalMinutes) / 10;
 
             // Flooring to the ten-minute mark makes the interval keys line up with the bucket
             // keys. It also stretches the hour span below by up to ten minutes.
@@ -63,16 +75,13 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AverageAlarmsPerHourDurin
                     alarmsGroupedByInterval.TryGetValue(intervalStart, out var alarmCount);
                     // Ratio of alarms to operators. A value of exactly 1 counts as neither flood
                     // nor non-flood in these tiles.
-                    var fraction = (double)alarmCount / Configuration.Operators;
+                    var fraction = (double)alarmCount / operators;
                     return new { Fraction = fraction, AlarmCount = alarmCount };
                 })
                 .Where(a => a.Fraction > 1)
                 .Sum(a => a.AlarmCount) / ((end - start).TotalHours);
 
-            _value = Math.Round(intervalsAboveAverageLoad, 1).ToString();
-
-            RaisePropertyChanged(nameof(Value));
-            RaisePropertyChanged(nameof(SystemName));
+            return Math.Round(intervalsAboveAverageLoad, 1).ToString();
         }
     }
 }

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using TELTATRA.BusinessCore.Managers;
 using TELTATRA.ControlCenter.WPF.Dashboard.Infastructure;
 using TELTATRA.ControlCenter.WPF.DataRepository.Models;
 using TELTATRA.ControlCenter.WPF.Monitor;
 using TELTATRA.ControlCenter.WPF.Resources;
-using TELTATRA.Protos.Contract;
 using Telerik.Windows.Controls;
 
 namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.CurrentAlarmCounts

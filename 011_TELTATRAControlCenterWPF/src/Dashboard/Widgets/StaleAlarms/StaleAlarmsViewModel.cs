@@ -37,7 +37,7 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.StaleAlarms
                 // One timestamp is used for both the period bound and the 24-hour age test, so
                 // every row is judged against the same instant.
                 var endTime = DateTime.Now;
-                var startTime = endTime.Add(-this.Configuration.StartTimeAgo);
+                var startTime = StartTime(endTime, this.Configuration.StartTimeAgo);
                 // The first set holds strategies whose states are all Urgent or Lated, that are at
                 // least 24 hours old and not archivable. The second holds strategies whose
                 // earliest Flood or Inactive state came 24 or more hours after they started.
@@ -59,5 +59,10 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.StaleAlarms
                 this.RaisePropertyChanged(nameof(SystemName));
             }
         }
+
+        /// <summary>
+        /// The start of the period that ends at endTime; startTimeAgo is negative (-1, -7 or -30 days).
+        /// </summary>
+        internal static DateTime StartTime(DateTime endTime, TimeSpan startTimeAgo) => endTime.Add(startTimeAgo);
     }
 }

@@ -49,13 +49,25 @@ public class TopTenContributorsViewModel : ConfiguredWidgetBase<TopTenContributo
         // from a week before now up to now.
         var startTime = endTime.Add(Configuration.StartTimeAgo);
         
+        _value = TopTen(context.Strategies, context.Alarms, startTime, endTime);
+        RaisePropertyChanged(nameof(Value));
+
+        RaisePropertyChanged(nameof(SystemName));
+    }
+
+    /// <summary>
+    /// The ten alarms (by full identity) with the most strategies started in the window, as
+    /// "AlarmName count", padded to ten rows.
+    /// </summary>
+    internal static List<string> TopTen(IQueryable<Strategy> strategies, IQueryable<Alarm> alarms, DateTime startTime, DateTime endTime)
+    {
         List<string> values = new List<string>();
 
         // Counts strategies, not alarms, started in the window (start excluded, end included),
         // grouped by the alarm's full identity; rows that tie at the cut-off of ten come in no set
         // order.
-        var strategiesCounts = (from strategy in context.Strategies
-                                join alarm in context.Alarms on strategy.AlarmId equals alarm.Id
+        var strategiesCounts = (from strategy in strategies
+                                join alarm in alarms on strategy.AlarmId equals alarm.Id
                                 where strategy.StartTime > startTime && strategy.StartTime <= endTime
                                 select new { Strategy = strategy, Alarm = alarm })
             .Select(a => new { a.Strategy, a.Alarm })
@@ -86,11 +98,7 @@ public class TopTenContributorsViewModel : ConfiguredWidgetBase<TopTenContributo
         {
             values.Add("--- 0");
         }
-
-        _value = values;
-        RaisePropertyChanged(nameof(Value));
-
-        RaisePropertyChanged(nameof(SystemName));
+        return values;
     }
 
     #endregion Methods

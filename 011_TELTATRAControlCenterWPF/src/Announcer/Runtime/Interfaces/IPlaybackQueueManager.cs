@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using TELTATRA.BusinessCore.Interfaces;
+using TELTATRA.ControlCenter.WPF.AlarmSubscription;
+
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Interfaces
+{
+    public interface IPlaybackQueueManager
+    {
+        ConcurrentDictionary<string, IAnnouncement> Queue { get; }
+        ILogger Logger { get; set; }
+        void ClearEntireQueue();
+        void ClearDispatcherQueue(Guid dispatcherItemId);
+        void AddOrUpdate(Broadcast broadcast);
+        void RemoveEvent(string alarmLifetimeId);
+        void RemoveEvents(string linkName, Guid DispatcherItemId);
+        void DispatcherStandByModeUpdated(bool requestIsInStandby, List<Broadcast> requestBroadcasts);
+    }
+}

@@ -1,0 +1,8 @@
+using TELTATRA.ControlCenter.WPF.DataRepository.Models;
+
+namespace TELTATRA.ControlCenter.WPF.DataRepository.Interfaces
+{
+    public interface IAudioRepository : IBaseRepository<AudioSettings>
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.Reflection;
+using LiteDB;
+using TELTATRA.ControlCenter.WPF.DataRepository.Repositories;
+
+namespace TELTATRA.ControlCenter.Tests
+{
+    /// <summary>
+    /// Points DatabaseProvider at a fresh ControlCenter.db in a temp folder for one test.
+    /// </summary>
+    public sealed class TempDatabase : IDisposable
+    {
+        public TempDatabase()
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "cc-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            Database = new LiteDatabase($"Filename={Path.Combine(Folder, "ControlCenter.db")}; Connection=shared");
+            SetDatabase(Database);
+        }
+
+        public string Folder { get; }
+
+        public LiteDatabase Database { get; }
+
+        private static void SetDatabase(LiteDatabase database) =>
+            typeof(DatabaseProvider).GetProperty(nameof(DatabaseProvider.ControlCenterDatabase), BindingFlags.Public | BindingFlags.Static)
+                .GetSetMethod(true).Invoke(null, new object[] { database });
+
+        public void Dispose()
+        {
+            SetDatabase(null);
+            Database.Dispose();
+            Directory.Delete(Folder, true);
+        }
+    }
+}
