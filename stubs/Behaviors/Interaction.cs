@@ -22,7 +22,7 @@ namespace Microsoft.Xaml.Behaviors
         }
     }
 
-    /// <summary>The behaviours of one object; adding one attaches it, removing one detaches it.</summary>
+    /// <summary>The behaviours of one object; adding one attaches it.</summary>
     public sealed class BehaviorCollection : Collection<Behavior>
     {
         internal BehaviorCollection(DependencyObject associatedObject)
@@ -36,28 +36,6 @@ namespace Microsoft.Xaml.Behaviors
         {
             base.InsertItem(index, item);
             item.Attach(AssociatedObject);
-        }
-
-        protected override void SetItem(int index, Behavior item)
-        {
-            this[index].Detach();
-            base.SetItem(index, item);
-            item.Attach(AssociatedObject);
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            this[index].Detach();
-            base.RemoveItem(index);
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (var behavior in this)
-            {
-                behavior.Detach();
-            }
-            base.ClearItems();
         }
     }
 }

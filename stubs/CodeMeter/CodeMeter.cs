@@ -69,12 +69,13 @@ namespace CodeMeter
     /// <summary>Opens the licence entry for a firm and product code. No runtime answers, so none is found.</summary>
     public HCMSysEntry CmAccess2(CmAccessOption option, CmAccess2 access) => null;
 
-    /// <summary>Information on an opened entry; there is none without an entry.</summary>
-    public object CmGetInfo(HCMSysEntry entry, CmGetInfoOption option) => entry == null ? null : new CmBoxEntry2();
+    /// <summary>Information on an opened entry: no runtime answers, so there is none.</summary>
+    public object CmGetInfo(HCMSysEntry entry, CmGetInfoOption option) => null;
 
-    /// <summary>Encrypts with the entry's key; returns 0 (failure) without an entry.</summary>
-    public int CmCrypt2(HCMSysEntry entry, CmCryptOption option, CmCrypt2 crypt, byte[] data) => entry == null ? 0 : data.Length;
+    /// <summary>Encrypts with the entry's key: no runtime answers, so it returns 0 (failure).</summary>
+    public int CmCrypt2(HCMSysEntry entry, CmCryptOption option, CmCrypt2 crypt, byte[] data) => 0;
 
-    public int CmRelease(HCMSysEntry entry) => entry == null ? 0 : 1;
+    /// <summary>Releases an entry: no runtime answers, so it returns 0 (failure).</summary>
+    public int CmRelease(HCMSysEntry entry) => 0;
   }
 }

@@ -16,9 +16,6 @@ namespace Csla.Xaml
 
     public class ExecuteEventArgs : EventArgs
     {
-        public FrameworkElement TriggerSource { get; set; }
-        public object MethodParameter { get; set; }
-        public object TriggerParameter { get; set; }
     }
 
     public class ViewModel<T> : DependencyObject, INotifyPropertyChanged, IViewModel
@@ -170,8 +167,6 @@ namespace Csla.Xaml
                 SetProperties();
             }
         }
-
-        protected Task<T> RefreshAsync(Func<Task<T>> factory) => RefreshAsync<T>(factory);
 
         /// <summary>Throws away the model's changes when the view model manages its lifetime.</summary>
         protected virtual void DoCancel()

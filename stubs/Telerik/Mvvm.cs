@@ -65,8 +65,6 @@ namespace Telerik.Windows.Controls
         public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter);
 
         public void Execute(object parameter) => _execute(parameter);
-
-        public void InvalidateCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public enum DropPosition

@@ -15,7 +15,6 @@ namespace TELTATRA.BusinessCore.Enumerations
         // Names the callers use
         Unknown = 3,
         Event = 4,
-        Ack = 5,
         DeclarativeCondition = 6
     }
 }

@@ -91,7 +91,6 @@ namespace Csla.Core
     internal interface IRuleHost
     {
         object ReadValue(IPropertyInfo propertyInfo);
-        void LoadRuleOutput(IPropertyInfo propertyInfo, object value);
         void RulesCompleted(IEnumerable<string> propertyNames);
         void RuleBusyChanged(string propertyName, bool busy);
         void InvokeAddBusinessRules();

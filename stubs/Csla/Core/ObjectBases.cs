@@ -331,12 +331,6 @@ namespace Csla.Core
 
         object IRuleHost.ReadValue(IPropertyInfo propertyInfo) => ReadValue(propertyInfo);
 
-        void IRuleHost.LoadRuleOutput(IPropertyInfo propertyInfo, object value)
-        {
-            LoadValue(propertyInfo, value);
-            OnPropertyChanged(propertyInfo.Name);
-        }
-
         void IRuleHost.RulesCompleted(IEnumerable<string> propertyNames)
         {
             foreach (var name in propertyNames) OnPropertyChanged(name);
@@ -519,12 +513,6 @@ namespace Csla
         public virtual T Clone() => (T)ObjectCloner.Clone(this);
 
         object IRuleHost.ReadValue(IPropertyInfo propertyInfo) => ReadValue(propertyInfo);
-
-        void IRuleHost.LoadRuleOutput(IPropertyInfo propertyInfo, object value)
-        {
-            LoadValue(propertyInfo, value);
-            OnPropertyChanged(propertyInfo.Name);
-        }
 
         void IRuleHost.RulesCompleted(IEnumerable<string> propertyNames)
         {

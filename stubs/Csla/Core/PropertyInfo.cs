@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using System.Threading.Tasks;
 using Csla.Core;
 using Csla.Core.FieldManager;
 
@@ -184,12 +183,6 @@ namespace Csla.Core.FieldManager
         {
             foreach (var child in GetChildren())
                 DataPortal.UpdateChild(child, parameters);
-        }
-
-        public async Task UpdateChildrenAsync(params object[] parameters)
-        {
-            foreach (var child in GetChildren())
-                await DataPortal.UpdateChildAsync(child, parameters);
         }
 
         internal object GetValue(IPropertyInfo propertyInfo) =>

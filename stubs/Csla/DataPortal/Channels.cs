@@ -4,7 +4,6 @@
 // the local data portal.
 using System;
 using System.Runtime.Serialization;
-using System.Security.Principal;
 using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
@@ -19,14 +18,6 @@ namespace Csla.Server
     [Serializable]
     public class DataPortalContext
     {
-        public DataPortalContext(IPrincipal principal, bool isRemotePortal)
-        {
-            Principal = principal;
-            IsRemotePortal = isRemotePortal;
-        }
-
-        public IPrincipal Principal { get; }
-        public bool IsRemotePortal { get; }
     }
 
     [Serializable]
@@ -182,17 +173,7 @@ namespace Csla.Server.Hosts.HttpChannel
     [Serializable]
     public class HttpErrorInfo
     {
-        public HttpErrorInfo(Exception ex)
-        {
-            Message = ex.Message;
-            ExceptionTypeName = ex.GetType().FullName;
-            StackTrace = ex.StackTrace;
-            if (ex.InnerException != null) InnerError = new HttpErrorInfo(ex.InnerException);
-        }
-
         public string Message { get; set; }
-        public string ExceptionTypeName { get; set; }
-        public string StackTrace { get; set; }
         public HttpErrorInfo InnerError { get; set; }
     }
 
@@ -278,14 +259,6 @@ namespace Csla.Channels.Grpc
     /// <summary>Base of gRPC data portal proxies (none is used here: the data portal runs locally).</summary>
     public class GrpcProxy
     {
-        public GrpcProxy() { }
-
-        public GrpcProxy(string dataPortalUrl)
-        {
-            DataPortalUrl = dataPortalUrl;
-        }
-
-        public string DataPortalUrl { get; }
     }
 
     /// <summary>The data portal's gRPC request: field 1 the serialized request, field 2 the operation.</summary>

@@ -165,8 +165,6 @@ namespace Csla
 
         public static T FetchChild<T>(params object[] parameters) => (T)FetchObject(typeof(T), parameters, true).GetAwaiter().GetResult();
 
-        public static async Task<T> FetchChildAsync<T>(params object[] parameters) => (T)await FetchObject(typeof(T), parameters, true);
-
         public static void UpdateChild(object child, params object[] parameters) => UpdateChildAsync(child, parameters).GetAwaiter().GetResult();
 
         /// <summary>Deletes, inserts or updates a child object (or every item of a child list) as its status asks.</summary>

@@ -47,17 +47,12 @@ namespace Csla.Rules
         object Target { get; }
         IBusinessRuleBase Rule { get; }
         Dictionary<IPropertyInfo, object> InputPropertyValues { get; }
-        Dictionary<IPropertyInfo, object> OutputPropertyValues { get; }
         List<RuleResult> Results { get; }
         void AddErrorResult(string description);
         void AddErrorResult(string description, bool stopProcessing);
         void AddErrorResult(IPropertyInfo property, string description);
-        void AddWarningResult(string description);
         void AddWarningResult(IPropertyInfo property, string description);
-        void AddInformationResult(string description);
         void AddInformationResult(IPropertyInfo property, string description);
-        void AddSuccessResult(bool stopProcessing);
-        void AddOutValue(IPropertyInfo property, object value);
         void Complete();
     }
 
@@ -134,14 +129,6 @@ namespace Csla.Rules
 
     public class RuleResult
     {
-        public RuleResult(string ruleName, IPropertyInfo property)
-        {
-            RuleName = ruleName;
-            PrimaryProperty = property;
-            Success = true;
-            Severity = RuleSeverity.Success;
-        }
-
         public RuleResult(string ruleName, IPropertyInfo property, string description)
         {
             RuleName = ruleName;
@@ -175,7 +162,6 @@ namespace Csla.Rules
         public object Target { get; }
         public IBusinessRuleBase Rule { get; }
         public Dictionary<IPropertyInfo, object> InputPropertyValues { get; }
-        public Dictionary<IPropertyInfo, object> OutputPropertyValues { get; } = new Dictionary<IPropertyInfo, object>();
         public List<RuleResult> Results { get; } = new List<RuleResult>();
 
         private void Add(IPropertyInfo property, string description, RuleSeverity severity, bool stopProcessing)
@@ -187,17 +173,8 @@ namespace Csla.Rules
         public void AddErrorResult(string description) => Add(Rule.PrimaryProperty, description, RuleSeverity.Error, false);
         public void AddErrorResult(string description, bool stopProcessing) => Add(Rule.PrimaryProperty, description, RuleSeverity.Error, stopProcessing);
         public void AddErrorResult(IPropertyInfo property, string description) => Add(property, description, RuleSeverity.Error, false);
-        public void AddWarningResult(string description) => Add(Rule.PrimaryProperty, description, RuleSeverity.Warning, false);
         public void AddWarningResult(IPropertyInfo property, string description) => Add(property, description, RuleSeverity.Warning, false);
-        public void AddInformationResult(string description) => Add(Rule.PrimaryProperty, description, RuleSeverity.Information, false);
         public void AddInformationResult(IPropertyInfo property, string description) => Add(property, description, RuleSeverity.Information, false);
-
-        public void AddSuccessResult(bool stopProcessing)
-        {
-            lock (Results) Results.Add(new RuleResult(Rule.RuleName, Rule.PrimaryProperty) { StopProcessing = stopProcessing });
-        }
-
-        public void AddOutValue(IPropertyInfo property, object value) => OutputPropertyValues[property] = value;
 
         /// <summary>Ends the rule: its results are applied to the object. Later calls do nothing.</summary>
         public void Complete()
@@ -223,8 +200,6 @@ namespace Csla.Rules
     public class BrokenRulesCollection : ObservableCollection<BrokenRule>
     {
         public int ErrorCount => this.Count(r => r.Severity == RuleSeverity.Error);
-        public int WarningCount => this.Count(r => r.Severity == RuleSeverity.Warning);
-        public int InformationCount => this.Count(r => r.Severity == RuleSeverity.Information);
 
         public override string ToString() => string.Join(Environment.NewLine, this.Select(r => r.Description));
     }
@@ -369,7 +344,7 @@ namespace Csla.Rules
             var finished = false;
             var context = new RuleContext(target, rule, inputs, ctx =>
             {
-                var names = Apply(target, ruleId, ctx);
+                var names = Apply(ruleId, ctx);
                 finished = true;
                 if (!isAsync)
                 {
@@ -420,8 +395,8 @@ namespace Csla.Rules
             context.Complete();
         }
 
-        /// <summary>Replaces the rule's broken rules by its new results and loads its out values.</summary>
-        private List<string> Apply(IRuleHost target, int ruleId, RuleContext context)
+        /// <summary>Replaces the rule's broken rules by its new results.</summary>
+        private List<string> Apply(int ruleId, RuleContext context)
         {
             var rule = context.Rule;
             var names = new List<string>();
@@ -448,12 +423,6 @@ namespace Csla.Rules
                     });
                     if (property != null) names.Add(property.Name);
                 }
-            }
-
-            foreach (var output in context.OutputPropertyValues)
-            {
-                target.LoadRuleOutput(output.Key, output.Value);
-                names.Add(output.Key.Name);
             }
             return names.Distinct().ToList();
         }
