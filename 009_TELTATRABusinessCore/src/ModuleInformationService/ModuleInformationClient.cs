@@ -5,7 +5,7 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using TELTATRA.BusinessCore.Enumerations;
 using TELTATRA.BusinessCore.Helpers;
-using TELTATRA.BusinessCore.Resources;
+using TELTATRA.StringResourceCore.Resources;
 namespace TELTATRA.BusinessCore.ModuleInformationService {
     
     

@@ -4,8 +4,9 @@ using System.Threading.Tasks;
 
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Interfaces;
+using TELTATRA.BusinessCore.Interfaces.Services;
 using TELTATRA.BusinessCore.MessageData;
-using TELTATRA.BusinessCore.Resources;
+using TELTATRA.StringResourceCore.Resources;
 
 
 namespace TELTATRA.BusinessCore.Service_Reference_Extensions

@@ -7,7 +7,7 @@ using TELTATRA.BusinessCore.MessageData;
 namespace TELTATRA.BusinessCore.DTOs
 {
     [Serializable, DataContract]
-    public class ModuleUiComponentDto: CslaDto<ModuleUiComponentDto>
+    public class ModuleUiComponentDto: CslaDto<ModuleUiComponentDto>, IModuleUIComponentDto
     {
         public static PropertyInfo<ModuleInformation> ModuleInformationProperty { get; } =
             RegisterProperty<ModuleInformation>("ModuleInformation");

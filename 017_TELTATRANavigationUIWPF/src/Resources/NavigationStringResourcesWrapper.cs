@@ -1,3 +1,5 @@
+using TELTATRA.Navigation.Strings.Resources;
+
 namespace TELTATRA.Navigation.UI.WPF.Resources {
     /// <summary>
     /// Provides unobfusticated access to common string resources.
