@@ -304,7 +304,7 @@ namespace TELTATRA.Navigation.UI.WPF
 		{
 			var logger = new RuntimeLogger();
 			var lockFactory = new AsyncLockFactory();
-			return new Endpoint(information, lockFactory, AppSettings, new CertificateManager(lockFactory, new CryptoHelper(), logger), logger, null, AppSettings.IsSecure);
+			return new Endpoint(information, lockFactory, AppSettings, new CertificateManager(lockFactory, new CryptoHelper(), logger), logger, null, LaunchInfoProvider.LaunchEndpoint.IsSecured);
 		}
 
 		private static string GetFileName(string path)

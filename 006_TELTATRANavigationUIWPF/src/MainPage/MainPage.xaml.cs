@@ -101,7 +101,7 @@ namespace TELTATRA.Navigation.UI.WPF.MainPage
 
         private void HandleStartupCompleted(object sender, EventArgs e)
         {
-            ((Storyboard) FindResource("StartupCompleted"))?.Begin();
+            ((Storyboard) FindResource("StartupCompleted"))?.Begin(this);
             UpdatePatentVisibility(Visibility.Visible);
         }
 

@@ -172,7 +172,11 @@ public abstract class CollectionEditor<TObjectViewModel, TObject, TObjectCollect
         DeleteButton.Click += DeleteButtonClickHandler;
         ImportButton.Click += ImportButtonClick;
         CopyButton.Click += CopyButtonClick;
-        ContentControl.ConfigureButtonTemplate.Click += ConfigureButtonClick;
+        // the left templates have no configure button
+        if (ContentControl.ConfigureButtonTemplate != null)
+        {
+            ContentControl.ConfigureButtonTemplate.Click += ConfigureButtonClick;
+        }
         ContentControl.Collapse.Click += HandleCollapse;
         if (DisplayType != DisplayLocationType.Center)
         {
@@ -657,7 +661,7 @@ public abstract class CollectionEditor<TObjectViewModel, TObject, TObjectCollect
                 {
                     OnModelChanging();
                     DeleteButton.IsEnabled = false;
-                    ContentControl.ConfigureButtonTemplate.IsEnabled = false;
+                    ContentControl.ConfigureButtonTemplate?.SetValue(IsEnabledProperty, false);
                     _isMultiDeleteMode = false;
                     ObjectViewModel = default;
                     OnModelChanged();
@@ -667,7 +671,7 @@ public abstract class CollectionEditor<TObjectViewModel, TObject, TObjectCollect
             case 1:
                 {
                     _isMultiDeleteMode = false;
-                    ContentControl.ConfigureButtonTemplate.IsEnabled = true;
+                    ContentControl.ConfigureButtonTemplate?.SetValue(IsEnabledProperty, true);
                     if (DisplayType != DisplayLocationType.Center)
                     {
                         await DisplaySelectedItem();
@@ -692,7 +696,7 @@ public abstract class CollectionEditor<TObjectViewModel, TObject, TObjectCollect
                     ObjectViewModel = default;
                     OnModelChanged();
                     DeleteButton.IsEnabled = CollectionSelector.GetSelection().All(x => x.IsVersion3() != true);
-                    ContentControl.ConfigureButtonTemplate.IsEnabled = false;
+                    ContentControl.ConfigureButtonTemplate?.SetValue(IsEnabledProperty, false);
                 }
                 break;
         }
