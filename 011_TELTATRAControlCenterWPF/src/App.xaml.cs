@@ -49,10 +49,11 @@ public partial class App : Application
             .Build();
         ModuleSettings.ServiceProvider = ServiceHost.Services;
 
-        ServiceHost.Services.GetRequiredService<MigrationManager>().MigrateToLatest();
         AnnounceAlarms();
 
         await ServiceHost.StartAsync();
+        // After the start: the first run asks the started DispatcherManager for the log connection string.
+        ServiceHost.Services.GetRequiredService<MigrationManager>().MigrateToLatest();
 
         var cultureCode = await ServiceHost.Services.GetRequiredService<DispatcherManager>().GetSystemCultureCode();
         if (cultureCode.Succeeded && !string.IsNullOrEmpty(cultureCode.Result))

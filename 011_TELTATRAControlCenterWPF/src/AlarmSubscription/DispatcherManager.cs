@@ -250,9 +250,9 @@ namespace TELTATRA.ControlCenter.WPF.AlarmSubscription
         {
             var endpointInvoker = new EndpointInvoker<IDashboardLicenseService>(new DispatcherPortMismatch(navigationKey), _logger);
             var res = await endpointInvoker.TryInvokeAsync(dashboard => dashboard.IsLicensedForDashboard(), dispatcherEndpoint);
-            // Keeps the outer success and error, but takes the value from the inner result. This
-            // assumes res.Result is not null even when the call failed.
-            return new GenericResult<bool>(res) { Result = res.Result.Result };
+            // Keeps the outer success and error, but takes the value from the inner result; a failed
+            // call has none and counts as not licensed.
+            return new GenericResult<bool>(res) { Result = res.Result?.Result ?? false };
         }
 
         /// <summary>

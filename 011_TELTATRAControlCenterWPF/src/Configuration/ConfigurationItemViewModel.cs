@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
+using TELTATRA.BusinessCore.Helpers;
+using TELTATRA.ControlCenter.WPF.AlarmSubscription;
 using TELTATRA.ControlCenter.WPF.DataRepository.Models;
 using TELTATRA.ControlCenter.WPF.DataRepository.Repositories;
 
@@ -22,6 +25,7 @@ namespace TELTATRA.ControlCenter.WPF.Configuration
 
         public override async Task SaveAsync()
         {
+            await FillLogConnectionString(Model);
             var repository = new ConfigurationRepository();
             var configuration = await Task.Run(() => repository.GetDefault().Result) ?? new ConfigurationEdit();
             var stored = configuration.ConfigurationItems.FirstOrDefault(i => i.Id == Model.Id);
@@ -41,6 +45,25 @@ namespace TELTATRA.ControlCenter.WPF.Configuration
             }
 
             IsDirty = false;
+        }
+
+        /// <summary>
+        /// A system saved without a log connection string gets it from its Dispatcher, as the first
+        /// run does; while the Dispatcher cannot be reached it stays empty.
+        /// </summary>
+        internal static async Task FillLogConnectionString(ConfigurationItemEdit model)
+        {
+            var dispatcherManager = ModuleSettings.ServiceProvider?.GetService<DispatcherManager>();
+            if (dispatcherManager == null || !string.IsNullOrEmpty(model.LogConnectionString))
+            {
+                return;
+            }
+
+            var connectionString = await dispatcherManager.GetLogDatabaseConnectionString(model);
+            if (connectionString.Succeeded)
+            {
+                model.LogConnectionString = connectionString.Result;
+            }
         }
 
         private void HandleModelChanged(object sender, EventArgs e) => IsDirty = true;

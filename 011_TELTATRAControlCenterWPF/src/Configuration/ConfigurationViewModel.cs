@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -69,6 +70,16 @@ namespace TELTATRA.ControlCenter.WPF.Configuration
             SelectedItem = Model.ConfigurationItems.FirstOrDefault();
             IsDirty = false;
         }
+
+        public override Task SaveAsync() => ExecuteAsync(async () =>
+        {
+            foreach (var item in Model?.ConfigurationItems.ToList() ?? new List<ConfigurationItemEdit>())
+            {
+                await ConfigurationItemViewModel.FillLogConnectionString(item);
+            }
+
+            Save();
+        });
 
         public override void Save()
         {

@@ -2,11 +2,12 @@
  * Refreshes the selected dashboard's widgets on their own schedules while the page is visible. A
  * DispatcherTimer checks every five seconds. Becoming visible runs one check at once and then
  * starts the timer, and hiding the page stops it. Each tick stops the timer and starts an
- * unawaited background Refresh for every widget whose AutoRefreshInterval in seconds has passed
- * since its LastRefresh. It then restarts the timer in finally, so an exception is logged without
- * ending the cycle.
+ * unawaited licence-checked refresh of every widget whose AutoRefreshInterval in seconds has
+ * passed since its LastRefresh. It then restarts the timer in finally, so an exception is logged
+ * without ending the cycle.
  */
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -59,6 +60,7 @@ public partial class DashboardPage
                 return;
             }
 
+            var dueWidgets = new List<WidgetBase>();
             foreach (var widget in selectedDashboard.Widgets)
             {
                 // Configuration is read by reflection, so only widgets exposing a property with
@@ -74,12 +76,15 @@ public partial class DashboardPage
                 if ((DateTime.Now - widget.LastRefresh).TotalSeconds >= config.AutoRefreshInterval)
                 {
                     // Example: with an interval of 30 and a LastRefresh 32 seconds ago, 32 >= 30,
-                    // so a refresh starts. It is not awaited and the loop moves on at once.
-                    _ = Task.Run(async () =>
-                    {
-                        await widget.Refresh();
-                    });
+                    // so a refresh is due.
+                    dueWidgets.Add(widget);
                 }
+            }
+
+            // The due widgets refresh after their systems' licences are asked; not awaited.
+            if (dueWidgets.Count > 0)
+            {
+                _ = DashboardsContent.RefreshWidgets(dueWidgets);
             }
         }
         catch (Exception ex)

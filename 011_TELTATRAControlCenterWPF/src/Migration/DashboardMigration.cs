@@ -47,6 +47,11 @@ namespace TELTATRA.ControlCenter.WPF.Migration
             CurrentAlarmCountWidget.RowIndex = 1;
             configViewWidgets.Add(CurrentAlarmCountWidget);
 
+            var selectedSystem = new ConfigurationRepository().GetAll().Result.FirstOrDefault()?.ConfigurationItems
+                ?.FirstOrDefault()?.Name;
+            // Each widget reads the system its own configuration names.
+            configViewWidgets.ForEach(widget => widget.WidgetConfiguration.SystemName = selectedSystem);
+
             _dashboardRepository.Save(new DashboardEdit
             {
                 Title = "Default Dashboard",
@@ -54,8 +59,7 @@ namespace TELTATRA.ControlCenter.WPF.Migration
                 ShowInformationToolTip = true,
                 ColorData = new List<WidgetColorListViewData>(),
                 ShowSystems = true,
-                SelectedSystem = new ConfigurationRepository().GetAll().Result.FirstOrDefault()?.ConfigurationItems
-                    ?.FirstOrDefault()?.Name
+                SelectedSystem = selectedSystem
             });
             // The version is set even when Save fails, because the save result is not checked.
             DatabaseProvider.ControlCenterDatabase.UserVersion = MigrationNumber;

@@ -37,6 +37,12 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Infastructure
         [BsonIgnore]
         public abstract string SystemName { get; }
 
+        /// <summary>
+        /// The widget's stored settings, which its configuration view edits.
+        /// </summary>
+        [BsonIgnore]
+        public abstract WidgetConfigurationBase WidgetConfiguration { get; set; }
+
         public bool IsRefreshable { get; set; } = true;
 
         public int RowIndex { get; set; }
@@ -94,5 +100,16 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Infastructure
         public T Configuration { get; set; } = new T();
 
         public override string SystemName => Configuration.SystemName;
+
+        [BsonIgnore]
+        public override WidgetConfigurationBase WidgetConfiguration
+        {
+            get => Configuration;
+            set
+            {
+                Configuration = (T)value;
+                RaisePropertyChanged(nameof(Configuration));
+            }
+        }
     }
 }

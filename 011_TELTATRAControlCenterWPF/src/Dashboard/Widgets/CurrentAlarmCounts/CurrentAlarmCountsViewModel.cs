@@ -39,8 +39,8 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.CurrentAlarmCounts
         {
             ConfigurationItemEdit connection = GetConfiguration(this.Configuration.SystemName);
                 
-            // A system missing from this update leaves the previous counts on screen.
-            if (!systemAlarmCounts.TryGetValue(connection.Name, out AlarmCounts counts))
+            // An unknown system, or one missing from this update, leaves the previous counts on screen.
+            if (connection is null || !systemAlarmCounts.TryGetValue(connection.Name, out AlarmCounts counts))
             {
                 return;
             }
