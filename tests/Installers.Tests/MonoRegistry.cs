@@ -42,7 +42,11 @@ namespace Installers.Tests
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = _folder;
             using (var process = Process.Start(start))
             {
-                process.WaitForExit();
+                if (!process.WaitForExit(60000))
+                {
+                    process.Kill();
+                    throw new TimeoutException(exe + " did not exit within a minute");
+                }
                 return process.ExitCode;
             }
         }

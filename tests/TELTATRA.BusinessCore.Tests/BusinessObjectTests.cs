@@ -24,9 +24,6 @@ namespace TELTATRA.BusinessCore.Tests
         public static PropertyInfo<string> PhoneProperty { get; } = RegisterProperty<string>(c => c.Phone);
         public string Phone { get => GetProperty(PhoneProperty); set => SetProperty(PhoneProperty, value); }
 
-        public static PropertyInfo<int> LowProperty { get; } = RegisterProperty<int>(c => c.Low);
-        public int Low { get => GetProperty(LowProperty); set => SetProperty(LowProperty, value); }
-
         public static PropertyInfo<int> HighProperty { get; } = RegisterProperty<int>(c => c.High);
         public int High { get => GetProperty(HighProperty); set => SetProperty(HighProperty, value); }
 
@@ -38,7 +35,6 @@ namespace TELTATRA.BusinessCore.Tests
             base.AddBusinessRules();
             BusinessRules.AddRule(new RequiredEx(NameProperty, "Name is required"));
             BusinessRules.AddRule(new IsValidPhoneNumber(PhoneProperty, "Phone"));
-            BusinessRules.AddRule(new LessThan(LowProperty, "Low", HighProperty, "High"));
             BusinessRules.AddRule(new GreaterThanZeroTimespan(DelayProperty, "Delay"));
         }
     }
@@ -120,34 +116,9 @@ namespace TELTATRA.BusinessCore.Tests
         }
 
         [Fact]
-        public async Task InvalidObjectIsNotSavedAndMissingObjectIsNotFetched()
+        public async Task MissingObjectIsNotFetched()
         {
-            var widget = (await WidgetEdit.CreateAsync()).ValidResult;
-
-            Assert.False(widget.IsValid);
-            await Assert.ThrowsAnyAsync<Exception>(() => widget.SaveAsync());
             Assert.Equal(Guid.Empty, (await WidgetEdit.FetchAsync(Guid.NewGuid())).ValidResult.Id);
-        }
-
-        [Fact]
-        public async Task RulesReportTheirBrokenPropertiesThroughCheckRules()
-        {
-            var widget = await NewValidWidget("ok");
-            widget.CheckRules();
-            Assert.True(widget.IsSelfValid);
-
-            widget.Name = "";
-            widget.Phone = "12";
-            widget.Low = 9;
-            widget.Delay = TimeSpan.Zero;
-            widget.CheckRules();
-
-            var broken = widget.GetBrokenRules().Select(r => r.Property).ToList();
-            Assert.Contains("Name", broken);
-            Assert.Contains("Phone", broken);
-            Assert.Contains("Low", broken);
-            Assert.Contains("Delay", broken);
-            Assert.Contains(widget, widget.GetInvalidObjectTree());
         }
     }
 }

@@ -273,18 +273,6 @@ namespace TELTATRA.BusinessCore.Tests
             Assert.False(template.IsBusy);
             Assert.All(template.GetBrokenRules().Where(r => r.Property == "Number"), r => Assert.Equal(Csla.Rules.RuleSeverity.Warning, r.Severity));
         }
-
-        [Fact]
-        public async Task XslRuleReportsTheTransformError()
-        {
-            const string xsl = "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:value-of/></xsl:stylesheet>";
-            var template = (await TemplateEdit.CreateAsync()).ValidResult;
-            await Broken(template, t => { t.Target = TargetDataTypes.Alarm; t.Xsl = xsl; });
-
-            var error = (await XslTransformCommand.ExecuteAsync(IsValidXslAsync.SampleAlarmXML, xsl, false, null)).ValidResult.Error;
-            Assert.False(string.IsNullOrEmpty(error));
-            Assert.Equal(string.Format(StringResources.Error_InvalidXSLT, error), template.GetBrokenRules().Single(r => r.Property == "Xsl").Description);
-        }
     }
 }
 

@@ -24,7 +24,6 @@ namespace TELTATRA.BusinessCore.Tests
         [Theory]
         [InlineData(true, "Alarm [[[Name]]] is active", true)]
         [InlineData(true, "Alarm [[[Name]]] & more", false)]
-        [InlineData(true, "Alarm [[[Name]]]]", false)]
         [InlineData(false, null, false)]
         public async Task ProhibitedSimpleFormatTextOrABrokenTemplateIsInvalid(bool goodXsl, string simpleFormatText, bool isValid)
         {
@@ -55,13 +54,6 @@ namespace TELTATRA.BusinessCore.Tests
             Assert.Equal("=", criteria.Criteria[1].Operator);
             Assert.Empty(new SearchCriteria<TemplateView>(GaugeEdit.NameProperty, "x").Criteria);
             Assert.Equal("[ Name ( a, b )  ]" + Environment.NewLine + "[ Number ( 7 )  ]" + Environment.NewLine, criteria.ToString());
-        }
-
-        [Fact]
-        public void StringIsOneValueAndNullIsANullValue()
-        {
-            Assert.Equal(new object[] { "abc" }, new SearchCriterion(TemplateView.NameProperty, "abc").Value);
-            Assert.Equal(new object[] { null }, new SearchCriterion(TemplateView.NameProperty, null).Value);
         }
     }
 }

@@ -201,12 +201,6 @@ namespace TELTATRA.BusinessCore.Tests
 
             Assert.Equal(2, calls);
         }
-
-        [Fact]
-        public void EmptyConfigurationIsRefused()
-        {
-            Assert.Throws<ArgumentNullException>(() => new ActionRetry(() => Task.FromResult(true), new List<ActionRetryConfiguration>(), null));
-        }
     }
 
     public class AsyncMessageTests

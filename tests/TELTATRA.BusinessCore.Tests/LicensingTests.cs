@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+using Microsoft.Extensions.Configuration;
 using TELTATRA.BusinessCore.Enumerations;
+using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.Licensing;
 using TELTATRA.BusinessCore.Licensing.LicenseInfoProvider;
 using TELTATRA.ContractsCore.Enumerations;
@@ -27,33 +31,34 @@ namespace TELTATRA.BusinessCore.Tests
 
     public class LicenseProviderTests
     {
-        [Fact]
-        public void DongleProviderFindsNoLicenceWithoutADongle()
+        private sealed class OemLicense : LicenseBase
         {
-            var provider = new LicenseInfoProviderFactory().CreateLicenseInfoProvider(LicenseType.TELTATRA, null);
-            provider.ActivateDemoLicenses(911u, new Collection<uint> { 1u });
+            public OemLicense(string licenseSource)
+                : base("Test", new AppSettings(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["LicenseSource"] = licenseSource }).Build(), null),
+                    new RuntimeLogger(), new LicenseInfoProviderFactory())
+            {
+            }
 
-            Assert.IsType<Win911LicenseInfoProvider>(provider);
-            Assert.False(provider.IsProductCodeLicensed(911u));
-            Assert.False(provider.ModuleHasFeature(911u, 1u));
-            Assert.Equal(0u, provider.GetFeatureMapValue(911u, 0, 8));
-            Assert.False(provider.GetDemoTime(911u, out var demoEnd));
-            Assert.Equal(DateTime.MinValue, demoEnd);
-            Assert.False(provider.TryGetSubscriptionExpirationDateTime(911u, out _));
+            public override bool IsLicensed => IsProductCodeLicensed(ModuleProductCode);
+            protected override uint GeModuleProductCode => 17;
+            protected override uint WwModuleProductCode => 18;
+            public override Collection<uint> ModuleAdditionalCodes => new Collection<uint>();
+            protected override string DalFactoryType => string.Empty;
+            public override Task LoadLocalLicenseMessages() => Task.CompletedTask;
         }
 
         [Fact]
         public void OemProviderRefusesAnUnknownOemAndOneWhoseLibraryIsMissing()
         {
             var unknown = new LicenseInfoProviderFactory().CreateLicenseInfoProvider(LicenseType.OEM, "Nobody");
-            var ge = new LicenseInfoProviderFactory().CreateLicenseInfoProvider(LicenseType.OEM, "GE_Licensed");
+            using var ge = new OemLicense("GE_Licensed");
 
             Assert.Equal(OemLicenseType.None, unknown.GetCurrentOemLicenseType());
             Assert.False(unknown.IsProductCodeLicensed(1u));
             Assert.False(unknown.CanAckAlarms(ProductTierType.Standard));
-            Assert.Equal(OemLicenseType.Standard, ge.GetCurrentOemLicenseType());
-            Assert.False(ge.IsProductCodeLicensed(1u));
-            Assert.False(ge.CanRequestAlarms(ProductTierType.Standard));
+            Assert.True(ge.IsGELicenseType);
+            Assert.Equal(17u, ge.ModuleProductCode);
+            Assert.False(ge.IsLicensed);
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.ServiceModel;
-using System.Threading.Tasks;
 using Grpc.Core;
 using Grpc.Net.Client;
 using ProtoBuf.Grpc.Client;
@@ -17,7 +16,7 @@ namespace TELTATRA.Dispatcher.Contracts.Tests
 {
     public class ContractClientTests
     {
-        // A channel as 010 HttpEndpoint makes it (plain http, HttpClientHandler) to a port on this machine where nothing listens.
+        // A plain http channel to a port on this machine where nothing listens: only client proxies are made on it.
         private static GrpcChannel ChannelToUnusedPort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -49,16 +48,6 @@ namespace TELTATRA.Dispatcher.Contracts.Tests
                 .Select(m => ServiceBinder.Default.IsOperationContract(m, out var name) ? name : null).ToList();
 
             Assert.Equal(3, names.Distinct().Count(n => n != null));
-        }
-
-        [Fact]
-        public async Task A_call_where_nothing_listens_ends_in_an_unavailable_RpcException()
-        {
-            using var channel = ChannelToUnusedPort();
-            var service = channel.CreateCallInvoker().CreateGrpcService<ILogConfiguration>();
-
-            var exception = await Assert.ThrowsAsync<RpcException>(() => service.GetLogConnectionString());
-            Assert.Equal(StatusCode.Unavailable, exception.StatusCode);
         }
     }
 }

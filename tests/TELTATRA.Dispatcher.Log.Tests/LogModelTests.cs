@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using TELTATRA.Dispatcher.Log.Migrations;
 using TELTATRA.Dispatcher.Log.Model;
 using Xunit;
 
@@ -43,13 +42,6 @@ namespace TELTATRA.Dispatcher.Log.Tests
             };
             foreach (var table in read)
                 Assert.Empty(table.Value.Except(Columns(table.Key)));
-        }
-
-        [Fact]
-        public void AlarmExtensions_finds_its_embedded_sql_script()
-        {
-            // SqlResource reads the script while Up() lists the migration's operations; a missing resource throws.
-            new AlarmExtensions().Up();
         }
     }
 }

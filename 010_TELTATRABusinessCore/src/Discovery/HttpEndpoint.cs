@@ -49,6 +49,16 @@ namespace TELTATRA.BusinessCore.Discovery
         public ModuleInformation Information { get; }
         public virtual GrpcChannel Channel => _channel.Value;
 
+        /// <summary>
+        /// Every gRPC client is made on an invoker from an endpoint, so this runs before any of
+        /// them. The contracts carry System.Version (ModuleInformation, ModuleUiComponentDto),
+        /// which protobuf-net encodes only as a parseable type.
+        /// </summary>
+        static HttpEndpoint()
+        {
+            ProtoBuf.Meta.RuntimeTypeModel.Default.AllowParseableTypes = true;
+        }
+
         public HttpEndpoint(ModuleInformation information,
             IAsyncLockFactory asyncLockFactory,
             IBaseSettings appSettings,
@@ -138,7 +148,7 @@ namespace TELTATRA.BusinessCore.Discovery
             var maxSendMessageSize = _appSettings.TryGetValue("MaxSendMessageSize", 104857600); // 100 MB.
 
             // The scheme has to match the handler built above: https goes with the
-            // client-certificate handler, and http goes with a plain HttpClientHandler.
+            // client-certificate handler, and http goes with a plain WinHttpHandler.
             var newChannel = GrpcChannel.ForAddress($"{(_isSecured ? "https" : "http")}://{Information.Host}",
                 new GrpcChannelOptions
                 {
@@ -179,8 +189,9 @@ namespace TELTATRA.BusinessCore.Discovery
 
         protected virtual async ValueTask<GenericResult<HttpMessageHandler>> CreateHttpMessageHandle(bool isConnectionSecured)
         {
+            // On .NET Framework only WinHttpHandler speaks the HTTP/2 that gRPC needs.
             if (!isConnectionSecured)
-                return new GenericResult<HttpMessageHandler>(new HttpClientHandler());
+                return new GenericResult<HttpMessageHandler>(new WinHttpHandler());
 
             var certificateResult = await GetCertificate();
 
@@ -189,10 +200,10 @@ namespace TELTATRA.BusinessCore.Discovery
 
             // The client presents the loaded certificate. The server's certificate is judged by
             // the certificate manager's callback rather than by default validation.
-            return new GenericResult<HttpMessageHandler>(new HttpClientHandler
+            return new GenericResult<HttpMessageHandler>(new WinHttpHandler
             {
                 ClientCertificates = { certificateResult.Result },
-                ServerCertificateCustomValidationCallback = _certificateManager.ServerCertificateCustomValidationCallback
+                ServerCertificateValidationCallback = _certificateManager.ServerCertificateCustomValidationCallback
             });
         }
 

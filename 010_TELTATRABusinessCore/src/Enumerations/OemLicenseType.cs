@@ -13,7 +13,7 @@ namespace TELTATRA.BusinessCore.Enumerations
 
         // Names the callers use
         Ge = GE,
-        Standard = 3,
-        Expert = 4
+        Standard = GE,
+        Expert = Galleto
     }
 }

@@ -60,7 +60,6 @@ namespace System.Net.Http
     /// </summary>
     internal class SocketsHttpHandler : WinHttpHandler
     {
-        public bool EnableMultipleHttp2Connections { get; set; }
     }
 }
 

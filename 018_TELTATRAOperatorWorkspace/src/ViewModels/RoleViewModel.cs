@@ -15,7 +15,7 @@ namespace TELTATRA.OperatorWorkspace.ViewModels
     {
         #region private fields
         private ObservableCollection<Role> _roles;
-        private List<Role> _selectedRoles;
+        private List<Role> _selectedRoles = new List<Role>();
         #endregion
 
         public ObservableCollection<Role> Roles

@@ -9,8 +9,6 @@ namespace Telerik.Windows.Controls.Navigation
             DependencyProperty.RegisterAttached("AllowTransparency", typeof(bool), typeof(RadWindowInteropHelper),
                 new PropertyMetadata(true));
 
-        public static bool GetAllowTransparency(DependencyObject obj) => (bool)obj.GetValue(AllowTransparencyProperty);
-
         public static void SetAllowTransparency(DependencyObject obj, bool value) => obj.SetValue(AllowTransparencyProperty, value);
     }
 }
