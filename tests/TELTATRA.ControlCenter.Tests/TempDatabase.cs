@@ -29,7 +29,9 @@ namespace TELTATRA.ControlCenter.Tests
 
         public void Dispose()
         {
-            SetDatabase(null);
+            // A save raises the repositories' change event 500 ms later, and its handlers read again: an empty
+            // in-memory database takes those reads, so DatabaseProvider never opens the real ControlCenter.db.
+            SetDatabase(new LiteDatabase(new MemoryStream()));
             Database.Dispose();
             Directory.Delete(Folder, true);
         }

@@ -25,8 +25,6 @@ namespace TELTATRA.ControlCenter.WPF.DataRepository.Repositories
             RepositoryPath = "Filename=" + RepositoryDirectory + @"\ControlCenter.db; Connection=shared; upgrade=true";
 
             _dbCreationLock = new object();
-            // The directory must exist before the database file can be created inside it.
-            CreateRepositoryDirectoryIfNotExist();
         }
 
         private static object _dbCreationLock;
@@ -54,6 +52,8 @@ namespace TELTATRA.ControlCenter.WPF.DataRepository.Repositories
         /// </summary>
         private static LiteDatabase InitializeDatabase()
         {
+            // The directory must exist before the database file can be created inside it.
+            CreateRepositoryDirectoryIfNotExist();
             try
             {
                 return new LiteDatabase(RepositoryPath);
