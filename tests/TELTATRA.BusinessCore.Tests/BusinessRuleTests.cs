@@ -6,14 +6,12 @@ using System.Threading.Tasks;
 using Csla;
 using Microsoft.Extensions.Configuration;
 using TELTATRA.BusinessCore.Business;
-using TELTATRA.BusinessCore.Commands;
 using TELTATRA.BusinessCore.BusinessRules;
 using TELTATRA.BusinessCore.DataAccess;
 using TELTATRA.BusinessCore.DataAccess.Interfaces;
 using TELTATRA.BusinessCore.Enumerations;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.SearchCriteria;
-using TELTATRA.StringResourceCore.Resources;
 using Xunit;
 
 namespace TELTATRA.BusinessCore.Tests
