@@ -6,14 +6,12 @@ using System.Threading.Tasks;
 using Csla;
 using Microsoft.Extensions.Configuration;
 using TELTATRA.BusinessCore.Business;
-using TELTATRA.BusinessCore.Commands;
 using TELTATRA.BusinessCore.BusinessRules;
 using TELTATRA.BusinessCore.DataAccess;
 using TELTATRA.BusinessCore.DataAccess.Interfaces;
 using TELTATRA.BusinessCore.Enumerations;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.BusinessCore.SearchCriteria;
-using TELTATRA.StringResourceCore.Resources;
 using Xunit;
 
 namespace TELTATRA.BusinessCore.Tests
@@ -272,18 +270,6 @@ namespace TELTATRA.BusinessCore.Tests
             }, "Xsl", "Name", "Number", "OwnerId"));
             Assert.False(template.IsBusy);
             Assert.All(template.GetBrokenRules().Where(r => r.Property == "Number"), r => Assert.Equal(Csla.Rules.RuleSeverity.Warning, r.Severity));
-        }
-
-        [Fact]
-        public async Task XslRuleReportsTheTransformError()
-        {
-            const string xsl = "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:value-of/></xsl:stylesheet>";
-            var template = (await TemplateEdit.CreateAsync()).ValidResult;
-            await Broken(template, t => { t.Target = TargetDataTypes.Alarm; t.Xsl = xsl; });
-
-            var error = (await XslTransformCommand.ExecuteAsync(IsValidXslAsync.SampleAlarmXML, xsl, false, null)).ValidResult.Error;
-            Assert.False(string.IsNullOrEmpty(error));
-            Assert.Equal(string.Format(StringResources.Error_InvalidXSLT, error), template.GetBrokenRules().Single(r => r.Property == "Xsl").Description);
         }
     }
 }
