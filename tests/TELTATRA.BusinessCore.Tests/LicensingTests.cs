@@ -59,6 +59,8 @@ namespace TELTATRA.BusinessCore.Tests
             Assert.True(ge.IsGELicenseType);
             Assert.Equal(17u, ge.ModuleProductCode);
             Assert.False(ge.IsLicensed);
+            Assert.False(ge.CanRequestAlarms);
+            Assert.False(ge.CanRequestReports);
         }
 
         [Fact]

@@ -76,8 +76,8 @@ namespace TELTATRA.BusinessCore.Licensing
         public virtual bool IsRedundant => false;
 
         public virtual bool CanAckAlarms => LicenseInfoProvider.CanAckAlarms(ProductTierType);
-        public virtual bool CanRequestAlarms => LicenseInfoProvider.CanAckAlarms(ProductTierType);
-        public virtual bool CanRequestReports => LicenseInfoProvider.CanAckAlarms(ProductTierType);
+        public virtual bool CanRequestAlarms => LicenseInfoProvider.CanRequestAlarms(ProductTierType);
+        public virtual bool CanRequestReports => LicenseInfoProvider.CanRequestReports(ProductTierType);
 
         public virtual bool IsViolated => !string.IsNullOrWhiteSpace(_violationMessages.Value);
 
