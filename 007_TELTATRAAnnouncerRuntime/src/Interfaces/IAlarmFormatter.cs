@@ -1,7 +1,8 @@
-using TELTATRA.Announcer.Runtime.AlarmBroadcasterServiceReference;
-using TELTATRA.Announcer.Runtime.DataRepository.Models;
+using TELTATRA.BusinessCore.MessageData;
+using TELTATRA.ControlCenter.WPF.DataRepository.Interfaces;
+using TELTATRA.ControlCenter.WPF.DataRepository.Models;
 
-namespace TELTATRA.Announcer.Runtime.Interfaces
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Interfaces
 {
     public interface IAlarmFormatter
     {

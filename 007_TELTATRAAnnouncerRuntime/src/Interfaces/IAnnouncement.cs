@@ -1,14 +1,14 @@
 using System;
 using System.Threading.Tasks;
-using TELTATRA.Announcer.Runtime.Models;
-using TELTATRA.Core.WPF.Contracts;
+using TELTATRA.BusinessCore.Interfaces;
+using TELTATRA.ControlCenter.WPF.AlarmSubscription;
 
-namespace TELTATRA.Announcer.Runtime.Interfaces
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Interfaces
 {
     public interface IAnnouncement:IDisposable
     {
         event EventHandler Repeat;
-        AnnouncerBroadcast Broadcast { get; }
+        Broadcast Broadcast { get; }
         bool IsNew { get; }
         bool IsPlayed { get; set; }
         bool IsExpired { get; set; }

@@ -1,9 +1,11 @@
-namespace TELTATRA.Announcer.Runtime.Interfaces
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Interfaces
 {
     using System;
-    using TELTATRA.Announcer.Runtime.DataRepository.Models;
-    using TELTATRA.Announcer.Runtime.Models;
-    using TELTATRA.Core.WPF.Contracts;
+    using TELTATRA.ControlCenter.WPF.Announcer.Enum;
+    using TELTATRA.ControlCenter.WPF.DataRepository.Interfaces;
+    using TELTATRA.ControlCenter.WPF.DataRepository.Models;
+    using TELTATRA.ControlCenter.WPF.Announcer.Runtime.Models;
+    using TELTATRA.BusinessCore.Interfaces;
     using System.Threading.Tasks;
 
     public interface IAudioManager
@@ -12,8 +14,8 @@ namespace TELTATRA.Announcer.Runtime.Interfaces
         AudioSettings RuntimeConfiguration { get; }
         AudioSettings UiConfiguration { get; set; }
         ILogger Logger { get; set; }
-        Playback PlayUiAudio(string text);
-        Task PlayAudio(string text);
+        Playback PlayUiAudio(string data, AudioType audioType);
+        Task PlayAudio(string data, AudioType audioType, int errorRetries = 1);
         void Stop(Guid id);
     }
 }

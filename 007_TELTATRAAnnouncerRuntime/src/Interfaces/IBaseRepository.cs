@@ -1,12 +1,13 @@
-namespace TELTATRA.Announcer.Runtime.Interfaces
+namespace TELTATRA.ControlCenter.WPF.DataRepository.Interfaces
 {
-    using TELTATRA.Announcer.Runtime.DataRepository.Models;
+    using TELTATRA.BusinessCore.MessageData;
+    using TELTATRA.ControlCenter.WPF.DataRepository.Models;
     using System;
 
-    public interface IBaseRepository<T>
+    public interface IBaseRepository<T> where T : BaseModel
     {
         event EventHandler ModelChanged;
-        void Save(T value);
-        T GetDefault();
+        GenericResult Save(T value);
+        GenericResult<T> GetDefault();
     }
 }

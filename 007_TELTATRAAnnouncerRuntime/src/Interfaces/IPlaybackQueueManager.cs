@@ -1,11 +1,10 @@
-namespace TELTATRA.Announcer.Runtime.Interfaces
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Interfaces
 {
     using System.Collections.Concurrent;
     using System;
-    using TELTATRA.Announcer.Runtime.Models;
+    using TELTATRA.ControlCenter.WPF.AlarmSubscription;
     using System.Collections.Generic;
-    using TELTATRA.Core.WPF.Contracts;
-    using ILogger = TELTATRA.Core.WPF.Contracts.ILogger;
+    using TELTATRA.BusinessCore.Interfaces;
 
     public interface IPlaybackQueueManager
     {
@@ -13,10 +12,9 @@ namespace TELTATRA.Announcer.Runtime.Interfaces
         ILogger Logger { get; set; }
         void ClearEntireQueue();
         void ClearDispatcherQueue(Guid DispatcherItemId);
-        void AddOrUpdate(AnnouncerBroadcast broadcast);
+        void AddOrUpdate(Broadcast broadcast);
         void RemoveEvent(string alarmLifetimeId);
         void RemoveEvents(string linkName, Guid DispatcherItemId);
-        void MarkEventAsExpired(string alarmLifetimeId);
-        void DispatcherStandByModeUpdated(bool requestIsInStandby, List<AnnouncerBroadcast> requestBroadcasts);
+        void DispatcherStandByModeUpdated(bool requestIsInStandby, List<Broadcast> requestBroadcasts);
     }
 }

@@ -1,10 +1,10 @@
-namespace TELTATRA.Announcer.Runtime.Migration
+namespace TELTATRA.ControlCenter.WPF.Migration
 {
-    using TELTATRA.Core.WPF.Contracts;
+    using TELTATRA.BusinessCore.MessageData;
 
     public interface IPendingMigration
     {
-        ILogger Logger { get; set; }
-        void MigrateUp();
+        int MigrationNumber { get; }
+        GenericResult MigrateUp();
     }
 }

@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
-using TELTATRA.Announcer.Runtime.AlarmBroadcasterServiceReference;
+using TELTATRA.BusinessCore.MessageData;
 using TELTATRA.Announcer.Runtime.DataRepository.Models;
-using TELTATRA.Announcer.Runtime.Helpers;
-using TELTATRA.Core.WPF.Enumerations;
-using TELTATRA.Core.WPF.Resources;
+using TELTATRA.ControlCenter.WPF.Announcer.Runtime.Helpers;
+using TELTATRA.BusinessCore.Helpers;
+using CoreStrings = TELTATRA.ControlCenter.WPF.Resources.ControlCenterStringResources;
 
-namespace TELTATRA.Announcer.Runtime.Models
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Models
 {
     public class AlarmFormatEvent
     {
@@ -123,7 +123,7 @@ namespace TELTATRA.Announcer.Runtime.Models
             }
             catch
             {
-                Core.WPF.Helpers.Logger.Log(LogType.Debug, 0, $"Not a recognized numeric value: [{value}]");
+                Logger.Log(LogType.Debug, 0, $"Not a recognized numeric value: [{value}]");
                 return value;
             }
         }

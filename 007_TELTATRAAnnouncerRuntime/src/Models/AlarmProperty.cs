@@ -1,6 +1,6 @@
-using TELTATRA.Announcer.Runtime.Managers;
+using TELTATRA.ControlCenter.WPF.Announcer.Runtime.Managers;
 
-namespace TELTATRA.Announcer.Runtime.Models
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Models
 {
     public class AlarmProperty
     {

@@ -4,7 +4,7 @@
 using System;
 using System.Threading.Tasks;
 
-namespace TELTATRA.Announcer.Runtime.Models
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Models
 {
     public class Playback
     {

@@ -1,6 +1,7 @@
 /*
  * One queued announcement: plays the condition's prefix (spoken text or a WAV file) and then the
- * alarm's text, and after RepeatInterval raises Repeat so the queue plays it again.
+ * alarm's text from the alarm formatter, and after RepeatInterval raises Repeat so the queue plays
+ * it again.
  */
 using System;
 using System.Threading.Tasks;
@@ -28,6 +29,7 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Models
         public event EventHandler Repeat;
 
         public IAudioManager AudioManager { get; set; } = Managers.AudioManager.Singleton;
+        public IAlarmFormatter AlarmFormatter { get; set; } = Managers.AlarmFormatManager.Singleton;
         public ILogger Logger { get; set; } = new RuntimeLogger();
 
         public Announcement(AnnouncementCondition condition, Broadcast broadcast)
@@ -77,7 +79,7 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Models
                 Logger.Log(LogType.Debug, 0, $"Playing alarm: {Broadcast.AlarmEvent.AlarmLifetimeId}");
 
                 await AudioManager.PlayAudio(_condition.MessagePrefix, _condition.MessagePrefixType);
-                await AudioManager.PlayAudio(GetAlarmText(), AudioType.TextToSpeech);
+                await AudioManager.PlayAudio(AlarmFormatter.FormatAlarm(Broadcast.AlarmEvent, _condition), AudioType.TextToSpeech);
 
                 if (IsExpired || _condition.RepeatInterval == TimeSpan.Zero)
                 {
@@ -98,13 +100,6 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Models
             {
                 Logger.LogException(e, message: $"Error while playing alarm {Broadcast.AlarmEvent.AlarmLifetimeId}");
             }
-        }
-
-        private string GetAlarmText()
-        {
-            var alarmEvent = Broadcast.AlarmEvent;
-            var condition = string.IsNullOrEmpty(alarmEvent.Condition?.Description) ? alarmEvent.Condition?.Name : alarmEvent.Condition.Description;
-            return $"{alarmEvent.Alarm?.Name} {condition}";
         }
 
         private void HandleRepeatTimerElapsed(object sender, ElapsedEventArgs e)
