@@ -66,11 +66,12 @@ public partial class App : Application
 
     /// <summary>
     /// The announcer plays what AlarmBroker raises on its queue thread: a new or changed alarm is
-    /// queued, a removed one dropped, and a cleared Dispatcher's announcements cleared.
+    /// queued (by the system's announcer and standby settings), a removed one dropped, and a
+    /// cleared Dispatcher's announcements cleared.
     /// </summary>
     private static void AnnounceAlarms()
     {
-        AlarmBroker.ProcessNotificationEventBackground += (_, _, broadcast) => PlaybackQueueManager.Singleton.AddOrUpdate(broadcast);
+        AlarmBroker.ProcessNotificationEventBackground += (_, isInStandByMode, broadcast) => PlaybackQueueManager.Singleton.ProcessNotification(isInStandByMode, broadcast);
         AlarmBroker.InvalidateNotificationEventBackground += (_, alarmId) => PlaybackQueueManager.Singleton.RemoveEvent(alarmId.AlarmLifetimeId);
         AlarmBroker.InvalidateDispatcherEventsBackground += dispatcherId => PlaybackQueueManager.Singleton.ClearDispatcherQueue(dispatcherId);
     }

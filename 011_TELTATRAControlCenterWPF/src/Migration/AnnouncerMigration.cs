@@ -179,9 +179,7 @@ namespace TELTATRA.ControlCenter.WPF.Migration
 
             if (!TryGetConfigurationItemEdit(configurationEdit, dispatcherAddress, out var configurationItemEdit))
             {
-                // Items created on this path get only a Name and no NavigationHost, so a later run
-                // will not find them by host.
-                configurationItemEdit = new ConfigurationItemEdit {Name = dispatcherAddress};
+                configurationItemEdit = new ConfigurationItemEdit {Name = dispatcherAddress, NavigationHost = dispatcherAddress, NavigationPort = 4020};
                 configurationEdit.ConfigurationItems.Add(configurationItemEdit);
             }
             

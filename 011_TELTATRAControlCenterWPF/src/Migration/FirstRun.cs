@@ -32,6 +32,22 @@ internal class FirstRun : IPendingMigration
     public GenericResult MigrateUp()
     {
         _logger.Log(LogType.Info, 0, "Start migrating FirstRun migration....");
+
+        // The announcer plays only with stored audio settings, so a fresh install stores the
+        // defaults. Without speech or audio on the machine this is logged and the first run goes on.
+        try
+        {
+            var audioManager = Announcer.Runtime.Managers.AudioManager.Singleton;
+            if (audioManager.AudioRepository.GetDefault().Result is null)
+            {
+                audioManager.AudioRepository.Save(audioManager.GetDefaultAudioSettings());
+            }
+        }
+        catch (Exception e)
+        {
+            _logger.LogException(e, 0);
+        }
+
         ConfigurationRepository configurationRepository = new();
 
         var configurationsResult = configurationRepository.GetDefault();

@@ -100,6 +100,11 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.ViewModels
         /// Export Say As Item command
         /// </summary>
         public ICommand ExportCommand => new DelegateCommand(o => { Export(); });
+
+        /// <summary>
+        /// Import Say As Items command
+        /// </summary>
+        public ICommand ImportCommand => new DelegateCommand(o => { StartImport(); });
         #endregion
 
         #region Constructors

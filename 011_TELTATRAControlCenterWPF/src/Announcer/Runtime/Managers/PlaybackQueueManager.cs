@@ -41,6 +41,11 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Managers
         private Task _playTask;
         private static readonly PlaybackQueueManager Instance = new PlaybackQueueManager();
         private ConcurrentDictionary<string, IAnnouncement> _queue = new ConcurrentDictionary<string, IAnnouncement>();
+        /// <summary>
+        /// The standby mode each Dispatcher's last alarm carried; a Dispatcher not yet heard from
+        /// counts as active.
+        /// </summary>
+        private readonly ConcurrentDictionary<Guid, bool> _standbyModes = new ConcurrentDictionary<Guid, bool>();
         public ConcurrentDictionary<string, IAnnouncement> Queue { 
             get {
                 // Only the read of the reference is locked; callers then use the
@@ -128,6 +133,30 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Managers
             // duplicate broadcast does nothing.
             if (AddOrUpdateBroadcast(broadcast))
                 StartPlayTask();
+        }
+
+        /// <summary>
+        /// Hands one alarm from the broker to the queue. A system whose announcer is off, or that
+        /// is not configured, announces nothing. A change of the Dispatcher's standby mode goes
+        /// through DispatcherStandByModeUpdated; in standby an alarm is queued only when the system
+        /// announces in standby.
+        /// </summary>
+        public void ProcessNotification(bool isInStandByMode, Broadcast broadcast)
+        {
+            var dispatcher = ConfigurationManager.Configurations.FirstOrDefault(c => c.DispatcherItem?.Id == broadcast.DispatcherId)?.DispatcherItem;
+            if (dispatcher == null || !dispatcher.AnnouncerEnabled)
+            {
+                Logger.Log(LogType.Business, 0, $"Ignoring alarm {broadcast.AlarmEvent.AlarmLifetimeId}: the announcer is off for Dispatcher ID '{broadcast.DispatcherId}'");
+                return;
+            }
+
+            var wasInStandby = _standbyModes.TryGetValue(broadcast.DispatcherId, out var mode) && mode;
+            _standbyModes[broadcast.DispatcherId] = isInStandByMode;
+            if (wasInStandby != isInStandByMode)
+                DispatcherStandByModeUpdated(isInStandByMode, new List<Broadcast> { broadcast });
+
+            if (!isInStandByMode || dispatcher.IsAnnouncedInStandby)
+                AddOrUpdate(broadcast);
         }
 
         public void RemoveEvent(string alarmLifetimeId)
