@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using TELTATRA.BusinessCore.Interfaces;
+using TELTATRA.Announcer.Runtime.DataRepository.Models;
 using TELTATRA.BusinessCore.MessageData;
 using TELTATRA.ContractsCore.DistributedObserver;
 using TELTATRA.ControlCenter.WPF.AlarmSubscription;
@@ -46,6 +47,7 @@ namespace TELTATRA.ControlCenter.Tests
             public bool IsExpired { get; set; }
             public bool IsDisposed { get; private set; }
             public IAudioManager AudioManager { get; set; }
+            public IAlarmFormatter AlarmFormatter { get; set; }
             public ILogger Logger { get; set; }
             public Guid SubscriptionStrategyId => Guid.Empty;
             public Task Play() { IsPlayed = true; return Task.CompletedTask; }
@@ -107,6 +109,73 @@ namespace TELTATRA.ControlCenter.Tests
             Assert.Equal(new[] { "a1", "a2" }, queue.Queue.Keys.OrderBy(k => k));
             queue.DispatcherStandByModeUpdated(true, new List<Broadcast>());
             Assert.Empty(queue.Queue);
+        }
+
+        [Fact]
+        public void BrokerAlarmsSkipSystemsWithTheAnnouncerOffAndFollowStandby()
+        {
+            using var db = new TempDatabase();
+            var off = new ConfigurationItemEdit { Name = "off", IsAnnouncedInActiveUnack = true };
+            var quiet = new ConfigurationItemEdit { Name = "quiet", AnnouncerEnabled = true, IsAnnouncedInActiveUnack = true };
+            var loud = new ConfigurationItemEdit { Name = "loud", AnnouncerEnabled = true, IsAnnouncedInActiveUnack = true, IsAnnouncedInStandby = true };
+            new ConfigurationRepository().Save(new ConfigurationEdit { ConfigurationItems = { off, quiet, loud } });
+            var subscription = new Subscription();
+            foreach (var item in new[] { off, quiet, loud })
+            {
+                subscription.AnnouncementConditions.Add(new AnnouncementCondition { DispatcherId = item.Id });
+            }
+            new SubscriptionRepository().Save(subscription);
+            ConfigurationManager.Singleton.LoadConfigurations();
+            var queue = PlaybackQueueManager.Singleton;
+            queue.AnnouncementFactory = (_, broadcast) => new QueuedAnnouncement(broadcast);
+            queue.ClearEntireQueue();
+
+            queue.ProcessNotification(false, Alarm(off.Id, "off"));
+            queue.ProcessNotification(false, Alarm(quiet.Id, "before standby"));
+            Assert.Equal(new[] { "before standby" }, queue.Queue.Keys);
+
+            // Entering standby clears the system's announcements; only a system that announces in
+            // standby is still heard, and leaving standby is heard again.
+            queue.ProcessNotification(true, Alarm(quiet.Id, "in standby"));
+            queue.ProcessNotification(true, Alarm(loud.Id, "loud in standby"));
+            Assert.Equal(new[] { "loud in standby" }, queue.Queue.Keys);
+            queue.ProcessNotification(false, Alarm(quiet.Id, "after standby"));
+            Assert.Equal(new[] { "after standby", "loud in standby" }, queue.Queue.Keys.OrderBy(k => k));
+            queue.ClearEntireQueue();
+        }
+
+        [Fact]
+        public void FormatterFillsTheStoredFormatInItsTimeFormatAndAppliesSayAs()
+        {
+            using var db = new TempDatabase();
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            try
+            {
+                var alarm = Alarm(Guid.NewGuid(), "TANK 7 HIHI").AlarmEvent;
+                alarm.Condition.Description = "hi HI";
+                alarm.Vtq.EventTime = new DateTime(2024, 1, 1, 13, 5, 9);
+                var formatter = AlarmFormatManager.Singleton;
+
+                // Nothing stored: the alarm name and the condition description, as before.
+                Assert.Equal("TANK 7 HIHI hi HI", formatter.FormatAlarm(alarm, new AnnouncementCondition()));
+
+                new AlarmFormatRepository().Save(new AlarmFormat { AlarmFormatString = "{TagName}: {ConditionDescriptionName}, {ActiveState} at {EventTime} {Unknown}", AlarmTimeFormat = TimeFormatType.LongTime });
+                new SayAsRepository().Save(new SayAs
+                {
+                    SayAsItems = new System.Collections.ObjectModel.ObservableCollection<SayAsItem>
+                    {
+                        new SayAsItem { OriginalText = "HI", ConvertedText = "high", IsCaseSensitive = true },
+                        new SayAsItem { OriginalText = "tank", ConvertedText = "vessel" }
+                    }
+                });
+
+                Assert.Equal("vessel 7 HIHI: hi high, active at 1:05:09 PM {Unknown}", formatter.FormatAlarm(alarm, new AnnouncementCondition()));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

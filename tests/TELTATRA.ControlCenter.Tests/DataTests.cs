@@ -117,6 +117,7 @@ namespace TELTATRA.ControlCenter.Tests
                 Assert.Equal(2, db.Database.UserVersion);
                 var item = new ConfigurationRepository().GetDefault().Result.ConfigurationItems.Single();
                 Assert.Equal(("plant-server", true, TimeSpan.FromSeconds(30), "Dispatcher lost", true, true), (item.Name, item.AnnouncerWarningEnabled, item.WarningRepeatTime, item.WarningMessage, item.IsAnnouncedInActiveUnack, item.AnnouncerEnabled));
+                Assert.Equal(("plant-server", 4020), (item.NavigationHost, item.NavigationPort));
                 var condition = new SubscriptionRepository().GetDefault().Result.AnnouncementConditions.Single();
                 Assert.Equal((conditionId, item.Id, "Attention", TimeSpan.FromMinutes(10)), (condition.Id, condition.DispatcherId, condition.MessagePrefix, condition.RepeatInterval));
                 Assert.Equal("low", new SayAsRepository().GetDefault().Result.SayAsItems.Single().ConvertedText);
