@@ -1,20 +1,20 @@
 using System;
 using System.Threading.Tasks;
 using System.Timers;
-using TELTATRA.Announcer.Runtime.Interfaces;
-using TELTATRA.Announcer.Runtime.Managers;
-using TELTATRA.Core.WPF.Contracts;
-using TELTATRA.Core.WPF.Enumerations;
-using TELTATRA.Core.WPF.Helpers;
-using ILogger = TELTATRA.Core.WPF.Contracts.ILogger;
+using TELTATRA.ControlCenter.WPF.AlarmSubscription;
+using TELTATRA.ControlCenter.WPF.Announcer.Enum;
+using TELTATRA.ControlCenter.WPF.Announcer.Runtime.Interfaces;
+using TELTATRA.BusinessCore.Helpers;
+using TELTATRA.BusinessCore.Interfaces;
+using Timer = System.Timers.Timer;
 
-namespace TELTATRA.Announcer.Runtime.Models
+namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Models
 {
     public class Announcement : IAnnouncement, IDisposable
     {
         private readonly object _lock = new object();
         private bool _isNew = true;
-        private readonly AnnouncerBroadcast _broadcast;
+        private readonly Broadcast _broadcast;
         private readonly DataRepository.Models.AnnouncementCondition _condition;
         private bool _isExpired;
         private bool _isPlayed;
@@ -23,11 +23,11 @@ namespace TELTATRA.Announcer.Runtime.Models
 
         public event EventHandler Repeat;
 
-        public IAudioManager AudioManager { get; set; } = TELTATRA.Announcer.Runtime.Managers.AudioManager.Singleton;
-        public IAlarmFormatter AlarmFormatter { get; set; } = TELTATRA.Announcer.Runtime.Managers.AlarmFormatManager.Singleton;
+        public IAudioManager AudioManager { get; set; } = Managers.AudioManager.Singleton;
+        public IAlarmFormatter AlarmFormatter { get; set; } = Managers.AlarmFormatManager.Singleton;
         public ILogger Logger { get; set; } = new RuntimeLogger();
 
-        public Announcement(DataRepository.Models.AnnouncementCondition condition, AnnouncerBroadcast broadcast)
+        public Announcement(DataRepository.Models.AnnouncementCondition condition, Broadcast broadcast)
         {
             _condition = condition;
             _broadcast = broadcast;
@@ -43,7 +43,7 @@ namespace TELTATRA.Announcer.Runtime.Models
             }
         }
 
-        public AnnouncerBroadcast Broadcast
+        public Broadcast Broadcast
         {
             get
             {
@@ -121,7 +121,8 @@ namespace TELTATRA.Announcer.Runtime.Models
                 
                 Logger.Log(LogType.Debug, 0, $"Playing alarm: {Broadcast.AlarmEvent.AlarmLifetimeId}");
                 
-                await AudioManager.PlayAudio(audioText);
+                await AudioManager.PlayAudio(_condition.MessagePrefix, _condition.MessagePrefixType);
+                await AudioManager.PlayAudio(audioText, AudioType.TextToSpeech);
 
                 if (IsExpired || _condition.RepeatInterval == TimeSpan.Zero)
                 {
