@@ -1,17 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Extensions.Configuration;
 using TELTATRA.BusinessCore.Helpers;
+using TELTATRA.BusinessCore.Security;
 using TELTATRA.Navigation.UI.WPF;
 using Xunit;
 
 namespace TELTATRA.Navigation.Tests
 {
+    [Collection("LaunchEndpoint")]
     public class LaunchInfoProviderTests
     {
-        private static AppSettings Settings(Dictionary<string, string> values)
+        internal static AppSettings Settings(Dictionary<string, string> values)
         {
-            TestServices.Use();
+            // the installer creates the certificate folder that the launch endpoint's CertificateManager watches
+            Directory.CreateDirectory(CertificateManager.CertificatePath);
             return new AppSettings(new ConfigurationBuilder().AddInMemoryCollection(values).Build(), null);
         }
 

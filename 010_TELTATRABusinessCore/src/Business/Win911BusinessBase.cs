@@ -345,7 +345,7 @@ namespace TELTATRA.BusinessCore.Business
         [Create]
         protected async Task DataPortalCreate() => await PerformCreate();
 
-        [RunLocal]
+        // runs on the server: a subclass may fill the new object from server-side services (InfoEdit reads the licence)
         [Create]
         protected async Task DataPortalCreate(Guid id) => await PerformCreate(id);
 

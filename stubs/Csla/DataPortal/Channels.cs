@@ -1,7 +1,7 @@
 // Stand-in for CSLA .NET 5 (not served by NuGet here): own code written from its callers.
-// The remote data portal's contracts and message types (server results, WCF, HTTP and gRPC channels). No remote
-// portal runs here: the proxies are types the project's own proxies build on; the WCF host serves requests through
-// the local data portal.
+// The remote data portal's contracts and message types (server results, WCF, HTTP and gRPC channels). The data
+// portal sends its calls through the proxy the configuration names (see DataPortal.cs); the proxies here are types
+// the project's own proxies build on; the WCF host serves requests through the local data portal.
 using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
@@ -256,7 +256,7 @@ namespace Csla.DataPortalClient
 
 namespace Csla.Channels.Grpc
 {
-    /// <summary>Base of gRPC data portal proxies (none is used here: the data portal runs locally).</summary>
+    /// <summary>Base of gRPC data portal proxies.</summary>
     public class GrpcProxy
     {
     }

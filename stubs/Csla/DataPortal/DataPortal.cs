@@ -1,7 +1,8 @@
 // Stand-in for CSLA .NET 5 (not served by NuGet here): own code written from its callers.
-// The local data portal: it creates, fetches, saves, deletes and executes objects in this process by calling the
-// operation methods the objects mark with [Create], [Fetch], ... (or name DataPortal_XYZ / Child_XYZ),
-// chosen by the types of the arguments. No remote portal runs here.
+// The data portal: it creates, fetches, saves, deletes and executes objects by calling the operation methods the
+// objects mark with [Create], [Fetch], ..., chosen by the types of the arguments. When the appSetting
+// CslaDataPortalProxy names a proxy type, each root operation goes through that proxy (IDataPortalServer) unless
+// its method is marked [RunLocal]; without the setting, and for child operations, it runs in this process.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -12,6 +13,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Csla.Core;
 using Csla.Reflection;
+using Csla.Server;
 using Csla.Server.Hosts.HttpChannel;
 
 namespace Csla
@@ -29,7 +31,7 @@ namespace Csla
     [AttributeUsage(AttributeTargets.Method)] public class UpdateChildAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public class DeleteSelfChildAttribute : Attribute { }
 
-    /// <summary>Marks an operation that runs on the client even with a remote portal (all operations run locally here).</summary>
+    /// <summary>Marks an operation that runs on the client even with a remote portal.</summary>
     [AttributeUsage(AttributeTargets.Method)] public class RunLocalAttribute : Attribute { }
 
     /// <summary>Marks a field that n-level undo leaves alone.</summary>
@@ -61,7 +63,7 @@ namespace Csla
         private static ContextDictionary _clientContext = new ContextDictionary();
         private static ContextDictionary _globalContext = new ContextDictionary();
 
-        /// <summary>Always Client: the data portal runs in this process.</summary>
+        /// <summary>Always Client: the server side of a remote portal is not part of this stand-in.</summary>
         public static ExecutionLocations ExecutionLocation { get; } = ExecutionLocations.Client;
 
         public static string DataPortalUrlString { get; set; } = ConfigurationManager.AppSettings["CslaDataPortalUrl"];
@@ -142,22 +144,71 @@ namespace Csla
     {
         private static readonly object[] NoArguments = new object[0];
 
-        public static async Task<T> CreateAsync<T>() => (T)await CreateObject(typeof(T), NoArguments, false);
+        /// <summary>The proxy type the appSetting CslaDataPortalProxy names; null runs every operation here.</summary>
+        private static readonly Lazy<Type> ProxyType = new Lazy<Type>(() =>
+        {
+            var name = ConfigurationManager.AppSettings["CslaDataPortalProxy"];
+            return string.IsNullOrWhiteSpace(name) ? null : Type.GetType(name, true);
+        });
 
-        public static async Task<T> CreateAsync<T>(object criteria) => (T)await CreateObject(typeof(T), new[] { criteria }, false);
+        public static async Task<T> CreateAsync<T>() => (T)await Create(typeof(T), NoArguments);
 
-        public static async Task<T> FetchAsync<T>() => (T)await FetchObject(typeof(T), NoArguments, false);
+        public static async Task<T> CreateAsync<T>(object criteria) => (T)await Create(typeof(T), new[] { criteria });
 
-        public static async Task<T> FetchAsync<T>(object criteria) => (T)await FetchObject(typeof(T), new[] { criteria }, false);
+        public static async Task<T> FetchAsync<T>() => (T)await Fetch(typeof(T), NoArguments);
 
-        public static async Task<T> UpdateAsync<T>(T obj) => (T)await UpdateObject(obj);
+        public static async Task<T> FetchAsync<T>(object criteria) => (T)await Fetch(typeof(T), new[] { criteria });
 
-        public static async Task<T> ExecuteAsync<T>(T command) => (T)await UpdateObject(command);
+        public static async Task<T> UpdateAsync<T>(T obj) => (T)await Update(obj);
 
-        public static Task DeleteAsync<T>(object criteria) => DeleteObject(typeof(T), new[] { criteria });
+        public static async Task<T> ExecuteAsync<T>(T command) => (T)await Update(command);
+
+        public static Task DeleteAsync<T>(object criteria) =>
+            Run(typeof(T), typeof(DeleteAttribute), new[] { criteria }, (proxy, context) => proxy.Delete(typeof(T), criteria, context, false),
+                async () =>
+                {
+                    await DeleteObject(typeof(T), new[] { criteria });
+                    return null;
+                });
+
+        private static Task<object> Create(Type type, object[] args) =>
+            Run(type, typeof(CreateAttribute), args, (proxy, context) => proxy.Create(type, Criteria(args), context, false), () => CreateObject(type, args, false));
+
+        private static Task<object> Fetch(Type type, object[] args) =>
+            Run(type, typeof(FetchAttribute), args, (proxy, context) => proxy.Fetch(type, Criteria(args), context, false), () => FetchObject(type, args, false));
+
+        private static Task<object> Update(object obj) =>
+            Run(obj.GetType(), UpdateOperation(obj), NoArguments, (proxy, context) => proxy.Update(obj, context, false), () => UpdateObject(obj));
+
+        private static object Criteria(object[] args) => args.Length == 0 ? null : args[0];
+
+        /// <summary>
+        /// Sends a root operation through the configured proxy and returns its object or throws its error; runs it
+        /// here when no proxy is configured or the method it calls is marked [RunLocal].
+        /// </summary>
+        private static async Task<object> Run(Type type, Type attributeType, object[] args,
+            Func<IDataPortalServer, DataPortalContext, Task<DataPortalResult>> remote, Func<Task<object>> local)
+        {
+            var method = MethodCaller.FindMethod(type, attributeType, args);
+            if (ProxyType.Value == null || method != null && method.IsDefined(typeof(RunLocalAttribute), true)) return await local();
+
+            var operation = attributeType.Name.Replace("Attribute", "");
+            DataPortalResult result;
+            try
+            {
+                result = await remote((IDataPortalServer)Activator.CreateInstance(ProxyType.Value), new DataPortalContext());
+            }
+            catch (Exception ex)
+            {
+                throw new DataPortalException($"DataPortal.{operation} failed ({ex.Message})", ex);
+            }
+            if (result.Error != null)
+                throw new DataPortalException($"DataPortal.{operation} failed ({result.Error.Message})", result.Error, result.ReturnObject);
+            return result.ReturnObject;
+        }
 
         internal static async Task DeleteObject(Type type, object[] args) =>
-            await Call(NewObject(type), "Delete", typeof(DeleteAttribute), "DataPortal_Delete", args, true);
+            await Call(NewObject(type), typeof(DeleteAttribute), args, true);
 
         public static T CreateChild<T>(params object[] parameters) => (T)CreateObject(typeof(T), parameters, true).GetAwaiter().GetResult();
 
@@ -175,22 +226,22 @@ namespace Csla
                 case BusinessBase obj:
                     if (obj.IsDeleted)
                     {
-                        if (!obj.IsNew) await Call(obj, "DeleteSelfChild", typeof(DeleteSelfChildAttribute), "Child_DeleteSelf", parameters, true);
+                        if (!obj.IsNew) await Call(obj, typeof(DeleteSelfChildAttribute), parameters, true);
                         ((IDataPortalTarget)obj).MarkNew();
                     }
                     else if (obj.IsNew)
                     {
-                        await Call(obj, "InsertChild", typeof(InsertChildAttribute), "Child_Insert", parameters, true);
+                        await Call(obj, typeof(InsertChildAttribute), parameters, true);
                         ((IDataPortalTarget)obj).MarkOld();
                     }
                     else if (obj.IsDirty)
                     {
-                        await Call(obj, "UpdateChild", typeof(UpdateChildAttribute), "Child_Update", parameters, true);
+                        await Call(obj, typeof(UpdateChildAttribute), parameters, true);
                         ((IDataPortalTarget)obj).MarkOld();
                     }
                     break;
                 case IChildListUpdate list:
-                    if (!await Call(list, "UpdateChild", typeof(UpdateChildAttribute), "Child_Update", parameters, false))
+                    if (!await Call(list, typeof(UpdateChildAttribute), parameters, false))
                         await list.UpdateChildrenAsync(parameters);
                     break;
             }
@@ -200,9 +251,7 @@ namespace Csla
         {
             var obj = NewObject(type);
             if (isChild) (obj as IDataPortalTarget)?.MarkAsChild();
-            var found = isChild
-                ? await Call(obj, "CreateChild", typeof(CreateChildAttribute), "Child_Create", args, args.Length > 0)
-                : await Call(obj, "Create", typeof(CreateAttribute), "DataPortal_Create", args, args.Length > 0);
+            var found = await Call(obj, isChild ? typeof(CreateChildAttribute) : typeof(CreateAttribute), args, args.Length > 0);
             if (obj is IDataPortalTarget target) target.MarkNew();
             // without a create method, a new editable object still gets its rules checked
             if (!found && obj is BusinessBase businessObject) businessObject.CheckRules();
@@ -213,40 +262,41 @@ namespace Csla
         {
             var obj = NewObject(type);
             if (isChild) (obj as IDataPortalTarget)?.MarkAsChild();
-            if (isChild) await Call(obj, "FetchChild", typeof(FetchChildAttribute), "Child_Fetch", args, true);
-            else await Call(obj, "Fetch", typeof(FetchAttribute), "DataPortal_Fetch", args, true);
+            await Call(obj, isChild ? typeof(FetchChildAttribute) : typeof(FetchAttribute), args, true);
             (obj as IDataPortalTarget)?.MarkOld();
             return obj;
         }
 
-        internal static async Task<object> UpdateObject(object obj)
+        /// <summary>The operation an update calls: by the status of an editable object, else Execute for a command that has one.</summary>
+        private static Type UpdateOperation(object obj)
         {
             switch (obj)
             {
                 case BusinessBase businessObject:
-                    if (businessObject.IsDeleted)
-                    {
-                        if (!businessObject.IsNew) await Call(obj, "DeleteSelf", typeof(DeleteSelfAttribute), "DataPortal_DeleteSelf", NoArguments, true);
-                        ((IDataPortalTarget)obj).MarkNew();
-                    }
-                    else if (businessObject.IsNew)
-                    {
-                        await Call(obj, "Insert", typeof(InsertAttribute), "DataPortal_Insert", NoArguments, true);
-                        ((IDataPortalTarget)obj).MarkOld();
-                    }
-                    else
-                    {
-                        await Call(obj, "Update", typeof(UpdateAttribute), "DataPortal_Update", NoArguments, true);
-                        ((IDataPortalTarget)obj).MarkOld();
-                    }
+                    return businessObject.IsDeleted ? typeof(DeleteSelfAttribute) : businessObject.IsNew ? typeof(InsertAttribute) : typeof(UpdateAttribute);
+                case IChildListUpdate _:
+                    return typeof(UpdateAttribute);
+                default:
+                    return MethodCaller.FindMethod(obj.GetType(), typeof(ExecuteAttribute), NoArguments) != null ? typeof(ExecuteAttribute) : typeof(UpdateAttribute);
+            }
+        }
+
+        internal static async Task<object> UpdateObject(object obj)
+        {
+            var operation = UpdateOperation(obj);
+            switch (obj)
+            {
+                case BusinessBase businessObject:
+                    if (!businessObject.IsDeleted || !businessObject.IsNew) await Call(obj, operation, NoArguments, true);
+                    if (businessObject.IsDeleted) ((IDataPortalTarget)obj).MarkNew();
+                    else ((IDataPortalTarget)obj).MarkOld();
                     break;
                 case IChildListUpdate list:
-                    if (!await Call(obj, "Update", typeof(UpdateAttribute), "DataPortal_Update", NoArguments, false))
+                    if (!await Call(obj, operation, NoArguments, false))
                         await list.UpdateChildrenAsync(NoArguments);
                     break;
                 default:
-                    if (!await Call(obj, "Execute", typeof(ExecuteAttribute), "DataPortal_Execute", NoArguments, false))
-                        await Call(obj, "Update", typeof(UpdateAttribute), "DataPortal_Update", NoArguments, true);
+                    await Call(obj, operation, NoArguments, true);
                     break;
             }
             return obj;
@@ -256,13 +306,14 @@ namespace Csla
             Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, null, null);
 
         /// <summary>Calls the operation method that fits the arguments; false when there is none and none is required.</summary>
-        private static async Task<bool> Call(object obj, string operation, Type attributeType, string conventionName, object[] args, bool required)
+        private static async Task<bool> Call(object obj, Type attributeType, object[] args, bool required)
         {
-            var method = MethodCaller.FindMethod(obj.GetType(), attributeType, conventionName, args ?? NoArguments);
+            var operation = attributeType.Name.Replace("Attribute", "");
+            var method = MethodCaller.FindMethod(obj.GetType(), attributeType, args ?? NoArguments);
             if (method == null)
             {
                 if (!required) return false;
-                throw new DataPortalException($"DataPortal.{operation} failed (no {attributeType.Name.Replace("Attribute", "")} method in {obj.GetType().Name} for these arguments)", obj);
+                throw new DataPortalException($"DataPortal.{operation} failed (no {operation} method in {obj.GetType().Name} for these arguments)", obj);
             }
 
             try
@@ -294,14 +345,14 @@ namespace Csla.Reflection
     /// <summary>Finds the operation method of a type that best fits a list of arguments.</summary>
     public static class MethodCaller
     {
-        public static MethodInfo FindMethod(Type type, Type attributeType, string conventionName, object[] args)
+        public static MethodInfo FindMethod(Type type, Type attributeType, object[] args)
         {
             var candidates = new List<MethodInfo>();
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
             {
                 foreach (var method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!method.IsDefined(attributeType, true) && method.Name != conventionName) continue;
+                    if (!method.IsDefined(attributeType, true)) continue;
                     // an override found lower down stands for the method it overrides
                     if (candidates.Any(c => c.Name == method.Name && SameParameters(c, method))) continue;
                     candidates.Add(method);

@@ -295,13 +295,6 @@ namespace Csla.Rules
             return changed.ToList();
         }
 
-        public async Task<List<string>> CheckRulesAsync()
-        {
-            var changed = CheckRules();
-            while (RunningAsyncRules) await Task.Delay(10);
-            return changed;
-        }
-
         internal void CopyBrokenRules(BusinessRules source)
         {
             lock (this)

@@ -25,8 +25,6 @@ namespace Csla.Serialization.Mobile
         public void AddValue(string name, object value) => Values[name] = value;
 
         public object GetValue(string name) => Values.TryGetValue(name, out var value) ? value : null;
-
-        public T GetValue<T>(string name) => GetValue(name) is T value ? value : default;
     }
 
     public class MobileFormatter
