@@ -83,6 +83,7 @@ namespace TELTATRA.ControlCenter.Tests
             subscription.AnnouncementConditions.Add(new AnnouncementCondition { DispatcherId = d1.Id });
             subscription.AnnouncementConditions.Add(new AnnouncementCondition { DispatcherId = d2.Id });
             new SubscriptionRepository().Save(subscription);
+            db.AwaitChangeEvents();
             ConfigurationManager.Singleton.LoadConfigurations();
             var queue = PlaybackQueueManager.Singleton;
             queue.AnnouncementFactory = (_, broadcast) => new QueuedAnnouncement(broadcast);
@@ -125,6 +126,7 @@ namespace TELTATRA.ControlCenter.Tests
                 subscription.AnnouncementConditions.Add(new AnnouncementCondition { DispatcherId = item.Id });
             }
             new SubscriptionRepository().Save(subscription);
+            db.AwaitChangeEvents();
             ConfigurationManager.Singleton.LoadConfigurations();
             var queue = PlaybackQueueManager.Singleton;
             queue.AnnouncementFactory = (_, broadcast) => new QueuedAnnouncement(broadcast);

@@ -27,6 +27,12 @@ namespace TELTATRA.ControlCenter.Tests
             typeof(DatabaseProvider).GetProperty(nameof(DatabaseProvider.ControlCenterDatabase), BindingFlags.Public | BindingFlags.Static)
                 .GetSetMethod(true).Invoke(null, new object[] { database });
 
+        /// <summary>
+        /// Waits out the change event that the repositories raise 500 ms after a save, so its reload of the shared
+        /// ConfigurationManager does not land in the middle of a test.
+        /// </summary>
+        public void AwaitChangeEvents() => System.Threading.Thread.Sleep(700);
+
         public void Dispose()
         {
             // A save raises the repositories' change event 500 ms later, and its handlers read again: an empty
