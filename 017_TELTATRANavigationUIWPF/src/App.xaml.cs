@@ -178,7 +178,7 @@ namespace TELTATRA.Navigation.UI.WPF
 				var directory = GetPackageDirectory(package);
 
 				// Download package in the background
-				await BusinessCore.Extensions.Run.Background(() => DownloadPackage(package, directory, packagePath));
+				await Task.Run(() => DownloadPackage(package, directory, packagePath));
 
 				// after download return a new directory catalog
 				return new GenericResult<DirectoryCatalog>(GetDirectoryCatalog(directory, package));

@@ -708,7 +708,7 @@ public abstract class CollectionEditor<TObjectViewModel, TObject, TObjectCollect
         if (selectedItem != Guid.Empty)
         {
             OnModelChanging();
-            ObjectViewModel = CreateViewModel(null, default);
+            ObjectViewModel = CreateViewModel(CollectionSelector.GetSelectedItem(), default);
 
             if (ObjectViewModel == null)
             {
@@ -721,7 +721,7 @@ public abstract class CollectionEditor<TObjectViewModel, TObject, TObjectCollect
                 OnModelChanged();
             };
 
-            var result = await ObjectViewModel.RefreshVM();
+            var result = await ObjectViewModel.RefreshVM(selectedItem);
             if (result.Succeeded == false)
             {
                 Logger.LogInformation("Unable to load item " + ObjectViewModel.Id + "\r\n" + result.Error);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Telerik.Windows.Controls;
+using TELTATRA.BusinessCore.Interfaces;
 
 namespace TELTATRA.PresentationCore.Interfaces
 {
@@ -21,6 +22,7 @@ namespace TELTATRA.PresentationCore.Interfaces
         void SelectItem(Guid id);
         void SelectItems(IEnumerable<Guid> ids);
         Collection<Guid> GetSelection();
+        IWin911BusinessObject GetSelectedItem();
         bool Contains(Guid id);
     }
 }

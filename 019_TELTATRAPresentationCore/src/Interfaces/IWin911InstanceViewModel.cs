@@ -9,6 +9,7 @@ namespace TELTATRA.PresentationCore.Interfaces
         event EventHandler ModelChanged;
         Guid Id { get; }
         Task<GenericResult> DeleteModelAsync();
+        Task<GenericResult> RefreshVM(Guid id);
         Task InitializeFromCopy(TViewModel originalViewModel);
     }
 }

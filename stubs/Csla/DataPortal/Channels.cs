@@ -141,7 +141,7 @@ namespace Csla.Server.Hosts
             Serve(() => DataPortal.CreateObject(request.ObjectType, Arguments(request.Criteria), false));
 
         public Task<WcfResponse> Fetch(FetchRequest request) =>
-            Serve(() => DataPortal.FetchObject(request.ObjectType, Arguments(request.Criteria), false));
+            Serve(() => DataPortal.FetchObject(request.ObjectType, Arguments(request.Criteria)));
 
         public Task<WcfResponse> Update(UpdateRequest request) => Serve(() => DataPortal.UpdateObject(request.Object));
 

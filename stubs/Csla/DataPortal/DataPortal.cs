@@ -88,17 +88,9 @@ namespace Csla
     [Serializable]
     public class DataPortalException : Exception
     {
-        public DataPortalException(string message, object businessObject) : base(message)
-        {
-            BusinessObject = businessObject;
-        }
+        public DataPortalException(string message) : base(message) { }
 
         public DataPortalException(string message, Exception ex) : base(message, ex) { }
-
-        public DataPortalException(string message, Exception ex, object businessObject) : base(message, ex)
-        {
-            BusinessObject = businessObject;
-        }
 
         /// <summary>An error sent back by a remote portal.</summary>
         public DataPortalException(HttpErrorInfo info) : base(info.Message)
@@ -108,8 +100,6 @@ namespace Csla
 
         protected DataPortalException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
             : base(info, context) { }
-
-        public object BusinessObject { get; }
 
         public HttpErrorInfo ErrorInfo { get; }
 
@@ -175,7 +165,7 @@ namespace Csla
             Run(type, typeof(CreateAttribute), args, (proxy, context) => proxy.Create(type, Criteria(args), context, false), () => CreateObject(type, args, false));
 
         private static Task<object> Fetch(Type type, object[] args) =>
-            Run(type, typeof(FetchAttribute), args, (proxy, context) => proxy.Fetch(type, Criteria(args), context, false), () => FetchObject(type, args, false));
+            Run(type, typeof(FetchAttribute), args, (proxy, context) => proxy.Fetch(type, Criteria(args), context, false), () => FetchObject(type, args));
 
         private static Task<object> Update(object obj) =>
             Run(obj.GetType(), UpdateOperation(obj), NoArguments, (proxy, context) => proxy.Update(obj, context, false), () => UpdateObject(obj));
@@ -203,7 +193,7 @@ namespace Csla
                 throw new DataPortalException($"DataPortal.{operation} failed ({ex.Message})", ex);
             }
             if (result.Error != null)
-                throw new DataPortalException($"DataPortal.{operation} failed ({result.Error.Message})", result.Error, result.ReturnObject);
+                throw new DataPortalException($"DataPortal.{operation} failed ({result.Error.Message})", result.Error);
             return result.ReturnObject;
         }
 
@@ -213,8 +203,6 @@ namespace Csla
         public static T CreateChild<T>(params object[] parameters) => (T)CreateObject(typeof(T), parameters, true).GetAwaiter().GetResult();
 
         public static async Task<T> CreateChildAsync<T>(params object[] parameters) => (T)await CreateObject(typeof(T), parameters, true);
-
-        public static T FetchChild<T>(params object[] parameters) => (T)FetchObject(typeof(T), parameters, true).GetAwaiter().GetResult();
 
         public static void UpdateChild(object child, params object[] parameters) => UpdateChildAsync(child, parameters).GetAwaiter().GetResult();
 
@@ -258,11 +246,10 @@ namespace Csla
             return obj;
         }
 
-        internal static async Task<object> FetchObject(Type type, object[] args, bool isChild)
+        internal static async Task<object> FetchObject(Type type, object[] args)
         {
             var obj = NewObject(type);
-            if (isChild) (obj as IDataPortalTarget)?.MarkAsChild();
-            await Call(obj, isChild ? typeof(FetchChildAttribute) : typeof(FetchAttribute), args, true);
+            await Call(obj, typeof(FetchAttribute), args, true);
             (obj as IDataPortalTarget)?.MarkOld();
             return obj;
         }
@@ -313,7 +300,7 @@ namespace Csla
             if (method == null)
             {
                 if (!required) return false;
-                throw new DataPortalException($"DataPortal.{operation} failed (no {operation} method in {obj.GetType().Name} for these arguments)", obj);
+                throw new DataPortalException($"DataPortal.{operation} failed (no {operation} method in {obj.GetType().Name} for these arguments)");
             }
 
             try
@@ -324,7 +311,7 @@ namespace Csla
             catch (Exception ex)
             {
                 var inner = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
-                throw new DataPortalException($"DataPortal.{operation} failed ({inner.Message})", inner, obj);
+                throw new DataPortalException($"DataPortal.{operation} failed ({inner.Message})", inner);
             }
             return true;
         }
