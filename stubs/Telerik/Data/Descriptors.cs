@@ -1,5 +1,7 @@
 // Stand-in for Telerik UI for WPF (not served here): the sort and filter descriptors of Telerik.Windows.Data.
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
@@ -105,5 +107,18 @@ namespace Telerik.Windows.Data
     /// <summary>The items a data control shows.</summary>
     public class DataItemCollection : ObservableCollection<object>
     {
+        /// <summary>Replaces all items with <paramref name="items"/>, raising one Reset.</summary>
+        internal void ReplaceAll(IEnumerable<object> items)
+        {
+            CheckReentrancy();
+            Items.Clear();
+            foreach (var item in items)
+            {
+                Items.Add(item);
+            }
+            OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
     }
 }

@@ -14,11 +14,7 @@ public class SearchableRadGridView : RadGridView, ISelector
 
     public SearchableRadGridView()
     {
-        base.DataLoaded += (sender, args) =>
-        {
-            ApplySearch();
-            DataLoaded?.Invoke(this, args);
-        };
+        base.DataLoaded += (sender, args) => DataLoaded?.Invoke(this, args);
     }
 
     public new event EventHandler<EventArgs> DataLoaded;
@@ -29,7 +25,7 @@ public class SearchableRadGridView : RadGridView, ISelector
         set
         {
             _searchString = value;
-            ApplySearch();
+            RefreshItems();
         }
     }
 
@@ -37,22 +33,9 @@ public class SearchableRadGridView : RadGridView, ISelector
 
     IList ISelector.SelectedItems => SelectedItems;
 
-    private void ApplySearch()
-    {
-        if (ItemsSource == null)
-        {
-            return;
-        }
-
-        Items.Clear();
-        foreach (var item in ItemsSource)
-        {
-            if (string.IsNullOrEmpty(_searchString) || Columns.OfType<GridViewDataColumn>().Any(column => Matches(item, column)))
-            {
-                Items.Add(item);
-            }
-        }
-    }
+    /// <summary>The grid's filters and sorting apply as well; this keeps the rows the search matches.</summary>
+    protected override bool FilterItem(object item) =>
+        string.IsNullOrEmpty(_searchString) || Columns.OfType<GridViewDataColumn>().Any(column => Matches(item, column));
 
     private bool Matches(object item, GridViewDataColumn column)
     {
