@@ -75,9 +75,6 @@ namespace TELTATRA.BusinessCore.Helpers
         public static void Log(LogType type, string message) =>
             Log(type, 2, 0, message);
 
-        public static void Log(LogType type, string messageFormat, params object[] args) =>
-            Log(type, 2, 0, messageFormat, args);
-
         public static void Log(LogType type, int externalStackLevel, string message) =>
             Log(type, externalStackLevel.SafeIncrement().SafeIncrement(), 0, message);
 
