@@ -38,6 +38,9 @@ namespace TELTATRA.ControlCenter.Tests
             // A save raises the repositories' change event 500 ms later, and its handlers read again: an empty
             // in-memory database takes those reads, so DatabaseProvider never opens the real ControlCenter.db.
             SetDatabase(new LiteDatabase(new MemoryStream()));
+            // A read that such a handler began before the swap must end first: in shared mode it holds a
+            // mutex that only its own thread may release, and closing the database under it throws.
+            AwaitChangeEvents();
             Database.Dispose();
             Directory.Delete(Folder, true);
         }
