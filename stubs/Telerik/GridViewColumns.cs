@@ -2,12 +2,19 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
+using System.Windows.Input;
 using Telerik.Windows.Controls.GridView;
 
 namespace Telerik.Windows.Controls
 {
     public class RadGridView : GridViewDataControl
     {
+    }
+
+    public static class RadGridViewCommands
+    {
+        /// <summary>Executed on a grid with a text: the grid shows only the rows that match it (GridViewDataControl).</summary>
+        public static ICommand SearchByText { get; } = new RoutedUICommand("Search by text", nameof(SearchByText), typeof(RadGridViewCommands));
     }
 
     public abstract class GridViewColumn : FrameworkContentElement

@@ -165,7 +165,21 @@ namespace TELTATRA.BusinessCore.Business
             return tree;
         }
 
-        public Task WaitUntilNotBusy() => WaitForIdle(TimeSpan.FromSeconds(AsyncRuleTimeout));
+        /// <summary>Waits until no async rule runs; throws TimeoutException after AsyncRuleTimeout seconds.</summary>
+        public async Task WaitUntilNotBusy()
+        {
+            var timeout = TimeSpan.FromSeconds(AsyncRuleTimeout);
+            var start = DateTime.UtcNow;
+            while (IsBusy)
+            {
+                if (DateTime.UtcNow - start > timeout)
+                {
+                    throw new TimeoutException($"Async rules still ran after {AsyncRuleTimeout} seconds");
+                }
+
+                await Task.Delay(10);
+            }
+        }
 
         public BrokenRulesCollection RebuildAllBrokenRules()
         {

@@ -202,10 +202,6 @@ namespace Csla.Core
 
         protected virtual void OnUnhandledAsyncException(ErrorEventArgs error) => UnhandledAsyncException?.Invoke(this, error);
 
-        public Task WaitForIdle() => Csla.Threading.BusyHelper.WaitForIdle(this, TimeSpan.FromSeconds(ApplicationContext.DefaultWaitForIdleTimeoutInSeconds));
-
-        public Task WaitForIdle(TimeSpan timeout) => Csla.Threading.BusyHelper.WaitForIdle(this, timeout);
-
         #endregion
 
         #region Managed properties
@@ -317,7 +313,7 @@ namespace Csla.Core
         public async Task CheckRulesAsync()
         {
             CheckRules();
-            await WaitForIdle();
+            await Csla.Threading.BusyHelper.WaitForIdle(this, TimeSpan.FromSeconds(ApplicationContext.DefaultWaitForIdleTimeoutInSeconds));
         }
 
         public void SuppressRuleChecking() => BusinessRules.SuppressRuleChecking = true;

@@ -387,7 +387,8 @@ namespace Csla.Reflection
 
 namespace Csla.Threading
 {
-    public static class BusyHelper
+    /// <summary>The stand-in's own wait for CheckRulesAsync (the namespace also serves the project's using).</summary>
+    internal static class BusyHelper
     {
         /// <summary>Waits until the object is no longer busy; throws TimeoutException after the timeout.</summary>
         public static async Task WaitForIdle(INotifyBusy obj, TimeSpan timeout)

@@ -1,12 +1,12 @@
 using System.Collections;
-using System.Linq;
+using System.Windows.Input;
 using Telerik.Windows.Controls;
 using TELTATRA.PresentationCore.Interfaces;
 
 namespace TELTATRA.PresentationCore.Controls.CollectionSelector;
 
 /// <summary>
-/// A RadGridView that shows only the rows whose bound column values contain the search string.
+/// A RadGridView that shows only the rows that match the search string, through the grid's own search by text.
 /// </summary>
 public class SearchableRadGridView : RadGridView, ISelector
 {
@@ -25,7 +25,7 @@ public class SearchableRadGridView : RadGridView, ISelector
         set
         {
             _searchString = value;
-            RefreshItems();
+            ((RoutedUICommand)RadGridViewCommands.SearchByText).Execute(value, this);
         }
     }
 
@@ -33,19 +33,9 @@ public class SearchableRadGridView : RadGridView, ISelector
 
     IList ISelector.SelectedItems => SelectedItems;
 
-    /// <summary>The grid's filters and sorting apply as well; this keeps the rows the search matches.</summary>
-    protected override bool FilterItem(object item) =>
-        string.IsNullOrEmpty(_searchString) || Columns.OfType<GridViewDataColumn>().Any(column => Matches(item, column));
-
-    private bool Matches(object item, GridViewDataColumn column)
+    IEnumerable ISelector.ItemsSource
     {
-        var path = column.DataMemberBinding?.Path?.Path;
-        if (string.IsNullOrEmpty(path))
-        {
-            return false;
-        }
-
-        var value = item?.GetType().GetProperty(path)?.GetValue(item)?.ToString();
-        return value != null && value.IndexOf(_searchString, StringComparison.CurrentCultureIgnoreCase) >= 0;
+        get => (IEnumerable)ItemsSource;
+        set => ItemsSource = value;
     }
 }
