@@ -170,7 +170,7 @@ namespace A52112U
                 {
                     if (managementObject["Name"].ToString() == programName)
                     {
-                        if ((bool)managementObject.InvokeMethod("Uninstall", null) == false)
+                        if (Convert.ToUInt32(managementObject.InvokeMethod("Uninstall", null)) == 0)
                         {
                             return;
                         }
@@ -180,7 +180,7 @@ namespace A52112U
                 }
                 catch
                 {
-                    return;
+                    throw;
                 }
             }
         }
