@@ -106,12 +106,13 @@ public class RemoteCertificateTest
         {
             if (!_testCompletionSource.Task.IsCompleted)
             {
-	            _testCompletionSource.SetException(e);
+	            _testCompletionSource.TrySetException(e);
             }
         }
 	    finally
 	    {
 		    trustTimeoutWindow.Stop();
+		    clientCertificate.Dispose();
 	    }
     }
 
