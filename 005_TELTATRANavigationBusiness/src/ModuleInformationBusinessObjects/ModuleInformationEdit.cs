@@ -49,7 +49,7 @@ namespace TELTATRA.Navigation.Business.ModuleInformationBusinessObjects
 
     public Version ModuleVersion
     {
-      get { return new Version(GetProperty(ModuleVersionProperty)); }
+      get { var version = GetProperty(ModuleVersionProperty); return string.IsNullOrEmpty(version) ? null : new Version(version); }
       set { SetProperty(ModuleVersionProperty, value.ToString()); }
     }
 
