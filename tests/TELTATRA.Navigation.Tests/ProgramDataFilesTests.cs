@@ -33,6 +33,15 @@ namespace TELTATRA.Navigation.Tests
 
                 File.WriteAllText(languageFile, "xx-XX");
                 Assert.Equal("en-US", CultureManagerProgramData.GetCultureFromProgramData());
+
+                // a missing language file is created on the first save
+                File.Delete(languageFile);
+                CultureManagerProgramData.SaveCultureToProgramData("fr");
+                for (var i = 0; i < 50 && CultureManagerProgramData.GetCultureFromProgramData() != "fr"; i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.Equal("fr", CultureManagerProgramData.GetCultureFromProgramData());
             }
             finally
             {

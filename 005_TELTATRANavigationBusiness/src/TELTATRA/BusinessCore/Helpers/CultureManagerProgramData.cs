@@ -125,7 +125,7 @@ namespace TELTATRA.BusinessCore.Helpers
 
                 try
                 {
-                    using (var sourceStream = File.Open(Win911LanguagePath, FileMode.Truncate, FileAccess.Write, FileShare.ReadWrite))
+                    using (var sourceStream = File.Open(Win911LanguagePath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite))
                     {
                         try
                         {
@@ -139,6 +139,7 @@ namespace TELTATRA.BusinessCore.Helpers
 
                         try
                         {
+                            sourceStream.SetLength(0);
                             await sourceStream.WriteAsync(bytes, 0, bytes.Length);
                         }
                         catch (Exception ex)
