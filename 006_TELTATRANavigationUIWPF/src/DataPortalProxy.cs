@@ -387,8 +387,8 @@ using TELTATRA.BusinessCore.Interfaces.Services;
 
         /// <summary>
         /// Lets the two commands route to the module named in their DalFactoryType. The text after
-        /// the first comma is used, so "Ns.Factory, Mod.Dal" gives " Mod.Dal", and a value with no
-        /// comma is returned whole because IndexOf gives -1. A null DalFactoryType throws inside
+        /// the first comma is used with surrounding spaces trimmed, so "Ns.Factory, Mod.Dal" gives
+        /// "Mod.Dal", and a value with no comma is returned whole, trimmed, because IndexOf gives -1. A null DalFactoryType throws inside
         /// the try and yields empty, which GetEndpoint reads as the object's own assembly.
         /// </summary>
         private string GetModuleAssemblyFromCoreObj(object obj)
@@ -398,7 +398,7 @@ using TELTATRA.BusinessCore.Interfaces.Services;
             {
                 try
                 {
-                    dalFactoryType = command.DalFactoryType.Substring(command.DalFactoryType.IndexOf(',') + 1);
+                    dalFactoryType = command.DalFactoryType.Substring(command.DalFactoryType.IndexOf(',') + 1).Trim();
                 }
                 catch
                 {
@@ -409,7 +409,7 @@ using TELTATRA.BusinessCore.Interfaces.Services;
             {
                 try
                 {
-                    dalFactoryType = information.DalFactoryType.Substring(information.DalFactoryType.IndexOf(',') + 1);
+                    dalFactoryType = information.DalFactoryType.Substring(information.DalFactoryType.IndexOf(',') + 1).Trim();
                 }
                 catch
                 {
