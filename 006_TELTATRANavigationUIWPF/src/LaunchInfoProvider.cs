@@ -99,7 +99,8 @@ namespace TELTATRA.Navigation.UI.WPF
 
             if (argument.StartsWith("-"))
             {
-               if (!parameters.ContainsKey(argument.ToLowerInvariant()))
+               argument = argument.ToLowerInvariant();
+               if (!parameters.ContainsKey(argument))
                {
                   parameters.Add(argument, string.Empty);
                }

@@ -37,6 +37,11 @@ namespace TELTATRA.Navigation.Tests
             Assert.Equal(4123, LaunchInfoProvider.LaunchEndpoint.Information.Port);
             Assert.False(LaunchInfoProvider.LaunchEndpoint.IsSecured);
             Assert.Equal("localhost", LaunchInfoProvider.Name);
+
+            // switches are read in any case, and a repeated one takes its last value
+            LaunchInfoProvider.SetUpLaunchCondition(new[] { "shell.exe", "-M", "localhost", "-M", "127.0.0.1", "-P", "4321" }, settings);
+            Assert.Equal("127.0.0.1", LaunchInfoProvider.LaunchEndpoint.Information.MachineName);
+            Assert.Equal(4321, LaunchInfoProvider.LaunchEndpoint.Information.Port);
         }
 
         [Fact]
