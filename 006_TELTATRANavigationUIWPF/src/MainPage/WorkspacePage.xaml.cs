@@ -177,6 +177,7 @@ namespace TELTATRA.Navigation.UI.WPF.MainPage
                         var workspace = (Workspace.Content as IEditorWorkspace);
                         if (workspace is null)
                         {
+                            navLinkArgs = null;
                             return;
                         }
                         workspace.SetCurrentSelection(navLinkArgs.ItemId, (sender, eventArgs) =>

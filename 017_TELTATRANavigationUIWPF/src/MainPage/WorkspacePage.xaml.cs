@@ -174,6 +174,10 @@ namespace TELTATRA.Navigation.UI.WPF.MainPage
                                 navLinkArgs = null;
                             });
                         }
+                        else
+                        {
+                            navLinkArgs = null;
+                        }
                     }
                 }
             }
