@@ -44,6 +44,7 @@ namespace TELTATRA.Navigation.UI.WPF.Startup
       private          int                       _currentStepIndex;
       private          Concurrent<Endpoint>      _serviceEndpoint;
       private          int                       _connectingToNavigationCount;
+      private          bool                      _isInitializing;
       private readonly List<StartupStep>         _startupSteps;
       private          List<string>              _connectingToNavigationMessages = new List<string>
       {
@@ -194,11 +195,20 @@ namespace TELTATRA.Navigation.UI.WPF.Startup
 
       private async Task StartInitialization(int startStep = 0)
       {
-         if (!await ExecuteSteps(startStep)) return;
+         if (_isInitializing) return;
+         _isInitializing = true;
+         try
+         {
+            if (!await ExecuteSteps(startStep)) return;
 
-         await Stop();
+            await Stop();
 
-         OnStartupCompleted();
+            OnStartupCompleted();
+         }
+         finally
+         {
+            _isInitializing = false;
+         }
       }
 
       private async Task<bool> ExecuteSteps(int startStep)
