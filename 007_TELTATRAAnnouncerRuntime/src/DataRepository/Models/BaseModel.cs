@@ -61,17 +61,48 @@ namespace TELTATRA.Announcer.Runtime.DataRepository.Models
             OnModelChanged();
         }
 
+        private readonly Dictionary<object, List<BaseModel>> _subscribedChildren = new Dictionary<object, List<BaseModel>>();
+
         /// <summary>
         /// Every item in both lists must be a BaseModel, or the foreach cast throws; ModelChanged
         /// is raised once per collection change, after the handlers are rewired.
         /// </summary>
         protected void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            object key = sender ?? this;
+            if (!_subscribedChildren.TryGetValue(key, out List<BaseModel> children))
+            {
+                children = new List<BaseModel>();
+                _subscribedChildren[key] = children;
+            }
+
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (BaseModel child in children)
+                {
+                    child.ModelChanged -= ConditionOnModelChanged;
+                }
+                children.Clear();
+
+                if (sender is System.Collections.IEnumerable items)
+                {
+                    foreach (object item in items)
+                    {
+                        if (item is BaseModel current)
+                        {
+                            current.ModelChanged += ConditionOnModelChanged;
+                            children.Add(current);
+                        }
+                    }
+                }
+            }
+
             if (e.OldItems is not null)
             {
                 foreach (BaseModel baseModel in e.OldItems)
                 {
                     baseModel.ModelChanged -= ConditionOnModelChanged;
+                    children.Remove(baseModel);
                 }
             }
 
@@ -80,6 +111,7 @@ namespace TELTATRA.Announcer.Runtime.DataRepository.Models
                 foreach (BaseModel newItem in e.NewItems)
                 {
                     newItem.ModelChanged += ConditionOnModelChanged;
+                    children.Add(newItem);
                 }
             }
             OnModelChanged();

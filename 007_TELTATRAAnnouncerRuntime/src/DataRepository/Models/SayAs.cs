@@ -1,5 +1,6 @@
 using LiteDB;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 namespace TELTATRA.Announcer.Runtime.DataRepository.Models
 {
     public class SayAs : BaseModel
@@ -29,10 +30,7 @@ namespace TELTATRA.Announcer.Runtime.DataRepository.Models
                 if (_sayAsItems != null)
                 {
                     _sayAsItems.CollectionChanged += CollectionChanged;
-                    foreach (SayAsItem item in _sayAsItems)
-                    {
-                        item.ModelChanged += ConditionOnModelChanged;
-                    }
+                    CollectionChanged(_sayAsItems, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
                 }
             }
         }
