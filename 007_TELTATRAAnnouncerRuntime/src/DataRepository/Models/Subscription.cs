@@ -1,5 +1,6 @@
 using LiteDB;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
@@ -9,6 +10,8 @@ namespace TELTATRA.Announcer.Runtime.DataRepository.Models
     public class Subscription : BaseModel
     {
         private ObservableCollection<AnnouncementCondition> _announcementConditions;
+
+        private List<AnnouncementCondition> _subscribedConditions = new List<AnnouncementCondition>();
 
         public ObservableCollection<AnnouncementCondition> AnnouncementConditions
         {
@@ -39,6 +42,7 @@ namespace TELTATRA.Announcer.Runtime.DataRepository.Models
                     }
                 }
 
+                _subscribedConditions = _announcementConditions?.ToList() ?? new List<AnnouncementCondition>();
                 OnPropertyChanged("IsAnnouncementConditionsEmpty");
             }
         }
@@ -68,6 +72,22 @@ namespace TELTATRA.Announcer.Runtime.DataRepository.Models
                     item.ModelChanged += this.AnnouncementConditionModelChanged;
                 }
             }
+
+            var conditions = (ObservableCollection<AnnouncementCondition>)sender;
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (var item in _subscribedConditions)
+                {
+                    item.ModelChanged -= this.AnnouncementConditionModelChanged;
+                }
+
+                foreach (var item in conditions)
+                {
+                    item.ModelChanged += this.AnnouncementConditionModelChanged;
+                }
+            }
+
+            _subscribedConditions = conditions.ToList();
 
             OnModelChanged();
             OnPropertyChanged("IsAnnouncementConditionsEmpty");
