@@ -50,8 +50,8 @@ namespace TELTATRA.Announcer.Runtime.Managers
 
         public void LoadConfigurations()
         {
-            // The lock only serialises reloads against each other; readers do not take it, so
-            // during a reload they can see an empty or partly filled list.
+            // The lock serialises reloads against each other and against the lookups in this
+            // class, so those lookups never see an empty or partly filled list mid-reload.
             lock (_loadLock)
             {
                 // Cleared before the checks, so with no subscription or no dispatcher the list
@@ -98,22 +98,28 @@ namespace TELTATRA.Announcer.Runtime.Managers
         {
             // All returns true on an empty list, so with no configurations loaded this reports
             // true; a null entry or a null DispatcherItem counts as not announced in standby.
-            return Configurations.All(d => d?.DispatcherItem?.IsAnnouncedInStandby == true);
+            lock (_loadLock)
+            {
+                return Configurations.All(d => d?.DispatcherItem?.IsAnnouncedInStandby == true);
+            }
         }
 
         public AnnouncementCondition GetConditionMatch(AnnouncerBroadcast broadcast)
         {
-            return GetDispatcherConfiguration(broadcast.DispatcherItemId).GetConditionMatch(broadcast.StrategyId);
+            return GetDispatcherConfiguration(broadcast.DispatcherItemId)?.GetConditionMatch(broadcast.StrategyId);
         }
 
         public bool IsPlayable(AnnouncerBroadcast broadcast)
         {
-            return GetDispatcherConfiguration(broadcast.DispatcherItemId).IsPlayable(broadcast);
+            return GetDispatcherConfiguration(broadcast.DispatcherItemId)?.IsPlayable(broadcast) == true;
         }
 
         private Configuration GetDispatcherConfiguration(Guid dispatcherItemId)
         {
-            return Configurations.FirstOrDefault(d => d.DispatcherItem.Id == dispatcherItemId);
+            lock (_loadLock)
+            {
+                return Configurations.FirstOrDefault(d => d.DispatcherItem.Id == dispatcherItemId);
+            }
         }
     }
 }
