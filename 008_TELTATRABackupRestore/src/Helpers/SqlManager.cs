@@ -53,8 +53,9 @@ namespace TELTATRA.BackupRestore.Helpers
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Logger.WriteLogEntry(e.ToString());
                 return false;
             }
         }
@@ -221,14 +222,19 @@ namespace TELTATRA.BackupRestore.Helpers
                         using (var command = new SqlCommand($"ALTER DATABASE {QuoteName(targetDatabase)} SET SINGLE_USER WITH ROLLBACK IMMEDIATE", connection))
                             await command.ExecuteNonQueryAsync(token);
 
-                        using (var command = new SqlCommand($"RESTORE DATABASE {QuoteName(targetDatabase)} FROM  DISK = @disk WITH  FILE = 1,  NOUNLOAD,  REPLACE,  STATS = 5", connection))
+                        try
                         {
-                            command.Parameters.AddWithValue("@disk", backupDatabaseFile);
-                            await command.ExecuteNonQueryAsync(token);
+                            using (var command = new SqlCommand($"RESTORE DATABASE {QuoteName(targetDatabase)} FROM  DISK = @disk WITH  FILE = 1,  NOUNLOAD,  REPLACE,  STATS = 5", connection))
+                            {
+                                command.Parameters.AddWithValue("@disk", backupDatabaseFile);
+                                await command.ExecuteNonQueryAsync(token);
+                            }
                         }
-
-                        using (var command = new SqlCommand($"ALTER DATABASE {QuoteName(targetDatabase)} SET MULTI_USER", connection))
-                            await command.ExecuteNonQueryAsync(token);
+                        finally
+                        {
+                            using (var command = new SqlCommand($"ALTER DATABASE {QuoteName(targetDatabase)} SET MULTI_USER", connection))
+                                await command.ExecuteNonQueryAsync();
+                        }
                     }
                 }
                 Logger.WriteLogEntry("Completed SQL Restore");
