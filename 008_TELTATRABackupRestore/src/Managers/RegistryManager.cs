@@ -12,7 +12,10 @@ namespace TELTATRA.BackupRestore.Managers
         {
             try
             {
-                return Registry.LocalMachine.OpenSubKey(BASE_KEY, false).GetValue("SQLServer").ToString();
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(BASE_KEY, false))
+                {
+                    return key.GetValue("SQLServer").ToString();
+                }
             }
             catch (Exception e)
             {
@@ -24,7 +27,10 @@ namespace TELTATRA.BackupRestore.Managers
         {
             try
             {
-                return Registry.LocalMachine.OpenSubKey(BASE_KEY, false).GetValue("LogicalSystem").ToString();
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(BASE_KEY, false))
+                {
+                    return key.GetValue("LogicalSystem").ToString();
+                }
             }
             catch (Exception e)
             {
