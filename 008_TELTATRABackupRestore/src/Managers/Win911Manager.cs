@@ -179,7 +179,7 @@ namespace TELTATRA.BackupRestore.Managers
             foreach (var wpf in WpfModels.Where(w => w.OriginallyRunning))
             {
                 Logger.WriteLogEntry("Starting WPFHost: " + wpf.Name);
-                System.Diagnostics.Process.Start(wpf.FilePath);
+                System.Diagnostics.Process.Start(wpf.FilePath)?.Dispose();
             }
         }
         public static async Task MigrateModules(System.Threading.CancellationTokenSource cancellationTokenSource)
@@ -193,7 +193,8 @@ namespace TELTATRA.BackupRestore.Managers
                     Logger.WriteLogEntry("Running database migration with " + file + " migrate");
                     CurrentStepMessage(string.Format(BackupRestoreStringResources.Step_MigratingThis, new DirectoryInfo(Path.GetDirectoryName(file)).Name));
 
-                    System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = file, Arguments = "migrate" }).WaitForExit();
+                    using (var migration = System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = file, Arguments = "migrate" }))
+                        migration.WaitForExit();
                 }
             });
         }
@@ -227,7 +228,8 @@ namespace TELTATRA.BackupRestore.Managers
 
             await Task.Run(() =>
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = mapperPath }).WaitForExit();
+                using (var mapper = System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = mapperPath }))
+                    mapper.WaitForExit();
             });
         }
         private static async Task StopProcess(string name)
@@ -237,10 +239,20 @@ namespace TELTATRA.BackupRestore.Managers
                 var sQLServerSync = Process.GetProcessesByName(name);
                 foreach (var process in sQLServerSync)
                 {
-                    Logger.WriteLogEntry("Stopping " + process.ProcessName);
-                    process.Kill();
-                    process.WaitForExit();
-                    process.Dispose();
+                    try
+                    {
+                        Logger.WriteLogEntry("Stopping " + process.ProcessName);
+                        process.Kill();
+                        process.WaitForExit();
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.WriteLogEntry(e.ToString());
+                    }
+                    finally
+                    {
+                        process.Dispose();
+                    }
                 }
             });
         }
@@ -248,10 +260,13 @@ namespace TELTATRA.BackupRestore.Managers
         public static BackupRestoreViewModel viewModel { get; set; }
         private static void CurrentStepMessage(string message)
         {
-            Dispatcher.CurrentDispatcher.Invoke(new Action(() =>
+            var update = new Action(() =>
             {
                 if (viewModel != null) viewModel.CurrentStepMessage = message;
-            }));
+            });
+            Dispatcher dispatcher = System.Windows.Application.Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess()) update();
+            else dispatcher.Invoke(update);
         }
     }
 }
