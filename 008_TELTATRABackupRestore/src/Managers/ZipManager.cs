@@ -25,10 +25,13 @@ namespace TELTATRA.BackupRestore.Managers
             {
                 var directorySecurity = new DirectorySecurity();
 
-                var everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                var allowedAccounts = new List<SecurityIdentifier> { new SecurityIdentifier(WellKnownSidType.ServiceSid, null) };
+                try { allowedAccounts.Add(WindowsIdentity.GetCurrent().User); }
+                catch (NotImplementedException) { } // Mono has no Windows user SID
 
+                foreach (var account in allowedAccounts)
                 directorySecurity.AddAccessRule(
-                    new FileSystemAccessRule(everyone,
+                    new FileSystemAccessRule(account,
                         FileSystemRights.ReadData | FileSystemRights.WriteData | FileSystemRights.AppendData |
                         FileSystemRights.ReadExtendedAttributes | FileSystemRights.WriteExtendedAttributes | FileSystemRights.ExecuteFile |
                         FileSystemRights.ReadAttributes | FileSystemRights.WriteAttributes | FileSystemRights.Delete |
