@@ -113,6 +113,9 @@ namespace TELTATRA.BusinessCore.Tests
 
             await DataPortal.DeleteAsync<WidgetEditCollection>(new Csla.Core.MobileList<Guid> { a.Id, b.Id });
             Assert.False(DalFactory.Rows.ContainsKey(a.Id) || DalFactory.Rows.ContainsKey(b.Id));
+
+            // the data layer here searches by ids only, so a search by date fails there and is reported
+            Assert.False((await WidgetEditCollection.SearchAsync(DateTime.Today)).Succeeded);
         }
 
         [Fact]

@@ -130,7 +130,10 @@ public abstract class Win911BusinessListBase<TCollection, TObject> : DynamicList
 
     public void AddRange(TObject[] range, bool isRawAdd = false)
     {
-        base.AddRange(range);
+        if (isRawAdd)
+            base.AddRange(range);
+        else
+            AddRange((IEnumerable<TObject>)range);
     }
 
     /// <summary>
@@ -376,6 +379,7 @@ public abstract class Win911BusinessListBase<TCollection, TObject> : DynamicList
         catch (Exception ex)
         {
             Logger.LogException(ex, 0, 901, StringResources.Win911ReadOnlyListBase_ErrorUnableToFetch);
+            throw;
         }
     }
 
