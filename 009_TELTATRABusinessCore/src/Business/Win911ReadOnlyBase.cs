@@ -156,9 +156,11 @@ namespace TELTATRA.BusinessCore.Business
 		/// </summary>
 		/// <remarks>The only properties compared are the business properties of <typeparamref name="T"/>.</remarks>
 		/// <param name="other">The b.</param>
-		/// <returns>0 on equality, -1 otherwise</returns>
+		/// <returns>0 on equality, otherwise the result of the first differing property comparison</returns>
 		public virtual int CompareTo(T other)
 		{
+			if (null == other) return 1;
+
 			foreach (PropertyInfo propertyInfo in BusinessHelper.GetBusinessPropertyInfos(typeof(T), false))
 			{
 				object value1 = propertyInfo.GetValue(this, null);
@@ -169,7 +171,7 @@ namespace TELTATRA.BusinessCore.Business
 					if (0 == comparable.CompareTo(value2))
 						continue;
 
-					return -1;
+					return comparable.CompareTo(value2);
 				}
 
 				if (!Equals(value1, value2)) return -1;

@@ -258,7 +258,7 @@ namespace TELTATRA.BusinessCore.Business
                 {
                     if (0 == comparable.CompareTo(value2)) continue;
 
-                    return -1;
+                    return comparable.CompareTo(value2);
                 }
 
                 if (!Equals(value1, value2)) return -1;
