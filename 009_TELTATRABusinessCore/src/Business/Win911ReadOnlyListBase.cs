@@ -223,6 +223,12 @@ namespace TELTATRA.BusinessCore.Business
         /// <param name="isRawAdd">Whether to just add the objects, or to have them go through the collection checker.</param>
         public void AddRange(TObject[] range, bool isRawAdd = false)
         {
+            if (!isRawAdd)
+            {
+                AddRange((IEnumerable<TObject>)range);
+                return;
+            }
+
             base.AddRange(range);
         }
 
@@ -507,6 +513,7 @@ namespace TELTATRA.BusinessCore.Business
             catch (Exception ex)
             {
                 Logger.LogException(ex, 0, 901, StringResources.Win911ReadOnlyListBase_ErrorUnableToFetch);
+                throw;
             }
         }
 
