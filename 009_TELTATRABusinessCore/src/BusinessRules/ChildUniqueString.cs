@@ -55,7 +55,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
             foreach (var item in parentCollection)
             {
                 var itemValue = (string)ReadProperty(item, PrimaryProperty);
-                if (string.Equals(value.Trim(), itemValue.Trim(), StringComparison.InvariantCultureIgnoreCase))
+                if (string.Equals(value.Trim(), itemValue?.Trim(), StringComparison.InvariantCultureIgnoreCase))
                     if (item != bo)
                         context.AddErrorResult(PrimaryProperty, string.Format(StringResources.Error_ValueMustBeUnique,PrimaryPropertyName));
             }
