@@ -40,7 +40,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
             var value = (IComparable)context.InputPropertyValues[PrimaryProperty];
             var toValue = (IComparable)context.InputPropertyValues[CompareTo];
 
-            if (value.CompareTo(toValue) < 0)
+            if (value != null && value.CompareTo(toValue) < 0)
             {
                 context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustBeGreaterThan, PrimaryPropertyName, CompareToName));
             }

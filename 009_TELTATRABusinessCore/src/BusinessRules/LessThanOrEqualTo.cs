@@ -28,7 +28,7 @@ public class LessThanOrEqualTo : CommonBusinessRule
         var value1 = (IComparable)((Dictionary<IPropertyInfo, object>)context.InputPropertyValues)[PrimaryProperty];
         var value2 = (IComparable)((Dictionary<IPropertyInfo, object>)context.InputPropertyValues)[CompareTo];
 
-        if (value1.CompareTo(value2) > 0)
+        if (value1 != null && value1.CompareTo(value2) > 0)
         {
             context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustBeLessThan, PrimaryPropertyName, CompareToName));
         }
