@@ -37,7 +37,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
             var value = (IComparable)context.InputPropertyValues[PrimaryProperty];
             var toValue = (IComparable)context.InputPropertyValues[CompareTo];
 
-            if (value.CompareTo(toValue) != 0)
+            if (value == null ? toValue != null : value.CompareTo(toValue) != 0)
             {
                 context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustBeTheSame, PrimaryPropertyName, CompareTo.FriendlyName));
             }
