@@ -27,7 +27,7 @@ public class NotEqualTo : CommonBusinessRule
         var value1 = (IComparable)((Dictionary<IPropertyInfo, object>)context.InputPropertyValues)[PrimaryProperty];
         var value2 = (IComparable)((Dictionary<IPropertyInfo, object>)context.InputPropertyValues)[CompareTo];
 
-        if (value1.CompareTo(value2) == 0)
+        if (Comparer<IComparable>.Default.Compare(value1, value2) == 0)
         {
             context.AddErrorResult(string.Format(StringResourceCore.Resources.StringResources.Error_MustNotBeTheSame, PrimaryPropertyName, CompareToName));
         }
