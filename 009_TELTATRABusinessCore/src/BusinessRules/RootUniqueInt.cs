@@ -170,7 +170,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
                 // Get the value the user is changing this property to
                 var currentValue = context.InputPropertyValues[this.PrimaryProperty];
 
-                if (this.CurrentValue != this.DefaultValue 
+                if ((int)currentValue != this.DefaultValue 
                     && !context.InputPropertyValues.Any(p => p.Key != this.IdProperty && object.Equals(p.Key.DefaultValue, p.Value)))
                 {
                     // Query
@@ -207,8 +207,9 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
             // current id
             var id = (Guid)context.InputPropertyValues[this.IdProperty];
+            var value = (int)context.InputPropertyValues[this.PrimaryProperty];
 
-            var duplicates = collection.Where(item => !item.Id.Equals(id) && this.DoCompare(item.GetType().GetProperty(this.PrimaryProperty.Name).GetValue(item)));
+            var duplicates = collection.Where(item => !item.Id.Equals(id) && object.Equals(item.GetType().GetProperty(this.PrimaryProperty.Name).GetValue(item), value));
 
             if (!duplicates.Any())
             {
@@ -222,16 +223,16 @@ namespace TELTATRA.BusinessCore.BusinessRules
                     break;
 
                 case LogType.Warning:
-                    int count = collection.Count;
+                    int count = duplicates.Count();
                     context.AddWarningResult(this.PrimaryProperty, string.Format(StringResources.Warning_ValueAlreadyInUseBy, 
                         this.PrimaryPropertyName, 
-                        this.CurrentValue, 
+                        value, 
                         count, 
                         count > 1 ? StringResources.Message_Objects : StringResources.Message_Object));
                     break;
 
                 default:
-                    context.AddInformationResult(this.PrimaryProperty, string.Format(StringResources.Warning_ValueAlreadyInUse, this.PrimaryPropertyName, this.CurrentValue));
+                    context.AddInformationResult(this.PrimaryProperty, string.Format(StringResources.Warning_ValueAlreadyInUse, this.PrimaryPropertyName, value));
                     break;
             }
         }
