@@ -164,21 +164,21 @@ namespace TELTATRA.BusinessCore.BusinessRules
                 await base.ExecuteAsync(context);
 
                 // Get the old and new values
-                this.CurrentValue = context.InputPropertyValues[this.PrimaryProperty] as string;
+                var value = context.InputPropertyValues[this.PrimaryProperty] as string;
 
-                if(string.IsNullOrWhiteSpace(this.CurrentValue))
+                if(string.IsNullOrWhiteSpace(value))
                 {
                     context.Complete();
                     return;
                 }
 
                 // Get the value the user is changing this property to
-                var currentValue = context.InputPropertyValues[this.PrimaryProperty];
+                var currentValue = value;
 
-                if ((this.DefaultValue is null || !this.CurrentValue.Equals(this.DefaultValue, this.StringCompare))
+                if ((this.DefaultValue is null || !currentValue.Equals(this.DefaultValue, this.StringCompare))
                     && !context.InputPropertyValues.Any(p => p.Key.Name != this.IdProperty.Name && object.Equals(p.Key.DefaultValue, p.Value)))
                 {
-                    this.CurrentValue = this.CurrentValue.Trim();
+                    currentValue = currentValue.Trim();
 
                     // Query
                     var result = await Win911ReadOnlyListBase<TCollection, TObject>.SearchAsync(new SearchCriteria<TObject>(this.PrimaryProperty, currentValue, "="));
@@ -214,8 +214,9 @@ namespace TELTATRA.BusinessCore.BusinessRules
 
             // current id
             var id = (Guid)context.InputPropertyValues[this.IdProperty];
+            var currentValue = Trim(context.InputPropertyValues[this.PrimaryProperty] as string);
 
-            var duplicates = collection.Where(item => !item.Id.Equals(id) && this.DoCompare(item.GetType().GetProperty(this.PrimaryProperty.Name).GetValue(item)));
+            var duplicates = collection.Where(item => !item.Id.Equals(id) && currentValue.Equals(Trim(item.GetType().GetProperty(this.PrimaryProperty.Name).GetValue(item) as string), this.StringCompare));
 
             if (!duplicates.Any())
             {
@@ -229,17 +230,17 @@ namespace TELTATRA.BusinessCore.BusinessRules
                     break;
 
                 case LogType.Warning:
-                    int count = collection.Count;
+                    int count = duplicates.Count();
                     context.AddWarningResult(this.PrimaryProperty, 
                         string.Format(StringResources.Warning_ValueAlreadyInUseBy, 
                         this.PrimaryPropertyName, 
-                        this.CurrentValue, 
+                        currentValue, 
                         count, 
                         count > 1 ? StringResources.Message_Objects : StringResources.Message_Object));
                     break;
 
                 default:
-                    context.AddInformationResult(this.PrimaryProperty, string.Format(StringResources.Warning_ValueAlreadyInUse, this.PrimaryPropertyName, this.CurrentValue));
+                    context.AddInformationResult(this.PrimaryProperty, string.Format(StringResources.Warning_ValueAlreadyInUse, this.PrimaryPropertyName, currentValue));
                     break;
             }
         }
