@@ -32,7 +32,11 @@ namespace TELTATRA.BusinessCore.Discovery
 
             foreach (var item in cacheItems)
             {
-                await AddItemToCacheAsync(item);
+                GenericResult added = await AddItemToCacheAsync(item);
+                if (!added.Succeeded)
+                {
+                    throw new InvalidOperationException("Failed to save a module information cache item.");
+                }
             }
         }
 
