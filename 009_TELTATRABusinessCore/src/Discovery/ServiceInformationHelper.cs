@@ -330,13 +330,11 @@ namespace TELTATRA.BusinessCore.Discovery
 			endpointSpecificAddress = ReplaceAsterisk(endpointSpecificAddress);
 
 			return
-				new Uri(
-					!string.IsNullOrEmpty(baseAddress)
-						? (!string.IsNullOrEmpty(endpointSpecificAddress)
-							? baseAddress + endpointSpecificAddress
-							: baseAddress)
-						: endpointSpecificAddress,
-					UriKind.Absolute);
+				!string.IsNullOrEmpty(baseAddress)
+					? (!string.IsNullOrEmpty(endpointSpecificAddress)
+						? new Uri(new Uri(baseAddress.EndsWith("/") ? baseAddress : baseAddress + "/", UriKind.Absolute), endpointSpecificAddress.TrimStart('/'))
+						: new Uri(baseAddress, UriKind.Absolute))
+					: new Uri(endpointSpecificAddress, UriKind.Absolute);
 		}
 
 		/// <summary>
