@@ -23,11 +23,11 @@ namespace TELTATRA.BusinessCore.Extensions
 				{ 16, new[] { '8', '9', 'A', 'B' } }
 			};
 
-			Markers.Add(1, digits);
-			Markers.Add(2, digits);
+			Markers.Add(1, new Dictionary<int, char[]> { { 12, new[] { '1' } } });
+			Markers.Add(2, new Dictionary<int, char[]> { { 12, new[] { '2' } } });
 			Markers.Add(3, v3);
 			Markers.Add(4, v4);
-			Markers.Add(5, digits);
+			Markers.Add(5, new Dictionary<int, char[]> { { 12, new[] { '5' } } });
 		}
 
 		public static bool IsEmpty(this Guid id)
