@@ -97,7 +97,7 @@ namespace TELTATRA.BusinessCore.Extensions
                 {
                     Logger.LogException(e, 0, 901, $"Error executing in background from {callingMethod}");
                 }
-            }, cancellationToken, TaskCreationOptions.PreferFairness, TaskScheduler.Current);
+            }, cancellationToken, TaskCreationOptions.PreferFairness, TaskScheduler.Current).Unwrap();
         }
 
         #region Debounce
