@@ -132,7 +132,7 @@ namespace TELTATRA.BusinessCore.Health
 
             try
             {
-                var cancelSource = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+                using var cancelSource = new CancellationTokenSource(TimeSpan.FromSeconds(30));
                 await _endpoint.Value.Channel.ConnectAsync(cancelSource.Token);
                 UpdateHealth(true, ErrorCode.HostingServerUnreachable);
             }
