@@ -132,6 +132,7 @@ namespace TELTATRA.BusinessCore.Helpers
             catch (Exception ex)
             {
                 ex.LogException(0, 901);
+                throw;
             }
 
             return null;
@@ -172,6 +173,7 @@ namespace TELTATRA.BusinessCore.Helpers
                 }
 
                 new ArgumentException(builder.ToString(), ex).LogException(0, 901);
+                throw;
             }
 
             return null;
