@@ -45,7 +45,7 @@ namespace TELTATRA.BusinessCore.Helpers
         {
             lock(_lockValue)
             {
-                return _value.ToString();
+                return _value?.ToString() ?? string.Empty;
             }
         }
     }
