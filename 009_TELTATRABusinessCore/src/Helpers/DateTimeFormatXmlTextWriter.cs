@@ -1,6 +1,7 @@
 namespace TELTATRA.BusinessCore.Helpers
 {
     using System;
+    using System.Globalization;
     using System.IO;
     using System.Text;
     using System.Xml;
@@ -26,7 +27,7 @@ namespace TELTATRA.BusinessCore.Helpers
 
         public override void WriteRaw(string data)
         {
-            if (DateTime.TryParse(data, out DateTime parsed))
+            if (!double.TryParse(data, NumberStyles.Float, CultureInfo.InvariantCulture, out _) && DateTime.TryParse(data, out DateTime parsed))
             {
                 if (parsed.Kind == DateTimeKind.Utc)
                 {
