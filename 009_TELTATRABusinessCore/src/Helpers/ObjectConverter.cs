@@ -218,15 +218,15 @@ public static class ObjectConverter
                 // Maybe a set of bit flags.
                 var adjusted = inputValue.Replace(", ",  ",");
                 // Only one space after each comma is removed, so other spacing leaves names that
-                // IsDefined rejects, and those names are dropped.
+                // match no member, and those names are dropped.
                 var input = adjusted.Split(',');
-                // Names that IsDefined rejects are skipped and the values of the rest are added.
+                // Names that match no member are skipped and the values of the rest are added.
                 // With Read=1 and Write=2, "Read, Write" gives 3; if no name matches, the sum is
                 // 0.
-                numericValue = input.Where(flag => Enum.IsDefined(outputType, flag)).Sum(flag => (int)Enum.Parse(outputType, flag, true));
+                numericValue = input.Where(flag => Enum.GetNames(outputType).Any(name => string.Equals(name, flag, StringComparison.OrdinalIgnoreCase))).Sum(flag => (int)Enum.Parse(outputType, flag, true));
                 result = Enum.ToObject(outputType, numericValue);
             }
-            else if (Enum.IsDefined(outputType, inputValue))
+            else if (Enum.GetNames(outputType).Any(name => string.Equals(name, inputValue, StringComparison.OrdinalIgnoreCase)))
             {
                 result = Enum.Parse(outputType, inputValue, true);
             }
