@@ -365,9 +365,21 @@ public static class SerializationHelper
 
         int indentation = 0;
         bool quotes = false;
+        bool escaped = false;
 
         foreach (char c in json)
         {
+            if (quotes)
+            {
+                // Inside a string value every character is copied as-is; only an unescaped quote
+                // ends the string.
+                stringBuilder.Append(c);
+                if (escaped) escaped = false;
+                else if (c == '\\') escaped = true;
+                else if (c == '"') quotes = false;
+                continue;
+            }
+
             switch (c)
             {
                 case '}':
