@@ -542,7 +542,7 @@ namespace TELTATRA.BusinessCore.Extensions {
                 // Each level recursively formats its inner exception and inserts the marker after
                 // every newline of that nested text, so deeper exceptions appear progressively
                 // further shifted.
-                return $"Exception Message: {ex.Message}{Environment.NewLine}Stack Trace: {ex.StackTrace}{Environment.NewLine}Inner Exception: {ex.InnerException.ToDebugString().Replace(Environment.NewLine, Environment.NewLine + "\\t")}";
+                return $"Exception Message: {ex.Message}{Environment.NewLine}Stack Trace: {ex.StackTrace}{Environment.NewLine}Inner Exception: {ex.InnerException.ToDebugString().Replace(Environment.NewLine, Environment.NewLine + "\t")}";
             } catch {
                 // If building the full text throws, only the message is returned.
                 return ex.Message;
