@@ -43,7 +43,7 @@ namespace TELTATRA.BusinessCore.ModuleInformationBOs
         {
             lock (_propertyLock)
             {
-                LoadProperty(property, value);
+                SetProperty(property, value);
             }
         }
 
