@@ -17,7 +17,7 @@ namespace TELTATRA.BusinessCore.NotifierLibrary
         private readonly Random _random = new Random();
         private readonly Dictionary<UniqueAlarmId, int> _ticketMap = new Dictionary<UniqueAlarmId, int>();
 
-        public int Count => _ticketMap.Count;
+        public int Count { get { lock (_lock) { return _ticketMap.Count; } } }
 
         // deallocate ticket for this _uniqueAlarmId, if it's allocated (or ignore it did not allocate for it because of a config error or something else)
         public void FreeTicket(UniqueAlarmId alarmId)
