@@ -70,7 +70,7 @@ namespace TELTATRA.BusinessCore.ObservableDictionary
             {
                 lock (_mutex)
                 {
-                    return _dictionary.Keys;
+                    return new List<TKey>(_dictionary.Keys).AsReadOnly();
                 }
             }
         }
@@ -81,7 +81,7 @@ namespace TELTATRA.BusinessCore.ObservableDictionary
             {
                 lock (_mutex)
                 {
-                    return _dictionary.Values;
+                    return new List<TValue>(_dictionary.Values).AsReadOnly();
                 }
             }
         }
