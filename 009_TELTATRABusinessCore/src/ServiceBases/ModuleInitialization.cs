@@ -185,9 +185,10 @@ public abstract class ModuleInitialization : BackgroundService
         int port,
         CancellationToken cancellationToken)
     {
+        WebApplication? app = null;
         try
         {
-            var app = await BuildApplication(port);
+            app = await BuildApplication(port);
             var services = new List<string>();
 
             app.UseHttpsRedirection();
@@ -241,11 +242,15 @@ public abstract class ModuleInitialization : BackgroundService
         }
         catch (TaskCanceledException)
         {
+            if (app is not null)
+                await app.DisposeAsync();
             throw;
         }
         catch (Exception ex)
         {
             Logger.LogException(ex);
+            if (app is not null)
+                await app.DisposeAsync();
             return new GenericResult<WebApplication>(ex);
         }
     }
@@ -309,6 +314,9 @@ public abstract class ModuleInitialization : BackgroundService
             }
         } while (!StoppingToken.IsCancellationRequested && !response.Succeeded);
 
+        if (!response.Succeeded)
+            throw new TaskCanceledException();
+
         Logger.Log(LogType.Success, $"Module {CurrentModule.Type} successfully registered with Navigation Module Map");
         return response;
     }
@@ -331,7 +339,8 @@ public abstract class ModuleInitialization : BackgroundService
 
     protected virtual async ValueTask<GenericResult<ModuleInformationCache>> InformModuleEntryPointToNavigation(bool log)
     {
-        Logger.Log(LogType.Information, $"Registering {CurrentModule.Type} with Navigation Module Map");
+        if (log)
+            Logger.Log(LogType.Information, $"Registering {CurrentModule.Type} with Navigation Module Map");
 
         var result = await NavigationMapInvoker
             .TryInvokeAsync<ModuleInformationCache>(
