@@ -51,7 +51,8 @@ namespace TELTATRA.BusinessCore.ServiceBases
         {
             var request = new FetchRequest(objectType, criteria, context);
             return await Execute(objectType, isSync, proxy => proxy.Fetch(request),
-                proxy => ProcessPagedFetch(proxy, request));
+                proxy => ProcessPagedFetch(proxy, request),
+                assembly);
         }
 
         protected virtual async Task<DataPortalResult> PerformUpdate(object obj, DataPortalContext context, bool isSync, string assembly = null)
