@@ -19,8 +19,8 @@ namespace TELTATRA.BusinessCore.ServiceBases
     public class WcfPortal : Csla.Server.Hosts.WcfPortal, IWcfPortal
     {
         public const int BytesPerPage = 50000000;
-        private readonly ConcurrentDictionary<Guid, ConcurrentDictionary<int, byte[]>> _updateRequests = new ConcurrentDictionary<Guid, ConcurrentDictionary<int, byte[]>>();
-        private readonly ConcurrentDictionary<Guid, MemoryStream> _fetchRequests = new ConcurrentDictionary<Guid, MemoryStream>();
+        private static readonly ConcurrentDictionary<Guid, ConcurrentDictionary<int, byte[]>> _updateRequests = new ConcurrentDictionary<Guid, ConcurrentDictionary<int, byte[]>>();
+        private static readonly ConcurrentDictionary<Guid, MemoryStream> _fetchRequests = new ConcurrentDictionary<Guid, MemoryStream>();
 
 
         public async Task<byte[]> UpdatePagedAsync(PagedRequest pagedRequest)
