@@ -30,6 +30,7 @@ namespace TELTATRA.BusinessCore.Service_Reference_Extensions
             if (State==CommunicationState.Faulted)
             {
                 Logger.Log(LogType.Warning, (int)LogEvent.GENERALMESSAGE, (int)LogTask.GETPROPERTY, StringResources.Message_FaultedStateDisposal, this.GetType().FullName);
+                Abort();
             }
             else
             {
