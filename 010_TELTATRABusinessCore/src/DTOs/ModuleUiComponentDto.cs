@@ -24,8 +24,8 @@ namespace TELTATRA.BusinessCore.DTOs
         [DataMember(Order = 2)]
         public Version Version
         {
-            get { return new Version(ReadProperty(VersionProperty)); }
-            set { LoadProperty(VersionProperty, value.ToString()); }
+            get { var version = ReadProperty(VersionProperty); return string.IsNullOrEmpty(version) ? null : new Version(version); }
+            set { LoadProperty(VersionProperty, value?.ToString()); }
         }
 
         public static PropertyInfo<string> FileNameProperty = RegisterProperty<string>("FileName");
