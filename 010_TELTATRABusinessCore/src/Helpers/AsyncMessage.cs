@@ -33,7 +33,10 @@ namespace TELTATRA.BusinessCore.Helpers
         {
             try
             {
-                return await _buffer.Reader.ReadAsync(new CancellationTokenSource(timeout).Token);
+                using (var timeoutSource = new CancellationTokenSource(timeout))
+                {
+                    return await _buffer.Reader.ReadAsync(timeoutSource.Token);
+                }
             }
             catch (OperationCanceledException)
             {
