@@ -85,11 +85,7 @@ namespace TELTATRA.BusinessCore.Helpers
             // Check for empty input
             if (string.IsNullOrEmpty(oldEncryptedData))
             {
-                return new GenericResult<string>()
-                {
-                    Succeeded = false,
-                    Result = "Provided encrypted data is empty."
-                };
+                return new GenericResult<string>(false, "Provided encrypted data is empty.");
             }
 
             // Decrypt the data using CurrentUser scope

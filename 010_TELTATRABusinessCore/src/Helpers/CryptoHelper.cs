@@ -67,11 +67,7 @@ namespace TELTATRA.BusinessCore.Helpers
         {
             if (string.IsNullOrEmpty(oldEncryptedData))
             {
-                return new GenericResult<string>
-                {
-                    Succeeded = false,
-                    Result = "Provided encrypted data is empty.",
-                };
+                return new GenericResult<string>(false, "Provided encrypted data is empty.");
             }
 
             var decryptedResult = GetDecryptString(oldEncryptedData, DataProtectionScope.CurrentUser);
