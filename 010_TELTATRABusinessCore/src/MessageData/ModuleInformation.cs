@@ -78,7 +78,11 @@ namespace TELTATRA.BusinessCore.MessageData
         [DataMember(Order = 4, EmitDefaultValue = false)]
         public Version Version
         {
-            get => new Version(ReadProperty(VersionProperty));
+            get
+            {
+                var version = ReadProperty(VersionProperty);
+                return string.IsNullOrEmpty(version) ? null : new Version(version);
+            }
             set => LoadProperty(VersionProperty, value.ToString());
         }
 
@@ -183,7 +187,13 @@ namespace TELTATRA.BusinessCore.MessageData
         [IgnoreDataMember]
         public bool IsPortUnknown => !Port.HasValue;
         
-        private readonly object _portLock = new object();
+        private object _portLock = new object();
+
+        [OnDeserializing]
+        private void InitializePortLock(StreamingContext context)
+        {
+            _portLock = new object();
+        }
 
         /// <summary>
         /// Only creates an empty Services list; everything else keeps its default, so Port is null
