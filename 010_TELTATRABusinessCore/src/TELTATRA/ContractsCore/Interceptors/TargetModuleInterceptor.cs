@@ -65,6 +65,10 @@ namespace TELTATRA.ContractsCore.Interceptors
             {
                 return await base.UnaryServerHandler(request, context, continuation).ConfigureAwait(false);
             }
+            catch (RpcException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
                 var errorMessage = $"There was an error executing {context.Method} on Server: {ex.Message}";
@@ -81,6 +85,10 @@ namespace TELTATRA.ContractsCore.Interceptors
             try
             {
                 return await base.ClientStreamingServerHandler(requestStream, context, continuation);
+            }
+            catch (RpcException)
+            {
+                throw;
             }
             catch (Exception ex)
             {
@@ -99,6 +107,10 @@ namespace TELTATRA.ContractsCore.Interceptors
             {
                 await base.DuplexStreamingServerHandler(requestStream, responseStream, context, continuation);
             }
+            catch (RpcException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
                 var errorMessage = $"There was an error executing {context.Method} on Server: {ex.Message}";
@@ -115,6 +127,10 @@ namespace TELTATRA.ContractsCore.Interceptors
             try
             {
                 await base.ServerStreamingServerHandler(request, responseStream, context, continuation);
+            }
+            catch (RpcException)
+            {
+                throw;
             }
             catch (Exception ex)
             {
