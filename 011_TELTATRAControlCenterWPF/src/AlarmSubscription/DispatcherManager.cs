@@ -116,7 +116,7 @@ namespace TELTATRA.ControlCenter.WPF.AlarmSubscription
 
         public async Task<GenericResult<GenericResult<string>>> GetLogDatabaseConnectionString(ModuleInformation dispatcherModuleInformation, string? navigationKey = null)
         {
-            var dispatcherEndpoint = new Endpoint(dispatcherModuleInformation, _lockFactory, _appSettings, _certificateManager, _logger, _navigationInvoker);
+            using var dispatcherEndpoint = new Endpoint(dispatcherModuleInformation, _lockFactory, _appSettings, _certificateManager, _logger, _navigationInvoker);
             return await GetLogDatabaseConnectionString(navigationKey, dispatcherEndpoint);
         }
 
@@ -127,9 +127,19 @@ namespace TELTATRA.ControlCenter.WPF.AlarmSubscription
             // The endpoint here is not cached. Unwrap folds the nested result into one, so a
             // transport failure and a service-side failure both come back as a single failed
             // result.
-            return dispatcherEndpoint.Succeeded ?
-                (await GetLogDatabaseConnectionString(model.NavigationGrpcHost, dispatcherEndpoint.Result)).Unwrap() :
-                new GenericResult<string>(dispatcherEndpoint);
+            try
+            {
+                return dispatcherEndpoint.Succeeded ?
+                    (await GetLogDatabaseConnectionString(model.NavigationGrpcHost, dispatcherEndpoint.Result)).Unwrap() :
+                    new GenericResult<string>(dispatcherEndpoint);
+            }
+            finally
+            {
+                if (dispatcherEndpoint.Succeeded && !_dispatcherEndpoints.Values.Contains(dispatcherEndpoint.Result))
+                {
+                    dispatcherEndpoint.Result?.Dispose();
+                }
+            }
         }
 
         public async Task<GenericResult<GenericResult<string>>> GetLogDatabaseConnectionString(string? navigationKey, Endpoint dispatcherEndpoint)
