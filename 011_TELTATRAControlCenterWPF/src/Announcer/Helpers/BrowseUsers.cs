@@ -18,11 +18,12 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.Helpers
 
             using (var principalContext = new PrincipalContext(ContextType.Machine))
             {
-                var groupPrincipal = GroupPrincipal.FindByIdentity(principalContext, IdentityType.Name, "Administrators");
+                using (var groupPrincipal = GroupPrincipal.FindByIdentity(principalContext, IdentityType.Name, "Administrators"))
                 if (groupPrincipal != null)
                 {
                     // Get the users in the group
-                    foreach (Principal member in groupPrincipal.GetMembers(true))
+                    using (var members = groupPrincipal.GetMembers(true))
+                    foreach (Principal member in members)
                     {
                         // Entries take the form "SERVER\name", built from the member context's
                         // connected server.
