@@ -30,14 +30,15 @@ public class ConfigurationManager
     {
         lock (_loadLock)
         {
-            // The list is cleared before the null checks, so a missing subscription or dispatcher
+            // The list is built aside and then published whole, so a missing subscription or dispatcher
             // configuration leaves no configurations, and every dispatcher lookup then yields
             // null.
-            Configurations.Clear();
+            var configurations = new SynchronizedCollection<Configuration>();
             var subscription = SubscriptionRepository.GetDefault().Result;
             if (subscription is null)
             {
                 BusinessCore.Helpers.Logger.Log(LogType.WARN, message: "No Subscriptions configured");
+                Configurations = configurations;
                 return;
             }
 
@@ -45,6 +46,7 @@ public class ConfigurationManager
             if (config is null)
             {
                 BusinessCore.Helpers.Logger.Log(LogType.WARN, message: "No Dispatchers configured");
+                Configurations = configurations;
                 return;
             }
 
@@ -54,8 +56,10 @@ public class ConfigurationManager
             {
                 var conditions = subscription.AnnouncementConditions.Where(a => a.DispatcherId == dispatcher.Id)
                     .ToList();
-                Configurations.Add(new Configuration(conditions, dispatcher));
+                configurations.Add(new Configuration(conditions, dispatcher));
             }
+
+            Configurations = configurations;
         }
     }
 
