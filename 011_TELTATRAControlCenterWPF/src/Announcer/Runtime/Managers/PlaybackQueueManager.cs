@@ -316,7 +316,18 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Managers
                 var announcement = GetNext();
                 // The loop ends once no unplayed announcement remains; a later add or Repeat
                 // starts a fresh loop.
-                if (announcement == null) break;
+                if (announcement == null)
+                {
+                    lock (_lock)
+                    {
+                        announcement = GetNext();
+                        if (announcement == null)
+                        {
+                            _playTask = null;
+                            break;
+                        }
+                    }
+                }
 
                 if (ConfigurationManager.IsPlayable(announcement.Broadcast))
                 {
@@ -351,13 +362,13 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.Runtime.Managers
 
             // Also covers an unknown id: queuedAnnouncement stays null, TryRemove fails, and the
             // method logs and returns before disposal.
-            if (!Queue.TryRemove(alarmLifetimeId, out _))
+            if (!Queue.TryRemove(alarmLifetimeId, out var removedAnnouncement))
             {
                 Logger.Log(LogType.Business, 0, "Could not remove Announcement object with alarmLifetimeId:" + alarmLifetimeId + " from the Queue.");
                 return;
             }
 
-            DisposeAnnouncement(queuedAnnouncement);
+            DisposeAnnouncement(removedAnnouncement);
         }
 
         private void DisposeAnnouncement(IAnnouncement announcement)
