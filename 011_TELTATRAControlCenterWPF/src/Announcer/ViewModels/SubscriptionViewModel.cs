@@ -399,8 +399,7 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.ViewModels
                     foreach (var configurationItemViewModel in ConfigurationItems.Where(d => Model.AnnouncementConditions.All(a => a.DispatcherId != d.Model.Id)))
                     {
                         Errors.Add(
-                            string.Format(
-                                string.Format(ControlCenterStringResources.Error_AtLeastOneSubscriptionForDispatcher, configurationItemViewModel.Model.Name)));
+                            string.Format(ControlCenterStringResources.Error_AtLeastOneSubscriptionForDispatcher, configurationItemViewModel.Model.Name));
                     }
                 }
 
