@@ -40,6 +40,9 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AboveOneAlarmTenMin
                 // Round startTime to start of the first interval
                 startTime = new DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, (startTime.Minute / 10) * 10, 0);
 
+                // Extend the count so the intervals reach the current time, including the last partial one
+                totalIntervals = (int)Math.Ceiling(Math.Abs((endTime - startTime).TotalMinutes) / 10);
+
                 // Group alarms by 10-minute intervals
                 var alarmsGroupedByInterval = startStrategies
                     .GroupBy(a => new DateTime(a.Year, a.Month, a.Day, a.Hour, (a.Minute / 10) * 10, 0))
