@@ -63,6 +63,8 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AverageAlarmsPerHourDurin
             // Flooring to the ten-minute mark makes the interval keys line up with the bucket
             // keys. It also stretches the hour span below by up to ten minutes.
             start = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute / 10 * 10, 0);
+            // Counted from the rounded start so the last interval is the bucket that holds the end time.
+            numIntevalsInRange = (int)((end - start).TotalMinutes / 10) + 1;
             Dictionary<DateTime, int> alarmsGroupedByInterval = filter
 .GroupBy(a => new DateTime(a.Year, a.Month, a.Day, a.Hour, a.Minute / 10 * 10, 0))
 .ToDictionary(g => g.Key, g => g.Count());

@@ -56,6 +56,8 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AvgAlarmsPerHourNonFlood
             // Rounds the start down to its ten-minute boundary (14:37 becomes 14:30) so that
             // interval keys match the group keys built below.
             start = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute / 10 * 10, 0);
+            // Counted from the rounded start so the last interval is the bucket that holds the end time.
+            numIntevalsInRange = (int)((end - start).TotalMinutes / 10) + 1;
             // Each alarm is keyed by the start of its ten-minute bucket. Buckets with no alarms
             // have no entry.
             Dictionary<DateTime, int> alarmsGroupedByInterval = filter
