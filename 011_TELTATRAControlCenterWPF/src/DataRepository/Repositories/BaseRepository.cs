@@ -25,16 +25,32 @@ namespace TELTATRA.ControlCenter.WPF.DataRepository.Repositories
             BsonMapper.Global.EmptyStringToNull = false;
         }
 
+        private readonly EventHandler _weakPropagateHandler;
+
         protected BaseRepository()
         {
-            // Subscribes to a static event, which keeps this instance reachable for as long as the
-            // subscription exists.
-            _propagateModelChanged += HandlePropagateModelChanged;
+            // Subscribes to a static event through a weak reference, so the subscription does not
+            // keep this instance reachable.
+            var weakThis = new WeakReference<BaseRepository<T>>(this);
+            EventHandler handler = null;
+            handler = (sender, e) =>
+            {
+                if (weakThis.TryGetTarget(out var target))
+                {
+                    target.HandlePropagateModelChanged(sender, e);
+                }
+                else
+                {
+                    _propagateModelChanged -= handler;
+                }
+            };
+            _weakPropagateHandler = handler;
+            _propagateModelChanged += handler;
         }
 
         ~BaseRepository()
         {
-            _propagateModelChanged -= HandlePropagateModelChanged;
+            _propagateModelChanged -= _weakPropagateHandler;
         }
 
         public abstract string ModelName { get; }
