@@ -96,14 +96,15 @@ public static class PairedSystemHelper
                         else
                         {
                             // Alternates between the logs. Each step skips the current side's
-                            // events that are earlier than the other side's event, then closes the
+                            // events that are earlier than (for the primary, not later than) the
+                            // other side's event, then closes the
                             // range at that other event. Primary events 1,2,5 and secondary events
                             // 3,4 give primary until 3, secondary until 5, then primary.
                             while (p < primaryTimes.Count - 1 || t < secondaryTimes.Count - 1)
                             {
                                 if (currentStartTime.Item3)
                                 {
-                                    for (; p < primaryTimes.Count - 1 && (primaryTimes[p] < secondaryTimes[t] || t == (secondaryTimes.Count - 1)); p++) ;
+                                    for (; p < primaryTimes.Count - 1 && (primaryTimes[p] <= secondaryTimes[t] || t == (secondaryTimes.Count - 1)); p++) ;
                                     currentStartTime.Item2 = secondaryTimes[t];
                                     timeRanges.Add(currentStartTime);
                                     currentStartTime = (secondaryTimes[t], DateTime.MaxValue, false);
@@ -116,6 +117,14 @@ public static class PairedSystemHelper
                                     currentStartTime = (primaryTimes[p], DateTime.MaxValue, true);
                                 }
                             }
+                            var lastOther = currentStartTime.Item3 ? secondaryTimes[t] : primaryTimes[p];
+                            if (lastOther > currentStartTime.Item1)
+                            {
+                                currentStartTime.Item2 = lastOther;
+                                timeRanges.Add(currentStartTime);
+                                currentStartTime = (lastOther, DateTime.MaxValue, !currentStartTime.Item3);
+                            }
+                            timeRanges.Add(currentStartTime);
                         }
                         // lastItem is a copy of the tuple, so setting Item2 here leaves the stored
                         // list unchanged.
