@@ -188,7 +188,7 @@ namespace TELTATRA.ControlCenter.WPF.Helpers.XlReporterHelpers
 
         private static GenericResult<string> GetBaseUri(string host, int port)
         {
-            if (string.IsNullOrEmpty(host) || port < 0 || port > 65536)
+            if (string.IsNullOrEmpty(host) || port < 0 || port > 65535)
                 return new GenericResult<string>(false, "Invalid host name or port");
 
             if (host.StartsWith("http://") || host.StartsWith("https://"))
