@@ -25,9 +25,9 @@ public class XlReporterProxyFactory : IXlReporterProxyFactory
         if (!_proxies.TryGetValue(baseUri, out var proxy))
         {
             proxy = new XlReporterProxy(baseUri, _logger, _asyncLockFactory);
-            // Two threads missing the cache together may each build a proxy; the last write wins
-            // and earlier callers keep a different instance.
-            _proxies.AddOrUpdate(baseUri, proxy, (uri1, proxy1) => proxy);
+            // Two threads missing the cache together may each build a proxy; the first stored one
+            // is returned to every caller.
+            proxy = _proxies.GetOrAdd(baseUri, proxy);
         }
         return proxy;
     }
