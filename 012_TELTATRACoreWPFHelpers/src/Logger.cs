@@ -125,9 +125,12 @@ namespace TELTATRA.Core.WPF.Helpers
         {
             // Null, empty and already-present items are ignored, so registering the same item
             // again is harmless.
-            if (!string.IsNullOrEmpty(redactedItem) && !RedactedItemCollection.Contains(redactedItem))
+            lock (RedactedItemCollection)
             {
-                RedactedItemCollection.Add(redactedItem);
+                if (!string.IsNullOrEmpty(redactedItem) && !RedactedItemCollection.Contains(redactedItem))
+                {
+                    RedactedItemCollection.Add(redactedItem);
+                }
             }
         }
 
@@ -140,9 +143,12 @@ namespace TELTATRA.Core.WPF.Helpers
         {
             // List.Remove drops only the first match, which is enough because AddToRedactedList
             // never stores duplicates.
-            if (RedactedItemCollection.Contains(redactedItem))
+            lock (RedactedItemCollection)
             {
-                RedactedItemCollection.Remove(redactedItem);
+                if (RedactedItemCollection.Contains(redactedItem))
+                {
+                    RedactedItemCollection.Remove(redactedItem);
+                }
             }
         }
 
@@ -217,7 +223,13 @@ namespace TELTATRA.Core.WPF.Helpers
             {
                 // Empty entries are skipped because string.Replace throws on an empty search
                 // string.
-                foreach (var redactedItem in RedactedItemCollection.Where(item => !string.IsNullOrEmpty(item)))
+                string[] redactedItems;
+                lock (RedactedItemCollection)
+                {
+                    redactedItems = RedactedItemCollection.ToArray();
+                }
+
+                foreach (var redactedItem in redactedItems.Where(item => !string.IsNullOrEmpty(item)))
                 {
                     if (message.Contains(redactedItem, StringComparison.OrdinalIgnoreCase))
                     {
@@ -302,7 +314,7 @@ namespace TELTATRA.Core.WPF.Helpers
         /// <param name="ex">The exception to log</param>
         /// <param name="externalStackLevel">The stack trace level to record</param>
         /// <param name="message">The content to log</param>
-        public static void LogException(Exception ex, int externalStackLevel, string message) => LogException(ex, externalStackLevel, 0, message);
+        public static void LogException(Exception ex, int externalStackLevel, string message) => LogException(ex, externalStackLevel.SafeIncrement(), 0, message);
 
         /// <summary>
         /// Writes an exception
@@ -640,9 +652,12 @@ namespace TELTATRA.Core.WPF.Helpers
             }
             else
             {
-                // Matches names ignoring case, but unlike TryParse above, Enum.Parse throws on an
-                // unrecognised name, and here that exception leaves the static constructor.
-                _logSinks = (LogSinks)Enum.Parse(typeof(LogSinks), sinkSetting, true);
+                // Matches names ignoring case; an unrecognised name falls back to
+                // LogSinks.Default, as the level does above.
+                if (!Enum.TryParse(sinkSetting, true, out _logSinks))
+                {
+                    _logSinks = LogSinks.Default;
+                }
             }
 
             // initialize log message left format (optional)

@@ -58,15 +58,21 @@ namespace TELTATRA.BusinessCore.Helpers
 
         public static void AddToRedactedList(string redactedItem)
         {
-            if (!string.IsNullOrEmpty(redactedItem) && !RedactedItemCollection.Contains(redactedItem))
+            lock (RedactedItemCollection)
             {
-                RedactedItemCollection.Add(redactedItem);
+                if (!string.IsNullOrEmpty(redactedItem) && !RedactedItemCollection.Contains(redactedItem))
+                {
+                    RedactedItemCollection.Add(redactedItem);
+                }
             }
         }
 
         public static void RemoveFromRedactedList(string redactedItem)
         {
-            RedactedItemCollection.Remove(redactedItem);
+            lock (RedactedItemCollection)
+            {
+                RedactedItemCollection.Remove(redactedItem);
+            }
         }
 
         public static void LogInformation(string message) =>
@@ -95,7 +101,13 @@ namespace TELTATRA.BusinessCore.Helpers
 
             try
             {
-                foreach (var redactedItem in RedactedItemCollection.Where(item => !string.IsNullOrEmpty(item)))
+                string[] redactedItems;
+                lock (RedactedItemCollection)
+                {
+                    redactedItems = RedactedItemCollection.ToArray();
+                }
+
+                foreach (var redactedItem in redactedItems.Where(item => !string.IsNullOrEmpty(item)))
                 {
                     if (message.IndexOf(redactedItem, StringComparison.OrdinalIgnoreCase) >= 0)
                     {
@@ -366,8 +378,8 @@ namespace TELTATRA.BusinessCore.Helpers
                 return;
             }
 
-            _logSinks = TryGetSetting("logSinks", out var sinkSetting)
-                ? (LogSinks)Enum.Parse(typeof(LogSinks), sinkSetting, true)
+            _logSinks = TryGetSetting("logSinks", out var sinkSetting) && Enum.TryParse(sinkSetting, true, out LogSinks sinks)
+                ? sinks
                 : LogSinks.Default;
 
             _messageHeader = TryGetSetting("logMessageHeader", out var header)
