@@ -196,7 +196,7 @@ namespace TELTATRA.Core.WPF.Helpers
         {
             // Forwards with no owner, an OK button and the Exclamation glyph. The result is
             // discarded.
-            Show(null, strMessage, strCaption, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            Show(null, strMessage, strCaption, MessageBoxButton.OK, MessageBoxImage.Exclamation, CoreStrings.Label_Yes, CoreStrings.Label_No, CoreStrings.Label_Cancel);
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace TELTATRA.Core.WPF.Helpers
         /// <param name="button">Preset button style</param>
         public static void Show(string strMessage, string strCaption, MessageBoxButton button)
         {
-            Show(null, strMessage, strCaption, button, MessageBoxImage.Exclamation);
+            Show(null, strMessage, strCaption, button, MessageBoxImage.Exclamation, CoreStrings.Label_Yes, CoreStrings.Label_No, CoreStrings.Label_Cancel);
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace TELTATRA.Core.WPF.Helpers
         /// <returns>The MessageBox result</returns>
         public static MessageBoxResult Show(string strMessage, string strCaption, MessageBoxButton button, MessageBoxImage image)
         {
-            return Show(null, strMessage, strCaption, button, image);
+            return Show(null, strMessage, strCaption, button, image, CoreStrings.Label_Yes, CoreStrings.Label_No, CoreStrings.Label_Cancel);
         }
     }
 }
