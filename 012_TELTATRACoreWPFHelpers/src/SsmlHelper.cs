@@ -38,7 +38,7 @@ namespace TELTATRA.Core.WPF.Helpers
         /// <returns>SSML string</returns>
         public static string GetSsml(string data, VoiceInfo voiceInfo)
         {
-            var newData = CorrectPronunciations(data);
+            var newData = CorrectPronunciations(System.Security.SecurityElement.Escape(data));
             // The language attribute takes only the two-letter code of the voice's culture, so
             // en-US gives "en". A 444 ms pause comes before the text, which forms one paragraph of
             // one sentence. A null voiceInfo throws when Culture is read.
