@@ -267,7 +267,7 @@ namespace TELTATRA.DataCore.EF
 
         private static string CreateSearchQueryForOneParameter(IEnumerable<SearchCriterion> criteria, SqlParameter[] parameters)
         {
-            var criterion = criteria.FirstOrDefault();
+            var criterion = criteria.FirstOrDefault(c => ((IList)c.Value).Count > 0);
             if (criterion == null)
                 return string.Empty;
 
