@@ -47,7 +47,7 @@ namespace TELTATRA.DataCore
             catch (Exception ex)
             {
                 EventLogWriter.Singleton.WriteInformationToLog($"The following error occurred while migrating Guid. {ex}", "");
-                return;
+                throw;
             }
         }
 
