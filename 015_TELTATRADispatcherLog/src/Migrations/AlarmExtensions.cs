@@ -91,6 +91,18 @@ namespace TELTATRA.Dispatcher.Log.Migrations {
             AddColumn("dbo.Strategies", "SourceName", c => c.String());
             AddColumn("dbo.Strategies", "SubSystem", c => c.String());
             AddColumn("dbo.Strategies", "AlarmLifetimeId", c => c.String());
+            Sql(@"
+            UPDATE Strategies SET
+                AlarmLifetimeId = Alarms.AlarmLifetimeId,
+                SubSystem = Alarms.SubSystem,
+                SourceName = Alarms.SourceName,
+                SourceType = Alarms.SourceType,
+                AlarmName = Alarms.AlarmName,
+                ConditionName = Alarms.ConditionName,
+                Area = Alarms.Area,
+                Severity = Alarms.Severity,
+                NativeSeverity = Alarms.NativeSeverity
+            FROM Strategies INNER JOIN Alarms ON (Alarms.StrategyId = Strategies.Id)");
             DropIndex("dbo.Alarms", new[] { "StrategyId" });
             DropIndex("dbo.Labels", new[] { "AlarmId" });
             DropIndex("dbo.AlarmStates", new[] { "AlarmId" });
