@@ -285,7 +285,15 @@ namespace TELTATRA.Navigation.UI.WPF
 
 		private static void ExtractZip(string zipPath, string directory)
 		{
-			ZipFile.ExtractToDirectory(zipPath, directory);
+			// extract into a temporary folder so the package folder only appears once complete
+			var tempDirectory = directory + ".partial";
+			if (Directory.Exists(tempDirectory))
+			{
+				Directory.Delete(tempDirectory, true);
+			}
+
+			ZipFile.ExtractToDirectory(zipPath, tempDirectory);
+			Directory.Move(tempDirectory, directory);
 		}
 
 		private static string GetPackageDirectory(ModuleUiComponentDto package)
