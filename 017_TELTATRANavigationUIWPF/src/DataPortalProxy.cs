@@ -64,7 +64,8 @@ namespace TELTATRA.Navigation.UI.WPF
 
             return await Execute(objectType, isSync,
                 r => r.Fetch(request),
-                (r, n) => ProcessPagedFetch(r, n, request));
+                (r, n) => ProcessPagedFetch(r, n, request),
+                assembly);
         }
 
         /// <inheritdoc />
