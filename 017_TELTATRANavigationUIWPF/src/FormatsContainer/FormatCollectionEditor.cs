@@ -166,7 +166,7 @@ public bool IsSimpleFormatSelected { get; set; }
             }
             else
             {
-                DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, string.Format(NavigationStringResources.Message_UnableToFindFormatManagerForOne, type), DialogStyle.Confirmation);
+                DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, string.Format(NavigationStringResources.Message_UnableToFindFormatManagerForOne, type), DialogStyle.Error);
                 return null;
             }
         }
