@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -51,6 +52,7 @@ namespace TELTATRA.Navigation.UI.WPF.MainPage
             }	       
 
             Workspace.Content = null;
+            _errorLoading = false;
             try
             {
                 UIElement content = MainPage.EditorWorkSpaces.Where(o => o.Metadata.Path == _currentPath).Select(o => o.Value).FirstOrDefault() as UIElement;
@@ -140,8 +142,18 @@ namespace TELTATRA.Navigation.UI.WPF.MainPage
         {
             InitializeComponent();
 
-            MainPage.EditorWorkSpaces.CollectionChanged += (o, e) => ReloadIfError();
+            Loaded += (sender, args) =>
+            {
+                MainPage.EditorWorkSpaces.CollectionChanged -= EditorWorkSpacesChanged;
+                MainPage.EditorWorkSpaces.CollectionChanged += EditorWorkSpacesChanged;
+            };
+            Unloaded += (sender, args) => MainPage.EditorWorkSpaces.CollectionChanged -= EditorWorkSpacesChanged;
             Loaded += (sender, args) => OnNavigatedTo();
+        }
+
+        private void EditorWorkSpacesChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ReloadIfError();
         }
 
         private void ReloadIfError()
