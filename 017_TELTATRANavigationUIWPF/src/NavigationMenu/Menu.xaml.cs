@@ -140,7 +140,7 @@ namespace TELTATRA.Navigation.UI.WPF.NavigationMenu
 			for (var i = 0; i < parts.Length; i++)
 			{
 				var part = parts[i];
-				var isLast = part == last;
+				var isLast = i == parts.Length - 1;
 
 				var existingItem = items.FirstOrDefault(item => item.Id == part);
 
