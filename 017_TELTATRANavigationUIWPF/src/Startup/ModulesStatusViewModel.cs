@@ -462,11 +462,13 @@ namespace TELTATRA.Navigation.UI.WPF.Startup
                 try
                 {
                     success = await this.GetServiceClient().PingAsync();
+                    if (!success)
+                        throw new CommunicationException();
                 }
                 catch
                 {
                     success = false;
-                    Dispatcher.CurrentDispatcher.InvokeAsync(() => this.HandleModulesCollectionChanged(new List<ModuleStatus>()));
+                    ViewModelBase.InvokeOnUIThread(() => this.HandleModulesCollectionChanged(new List<ModuleStatus>()));
                     Run.Background(this.ConnectToNavigationModule);
                 }
             }
