@@ -79,11 +79,13 @@ namespace TELTATRA.OperatorWorkspace.NotificationSettingService
             {
                 CalloutList.Add(Callout.FromCalloutDto(calloutDto));
             }
+
+            Initialize();
         }
 
         private void Initialize()
         {
-            _currentCallOutList = new ObservableCollection<Callout>(CalloutList);
+            HandleCallOutListChanged();
             RegisterValidator(nameof(CalloutList), ValidateCallOutListLength);
             UpdateDependantProperties();
         }
