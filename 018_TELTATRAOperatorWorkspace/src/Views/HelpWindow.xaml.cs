@@ -78,7 +78,7 @@ namespace TELTATRA.OperatorWorkspace.Views
                 ToolBar.Visibility = System.Windows.Visibility.Visible;
                 NotFoundMessageLabel.Visibility = System.Windows.Visibility.Collapsed;
 
-                var settings = new FormatProviderSettings(ReadingMode.OnDemand);
+                var settings = new FormatProviderSettings(ReadingMode.AllAtOnce);
                 var document = new PdfFormatProvider(pdfMemoryStream, settings).Import();
 
                 PdfViewer.Document = document;
