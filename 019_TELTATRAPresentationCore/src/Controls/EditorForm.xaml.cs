@@ -3,7 +3,7 @@
  * and switches between them when the display mode changes. Assigning a form or changing the mode
  * raises PropertyChanged and then calls UpdateForm to swap the shown content. The edit form's
  * DataContextChanged is tracked, and when its view model's model is loaded and IsVersion3 is true,
- * the text boxes, combo boxes, radio buttons, schedule views and syntax editors of the shown form
+ * the text boxes, combo boxes, radio buttons, schedule views and syntax editors of the edit form
  * become read-only or disabled. Otherwise they are enabled again, and a flag ensures each switch
  * is applied once.
  */
@@ -113,6 +113,10 @@ namespace TELTATRA.PresentationCore.Controls
                 if (_editForm != null)
                 {
                     _editForm.DataContextChanged -= OnDataContextChanged;
+                    if (_editForm.DataContext is IWin911ViewModel oldVm)
+                    {
+                        oldVm.ModelLoaded -= OnModelLoaded;
+                    }
                 }
 
                 _editForm = value;
@@ -174,7 +178,7 @@ namespace TELTATRA.PresentationCore.Controls
         }
 
         /// <summary>
-        /// Acts only on the logical tree of whatever form the container currently shows.
+        /// Acts only on the logical tree of the edit form.
         /// </summary>
         private void EnableControls()
         {   
@@ -185,16 +189,16 @@ namespace TELTATRA.PresentationCore.Controls
 
             // Select is lazy, so ToList is what actually runs the setter on every matching
             // control.
-            FindLogicalChildren<RadWatermarkTextBox>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadWatermarkTextBox>(EditForm)
               .Select(x => { x.IsReadOnly = false; return x; }).ToList();
 
-            FindLogicalChildren<RadComboBox>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadComboBox>(EditForm)
                 .Select(x => { x.IsEnabled = true; return x; }).ToList();
 
-            FindLogicalChildren<RadRadioButton>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadRadioButton>(EditForm)
                 .Select(x => { x.IsEnabled = true; return x; }).ToList();
 
-            FindLogicalChildren<RadScheduleView>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadScheduleView>(EditForm)
                 .Select(x =>
                 {
                     // Putting back a plain ReadOnlyBehavior undoes the blocking
@@ -204,7 +208,7 @@ namespace TELTATRA.PresentationCore.Controls
                 })
                 .ToList();
 
-            FindLogicalChildren<RadSyntaxEditor>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadSyntaxEditor>(EditForm)
                 .Select(x => { x.IsReadOnly = false; return x; }).ToList();
         }
 
@@ -215,16 +219,16 @@ namespace TELTATRA.PresentationCore.Controls
 
             AreControlsEnabled = false;
 
-            FindLogicalChildren<RadWatermarkTextBox>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadWatermarkTextBox>(EditForm)
                 .Select(x => { x.IsReadOnly = true; return x; }).ToList();
 
-            FindLogicalChildren<RadComboBox>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadComboBox>(EditForm)
                 .Select(x => { x.IsEnabled = false; return x; }).ToList();
 
-            FindLogicalChildren<RadRadioButton>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadRadioButton>(EditForm)
                 .Select(x => { x.IsEnabled = false; return x; }).ToList();
 
-            FindLogicalChildren<RadScheduleView>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadScheduleView>(EditForm)
                 .Select(x =>
                 {
                     x.ReadOnlyBehavior = new CustomReadOnlyBehavior();
@@ -232,7 +236,7 @@ namespace TELTATRA.PresentationCore.Controls
                 })
                 .ToList();
 
-            FindLogicalChildren<RadSyntaxEditor>(FormContainer.Content as UserControl)
+            FindLogicalChildren<RadSyntaxEditor>(EditForm)
                 .Select(x => { x.IsReadOnly = true; return x; }).ToList();
         }
 
