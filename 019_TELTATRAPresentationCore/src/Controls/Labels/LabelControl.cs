@@ -81,6 +81,7 @@ namespace TELTATRA.PresentationCore.Controls.Labels
             catch (Exception ex)
             {
                 Logger.LogException(ex);
+                return;
             }
             _addedLabels.Clear();
             if (labelCollection != null)
