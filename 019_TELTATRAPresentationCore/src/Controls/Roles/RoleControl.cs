@@ -101,6 +101,7 @@ public class RoleControl<TRoleView, TCollectionViewModel, TViewCollection> : Rol
         catch (Exception e)
         {
             Logger.LogException(e);
+            return;
         }
 
         // Drops picks from an earlier opening before the dialog is shown again.
