@@ -220,7 +220,7 @@ namespace TELTATRA.PresentationCore.Controls
 						this.IsError = true;
 						this.IsValidHtmlXsl = false;
 						this.IsValidTextXsl = false;
-						Logger.Log(LogType.Debug, xslResults.Error);
+						Logger.Log(LogType.Debug, this.ErrorText);
 						return;
 					}
 
@@ -248,8 +248,8 @@ namespace TELTATRA.PresentationCore.Controls
 		}
 
 		/// <summary>
-		/// When the output contains a speak element, removes a span that starts at the first '&lt;'
-		/// and whose length is the position just past the first '/&gt;', strips every closing speak
+		/// When the output contains a speak element, removes the span that starts at the first '&lt;'
+		/// and ends just past the first '/&gt;', strips every closing speak
 		/// tag, then parses the remainder as XML and returns the root's text content. Any
 		/// exception, such as a remainder that is not well-formed XML, is logged and the raw output
 		/// is returned unchanged.
@@ -261,7 +261,7 @@ namespace TELTATRA.PresentationCore.Controls
 				string preview = rawPreview;
 				if (preview.Contains("<speak"))
 				{
-					preview = rawPreview.Remove(rawPreview.IndexOf("<"), rawPreview.IndexOf("/>") + 2).Trim().Replace("</speak>", string.Empty).Trim();
+					preview = rawPreview.Remove(rawPreview.IndexOf("<"), rawPreview.IndexOf("/>") + 2 - rawPreview.IndexOf("<")).Trim().Replace("</speak>", string.Empty).Trim();
 				}
 
 				return XDocument.Parse(preview).Root.Value;
