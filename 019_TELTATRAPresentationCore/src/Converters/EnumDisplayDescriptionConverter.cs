@@ -21,13 +21,24 @@ namespace TELTATRA.PresentationCore.Converters
 
         object IValueConverter.Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+
             Enum enumObj = (Enum)value;
             return GetEnumDisplayDescription(enumObj, culture);
         }
 
         private string GetEnumDisplayDescription(Enum enumObj, CultureInfo culture)
         {
-            object[] attribArray = enumObj.GetType().GetField(enumObj.ToString()).GetCustomAttributes(false);
+            var field = enumObj.GetType().GetField(enumObj.ToString());
+            if (field == null)
+            {
+                return enumObj.ToString();
+            }
+
+            object[] attribArray = field.GetCustomAttributes(false);
             if (attribArray.Length == 0)
             {
                 return enumObj.ToString();
@@ -51,6 +62,11 @@ namespace TELTATRA.PresentationCore.Converters
 
             if (displayAttribute != null)
             {
+                if (displayAttribute.ResourceType == null)
+                {
+                    return displayAttribute.Name;
+                }
+
                 return new ResourceManager(displayAttribute.ResourceType).GetString(displayAttribute.Name, culture);
             }
 
