@@ -10,7 +10,7 @@ namespace TELTATRA.PresentationCore.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (value is TimeSpan t)
-                return t.Minutes;
+                return (int)t.TotalMinutes;
             throw new ArgumentException(StringResources.Error_ObjectMustBeTimeSpan, nameof(value));
         }
 
