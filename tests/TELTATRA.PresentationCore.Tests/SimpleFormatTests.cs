@@ -46,6 +46,11 @@ namespace TELTATRA.PresentationCore.Tests
             var xslt = builder.BuildXsltTemplate(AlarmFormat, TargetDataTypes.Alarm);
 
             Assert.Equal(AlarmFormat, builder.BuildSimpleFormat(xslt, TargetDataTypes.Alarm));
+
+            // text with XML's special characters is escaped in the XSLT and comes back unchanged
+            xslt = builder.BuildXsltTemplate("Tank & pump < 3: [[[Name]]]", TargetDataTypes.Alarm);
+            Assert.Equal("Tank & pump < 3: Tank1", Transform(xslt, AlarmXml));
+            Assert.Equal("Tank & pump < 3: [[[Name]]]", builder.BuildSimpleFormat(xslt, TargetDataTypes.Alarm));
         }
 
         [Fact]

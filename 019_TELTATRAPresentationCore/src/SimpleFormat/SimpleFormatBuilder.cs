@@ -202,7 +202,7 @@ namespace TELTATRA.PresentationCore.SimpleFormat
                 {
                     newLineTemp += c.ToString();
                     // "\r\n" or Environment.NewLine
-                    if (newLineTemp == @"\r\n" || newLineTemp.Equals(Environment.NewLine, StringComparison.OrdinalIgnoreCase))
+                    if (newLineTemp == "\r\n" || newLineTemp.Equals(Environment.NewLine, StringComparison.OrdinalIgnoreCase))
                     {
                         xsltStringBuilder.AppendLine(XsltNewLine);
                         continue;
@@ -391,6 +391,6 @@ namespace TELTATRA.PresentationCore.SimpleFormat
             return string.Empty;
         }
 
-        private string GetXsltForText(string text) => $"<xsl:text>{text}</xsl:text>";
+        private string GetXsltForText(string text) => $"<xsl:text>{text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;")}</xsl:text>";
     }
 }
