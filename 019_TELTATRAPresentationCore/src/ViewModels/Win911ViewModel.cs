@@ -366,6 +366,7 @@ public abstract class Win911ViewModel<TViewModel, TObject> :
     {
         Logger.LogTrace(00, 903);
         var saved = false;
+        Error = null;
         try
         {
             ContentSaving?.Invoke(this, EventArgs.Empty);
@@ -387,9 +388,9 @@ public abstract class Win911ViewModel<TViewModel, TObject> :
         if (Model is not IWin911BusinessBase model)
             return new GenericResult(StringResources.Message_ObjectIsNotEditable);
 
-        model.MarkDeleted();
         if (!CanDelete)
             return new GenericResult(StringResources.Message_ObjectCanNotBeDeleted);
+        model.MarkDeleted();
 
         return await SaveModelAsync();
     }
@@ -421,12 +422,12 @@ public abstract class Win911ViewModel<TViewModel, TObject> :
             OnRefreshed();
         }
     }
-    protected override void DoCancel()
+    protected override async void DoCancel()
     {
         try
         {
             base.DoCancel();
-            InitializeViewModelAsync(cancelChanges: true);
+            await InitializeViewModelAsync(cancelChanges: true);
             OnRefreshed();
         }
         catch (Exception ex)
