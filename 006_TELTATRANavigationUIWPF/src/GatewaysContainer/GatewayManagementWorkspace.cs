@@ -65,6 +65,7 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
 
     protected override async Task SaveButton_Click(object sender, RoutedEventArgs e)
     {
+      if (ViewModel == null) return;
       BusyIndicator.IsBusy = true;
       await ViewModel.SaveModelAsync(true);
       BusyIndicator.IsBusy = false;

@@ -62,6 +62,7 @@ namespace TELTATRA.Navigation.UI.WPF.Info
 
         protected override async Task SaveButton_Click(object sender, RoutedEventArgs e)
         {
+            if (ViewModel == null) return;
             BusyIndicator.IsBusy = true;
             if ((await ViewModel.SaveModelAsync(true)).Succeeded)
             {

@@ -64,6 +64,7 @@ namespace TELTATRA.Navigation.UI.WPF.Info
 
         protected override async Task SaveButton_Click(object sender, RoutedEventArgs e)
         {
+            if (ViewModel == null) return;
             BusyIndicator.IsBusy = true;
 
             var result = await ViewModel.SaveModelAsync(true);

@@ -741,6 +741,7 @@ namespace TELTATRA.PresentationCore.Workspaces
                 if (_hasCopyButton)
                 {
                     CopyButton.Click += CopyButton_Click;
+                    CopyButton.IsEnabled = true;
                 }
                 else
                 {
@@ -768,6 +769,7 @@ namespace TELTATRA.PresentationCore.Workspaces
                 if (_hasDeleteButton)
                 {
                     DeleteButton.Click += DeleteButton_Click;
+                    DeleteButton.IsEnabled = true;
                 }
                 else
                 {
@@ -842,13 +844,13 @@ namespace TELTATRA.PresentationCore.Workspaces
         }
 
         /// <summary>
-        /// Collapses the left list and marks it Dirty whenever IsDirty changes on the current view
-        /// model. It does nothing when there is no list, when the list is already collapsed, or
-        /// when the CSLA object is marked deleted.
+        /// Collapses the left list and marks it Dirty whenever IsDirty becomes true on the current
+        /// view model. It does nothing when there is no list, when the list is already collapsed,
+        /// or when the CSLA object is marked deleted.
         /// </summary>
         private void HandleViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName != "IsDirty")
+            if (e.PropertyName != "IsDirty" || ViewModel == null || !ViewModel.IsDirty)
             {
                 return;
             }
@@ -1090,6 +1092,14 @@ namespace TELTATRA.PresentationCore.Workspaces
         /// </summary>
         protected virtual async Task SaveButton_Click(object sender, RoutedEventArgs e)
         {
+            if (ViewModel == null)
+            {
+                Logger.LogException(
+                    new ArgumentException(StringResources.Message_NullVM),
+                    0, 903);
+                return;
+            }
+
             BusyIndicator.IsBusy = true;
             await ViewModel.SaveModelAsync();
         }
