@@ -41,7 +41,7 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
     {
       if (_isMultiDeleteMode)
       {
-        DialogHelper.DisplayDialog((string)StringResources.Error_LoadingRecord, (string)NavigationStringResources.Message_MultiDeleteIsNotSupportedInThisWorkspace, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
+        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_MultiDeleteIsNotSupportedInThisWorkspace, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
       }
       else
       {
@@ -74,7 +74,7 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
       })).OrderBy<ModuleType, string>((Func<ModuleType, string>)(x => x.Name)).ToList<ModuleType>();
       if (!modules.Any<ModuleType>())
       {
-        DialogHelper.DisplayDialog((string)StringResources.Error_LoadingRecord, (string)NavigationStringResources.Message_UnabelToFindAvailableGatewayTypes, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
+        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_UnabelToFindAvailableGatewayTypes, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
         return;
       }
       for (int i = 0; i < modules.Count; i++)
@@ -124,13 +124,13 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
     {
       if (string.IsNullOrWhiteSpace(type))
       {
-        DialogHelper.DisplayDialog((string)StringResources.Error_LoadingRecord, (string)NavigationStringResources.Message_UnableToDetermineGatewayType, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
+        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_UnableToDetermineGatewayType, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
         return (IGatewayManagement)null;
       }
       Lazy<IGatewayManagement, GatewayManagementExportAttribute> gatewayManagement = CollectionSelector.CollectionViewModel.GatewayManagers.FirstOrDefault<Lazy<IGatewayManagement, GatewayManagementExportAttribute>>((Func<Lazy<IGatewayManagement, GatewayManagementExportAttribute>, bool>)(m => m.Metadata.ModuleType == type));
       if (gatewayManagement != null)
         return gatewayManagement.Value;
-      DialogHelper.DisplayDialog((string)StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindAGatewayManagerFor, (object)type), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
+      DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindAGatewayManagerFor, type), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
       return (IGatewayManagement)null;
     }
   }

@@ -45,7 +45,7 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
       GridViewDataColumn gridViewDataColumn = GridViewCollectionSelector<GatewayViewCollectionViewModel, GatewayViewCollection, GridViewCollectionSelectorTemplate>.NewColumn("Type", StringResources.Label_Type, typeof(string));
       ((GridViewColumn)gridViewDataColumn).IsFilterable = true;
       ((GridViewColumn)gridViewDataColumn).IsSortable = true;
-      ((GridViewColumn)gridViewDataColumn).CellTemplate = (DataTemplate)Application.Current.FindResource((object)"ModuleTypeIconDataTemplate");
+      ((GridViewColumn)gridViewDataColumn).CellTemplate = (DataTemplate)Application.Current.FindResource("ModuleTypeIconDataTemplate");
       return (GridViewColumn)gridViewDataColumn;
     }
 

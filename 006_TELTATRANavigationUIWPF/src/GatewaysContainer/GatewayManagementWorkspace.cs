@@ -51,13 +51,13 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
         return;
       if (!(objectViewModel is IGatewayEditViewModel gatewayViewModel))
       {
-        DialogHelper.DisplayDialog((string)StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindAModuleToDisplayObject, (object)((object)objectViewModel).GetType()), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
+        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindAModuleToDisplayObject, objectViewModel.GetType()), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
       }
       else
       {
         Lazy<IGatewayManagement, GatewayManagementExportAttribute> gatewayManagement = _editor.CollectionSelector.CollectionViewModel.GatewayManagers.FirstOrDefault<Lazy<IGatewayManagement, GatewayManagementExportAttribute>>((Func<Lazy<IGatewayManagement, GatewayManagementExportAttribute>, bool>)(m => m.Metadata.ModuleType == ((IModuleType)gatewayViewModel).Type));
         if (gatewayManagement == null)
-          DialogHelper.DisplayDialog((string)StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindModuleToDisplayObject, (object)((IModuleType)gatewayViewModel).Type), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
+          DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindModuleToDisplayObject, ((IModuleType)gatewayViewModel).Type), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
         else
           EditorForm = gatewayManagement.Value.EditorForm;
       }

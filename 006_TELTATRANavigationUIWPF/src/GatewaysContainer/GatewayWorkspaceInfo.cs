@@ -19,7 +19,7 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
     {
       get
       {
-        return (object)IconResources.Gateways;
+        return IconResources.Gateways;
       }
     }
   }
