@@ -69,7 +69,7 @@ namespace TELTATRA.Navigation.UI.WPF.FormatsContainer
         }
         async Task<GenericResult<FormatViewCollection>> FetchAll()
         {
-            var fetchTasks = FormatManagers.Select((gatewayManager) => FetchModuleAll(gatewayManager.Value.FormatCollectionEditor.Selector.ViewModel)).ToList();
+            var fetchTasks = FormatManagers.Select((formatManager) => FetchModuleAll(formatManager.Value.FormatCollectionEditor.Selector.ViewModel)).ToList();
             var allResults = await Task.WhenAll(fetchTasks);
 
             var allFormatViews = allResults

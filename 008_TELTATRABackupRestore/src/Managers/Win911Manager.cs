@@ -236,8 +236,8 @@ namespace TELTATRA.BackupRestore.Managers
         {
             await Task.Run(() =>
             {
-                var sQLServerSync = Process.GetProcessesByName(name);
-                foreach (var process in sQLServerSync)
+                var processes = Process.GetProcessesByName(name);
+                foreach (var process in processes)
                 {
                     try
                     {

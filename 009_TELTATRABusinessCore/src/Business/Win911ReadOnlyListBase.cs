@@ -193,8 +193,8 @@ namespace TELTATRA.BusinessCore.Business
         /// <returns></returns>
         public async Task<GenericResult> FetchAllPagedAsync(int startPage = 0, Guid? parentId = null, int? pageSize = null)
         {
-            var rizzle = await Helper.FetchAllPagedAsync(startPage, pageSize, parentId);
-            return rizzle;
+            var pagedResult = await Helper.FetchAllPagedAsync(startPage, pageSize, parentId);
+            return pagedResult;
         }
 
         /// <summary>

@@ -174,12 +174,12 @@ namespace TELTATRA.BusinessCore.Commands
         /// </summary>
         private bool SimpleFormatHasProhibitedChar(string simpleFormat)
         {
-            var regulatReadblaceStr = System.Text.RegularExpressions.Regex.Replace(SimpleFormatText, @"\[{3}[^\[]*\]{3}", " ");
-            var result = regulatReadblaceStr.Contains("&") 
-                || regulatReadblaceStr.Contains("<") 
-                || regulatReadblaceStr.Contains(">") 
-                || regulatReadblaceStr.Contains("[")
-                || regulatReadblaceStr.Contains("]");
+            var formatWithoutPlaceholders = System.Text.RegularExpressions.Regex.Replace(SimpleFormatText, @"\[{3}[^\[]*\]{3}", " ");
+            var result = formatWithoutPlaceholders.Contains("&") 
+                || formatWithoutPlaceholders.Contains("<") 
+                || formatWithoutPlaceholders.Contains(">") 
+                || formatWithoutPlaceholders.Contains("[")
+                || formatWithoutPlaceholders.Contains("]");
 
             if (!result)
             {
@@ -187,9 +187,9 @@ namespace TELTATRA.BusinessCore.Commands
 
                 foreach (System.Text.RegularExpressions.Match item in matchResult)
                 {
-                    var rigthCount = item.Value.Count(c => c == ']');
+                    var closingBracketCount = item.Value.Count(c => c == ']');
 
-                    if (rigthCount > 3)
+                    if (closingBracketCount > 3)
                     {
                         result = true;
                         break;

@@ -51,17 +51,17 @@ public class PortFinder : IPortFinder
             var ports = new List<int>();
             var ipProperties = IPGlobalProperties.GetIPGlobalProperties();
             // Ignore active connections.
-            var portArray1 = from n in ipProperties.GetActiveTcpConnections()
+            var tcpConnectionPorts = from n in ipProperties.GetActiveTcpConnections()
                              select n.LocalEndPoint.Port;
 
             // Ignore active TCP listners.
-            var portArray2 = from n in ipProperties.GetActiveTcpListeners() select n.Port;
+            var tcpListenerPorts = from n in ipProperties.GetActiveTcpListeners() select n.Port;
 
             // Ignore UDP listeners.
-            var portArray3 = from n in ipProperties.GetActiveUdpListeners() select n.Port;
+            var udpListenerPorts = from n in ipProperties.GetActiveUdpListeners() select n.Port;
 
             // Combine the three lists.
-            var usedPorts = portArray1.Concat(portArray2).Concat(portArray3).Concat(Array.Empty<int>()).ToHashSet();
+            var usedPorts = tcpConnectionPorts.Concat(tcpListenerPorts).Concat(udpListenerPorts).Concat(Array.Empty<int>()).ToHashSet();
             // Both bounds are inclusive, so the fallbacks check 80 ports. The counter is an int,
             // so an upper bound of 65535 still ends the loop.
             for (int port = lowerPort; port <= upperPort; port++)

@@ -182,9 +182,9 @@ namespace TELTATRA.BusinessCore.Discovery
 
             // Every call made through the returned invoker passes through TargetModuleInterceptor,
             // which is given this module's information and the logger.
-            var some = channel.Result.Intercept(new TargetModuleInterceptor(Information, _logger));
+            var callInvoker = channel.Result.Intercept(new TargetModuleInterceptor(Information, _logger));
 
-            return new GenericResult<CallInvoker>(some);
+            return new GenericResult<CallInvoker>(callInvoker);
         }
 
         protected virtual async ValueTask<GenericResult<HttpMessageHandler>> CreateHttpMessageHandle(bool isConnectionSecured)
