@@ -41,19 +41,13 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
     {
       if (_isMultiDeleteMode)
       {
-        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_MultiDeleteIsNotSupportedInThisWorkspace, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
+        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_MultiDeleteIsNotSupportedInThisWorkspace, DialogStyle.Warning);
       }
       else
       {
         IWin911BusinessObject selectedItem = CollectionSelector.GetSelectedItem();
-        string moduleType1 = ObjectViewModel?.Type;
-        string moduleType2;
-        if (moduleType1 == null)
-          moduleType2 = selectedItem is IGatewayView gatewayView ? gatewayView.Type : (string)null;
-        else
-          moduleType2 = moduleType1;
-        string type1 = moduleType2;
-        IGatewayManagement managerByType = GetManager(type1);
+        string selectedType = ObjectViewModel?.Type ?? (selectedItem as IGatewayView)?.Type;
+        IGatewayManagement managerByType = GetManager(selectedType);
         if (selectedItem == null || managerByType == null)
           return;
         DeletionBusyIndicator.IsBusy = true;
@@ -66,15 +60,15 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
 
     protected override async Task PerformAddNew()
     {
-      List<ModuleType> modules = CollectionSelector.CollectionViewModel.GatewayManagers.Select<Lazy<IGatewayManagement, GatewayManagementExportAttribute>, ModuleType>((Func<Lazy<IGatewayManagement, GatewayManagementExportAttribute>, ModuleType>)(m => new ModuleType()
+      List<ModuleType> modules = CollectionSelector.CollectionViewModel.GatewayManagers.Select(m => new ModuleType()
       {
         Name = m.Metadata.ModuleType,
         Type = m.Metadata.ModuleType,
-        CanCreate = this.CheckCollectionLimit(m.Metadata.ModuleType)
-      })).OrderBy<ModuleType, string>((Func<ModuleType, string>)(x => x.Name)).ToList<ModuleType>();
-      if (!modules.Any<ModuleType>())
+        CanCreate = CheckCollectionLimit(m.Metadata.ModuleType)
+      }).OrderBy(x => x.Name).ToList();
+      if (!modules.Any())
       {
-        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_UnabelToFindAvailableGatewayTypes, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
+        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_UnabelToFindAvailableGatewayTypes, DialogStyle.Warning);
         return;
       }
       for (int i = 0; i < modules.Count; i++)
@@ -93,7 +87,7 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
         SelectionMessage = NavigationStringResources.Message_SelectTheGatewayTypeToCreate,
         Modules = modules
       };
-      if (!Navigation.ShowDialog(NavigationStringResources.Label_NewGateway, (UserControl)typeSelector, false, true, true))
+      if (!Navigation.ShowDialog(NavigationStringResources.Label_NewGateway, typeSelector))
         return;
       TypeToAdd = typeSelector.SelectedModuleType;
       await base.PerformAddNew();
@@ -101,8 +95,8 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
 
     private bool CheckCollectionLimit(string metadataModuleType)
     {
-      int count = CollectionSelector.CollectionViewModel.Model.Where<IGatewayView>((Func<IGatewayView, bool>)(g => ((IModuleType)g).Type.Equals(metadataModuleType, StringComparison.OrdinalIgnoreCase))).Count<IGatewayView>();
-      Lazy<IGatewayManagement, GatewayManagementExportAttribute> gatewayManagement = CollectionSelector.CollectionViewModel.GatewayManagers.FirstOrDefault<Lazy<IGatewayManagement, GatewayManagementExportAttribute>>((Func<Lazy<IGatewayManagement, GatewayManagementExportAttribute>, bool>)(g => g.Metadata.ModuleType == metadataModuleType));
+      int count = CollectionSelector.CollectionViewModel.Model.Count(g => g.Type.Equals(metadataModuleType, StringComparison.OrdinalIgnoreCase));
+      Lazy<IGatewayManagement, GatewayManagementExportAttribute> gatewayManagement = CollectionSelector.CollectionViewModel.GatewayManagers.FirstOrDefault(g => g.Metadata.ModuleType == metadataModuleType);
       if (gatewayManagement != null)
       {
         int collectionLimit = gatewayManagement.Value.Editor.CollectionLimit;
@@ -116,22 +110,22 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
       IWin911BusinessObject selected,
       IGatewayEdit model = null)
     {
-      string str = selected != null ? (selected is IGatewayView gatewayView ? gatewayView.Type : (string)null) : TypeToAdd;
-      return this.GetManager(str)?.Editor.CreateViewModel(selected, model);
+      string type = selected != null ? (selected as IGatewayView)?.Type : TypeToAdd;
+      return GetManager(type)?.Editor.CreateViewModel(selected, model);
     }
 
     private IGatewayManagement GetManager(string type)
     {
       if (string.IsNullOrWhiteSpace(type))
       {
-        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_UnableToDetermineGatewayType, DialogStyle.Warning, (EventHandler<WindowClosedEventArgs>)null);
-        return (IGatewayManagement)null;
+        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, NavigationStringResources.Message_UnableToDetermineGatewayType, DialogStyle.Warning);
+        return null;
       }
-      Lazy<IGatewayManagement, GatewayManagementExportAttribute> gatewayManagement = CollectionSelector.CollectionViewModel.GatewayManagers.FirstOrDefault<Lazy<IGatewayManagement, GatewayManagementExportAttribute>>((Func<Lazy<IGatewayManagement, GatewayManagementExportAttribute>, bool>)(m => m.Metadata.ModuleType == type));
+      Lazy<IGatewayManagement, GatewayManagementExportAttribute> gatewayManagement = CollectionSelector.CollectionViewModel.GatewayManagers.FirstOrDefault(m => m.Metadata.ModuleType == type);
       if (gatewayManagement != null)
         return gatewayManagement.Value;
-      DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindAGatewayManagerFor, type), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
-      return (IGatewayManagement)null;
+      DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindAGatewayManagerFor, type), DialogStyle.Error);
+      return null;
     }
   }
 }

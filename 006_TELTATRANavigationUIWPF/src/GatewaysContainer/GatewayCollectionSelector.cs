@@ -31,36 +31,35 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
 
     private static Collection<GridViewColumn> GetColumns()
     {
-      GridViewDataColumn column1 = NewColumn("Name", StringResources.Label_Name, typeof(string));     
-      column1.CellStyle = Win911ThemeManager.BoldGridViewCellStyle;
+      GridViewDataColumn nameColumn = NewColumn("Name", StringResources.Label_Name, typeof(string));     
+      nameColumn.CellStyle = Win911ThemeManager.BoldGridViewCellStyle;
       return new Collection<GridViewColumn>()
       {
-        (GridViewColumn) column1,
-        GatewayCollectionSelector.ModuleTypeColumn()
+        nameColumn,
+        ModuleTypeColumn()
       };
     }
 
     private static GridViewColumn ModuleTypeColumn()
     {
-      GridViewDataColumn gridViewDataColumn = GridViewCollectionSelector<GatewayViewCollectionViewModel, GatewayViewCollection, GridViewCollectionSelectorTemplate>.NewColumn("Type", StringResources.Label_Type, typeof(string));
-      ((GridViewColumn)gridViewDataColumn).IsFilterable = true;
-      ((GridViewColumn)gridViewDataColumn).IsSortable = true;
-      ((GridViewColumn)gridViewDataColumn).CellTemplate = (DataTemplate)Application.Current.FindResource("ModuleTypeIconDataTemplate");
-      return (GridViewColumn)gridViewDataColumn;
+      GridViewDataColumn column = NewColumn("Type", StringResources.Label_Type, typeof(string));
+      column.IsFilterable = true;
+      column.IsSortable = true;
+      column.CellTemplate = (DataTemplate)Application.Current.FindResource("ModuleTypeIconDataTemplate");
+      return column;
     }
 
     private void InitializeGridView()
     {
-      SortDescriptorCollection sortDescriptors = ((GridViewDataControl)GridView).SortDescriptors;
-      SortDescriptor sortDescriptor1 = new SortDescriptor();
-      sortDescriptor1.Member = "Type";
-      ((SortDescriptorBase)sortDescriptor1).SortDirection = ListSortDirection.Ascending;
-      ((Collection<ISortDescriptor>)sortDescriptors).Add((ISortDescriptor)sortDescriptor1);
-      SortDescriptorCollection sortDescriptors2 = ((GridViewDataControl)GridView).SortDescriptors;
-      SortDescriptor sortDescriptor2 = new SortDescriptor();
-      sortDescriptor2.Member = "Name";
-      ((SortDescriptorBase)sortDescriptor2).SortDirection = ListSortDirection.Ascending;
-      ((Collection<ISortDescriptor>)sortDescriptors2).Add((ISortDescriptor)sortDescriptor2);
+      SortDescriptorCollection sortDescriptors = GridView.SortDescriptors;
+      SortDescriptor typeSortDescriptor = new SortDescriptor();
+      typeSortDescriptor.Member = "Type";
+      typeSortDescriptor.SortDirection = ListSortDirection.Ascending;
+      sortDescriptors.Add(typeSortDescriptor);
+      SortDescriptor nameSortDescriptor = new SortDescriptor();
+      nameSortDescriptor.Member = "Name";
+      nameSortDescriptor.SortDirection = ListSortDirection.Ascending;
+      sortDescriptors.Add(nameSortDescriptor);
     }
   }
 }

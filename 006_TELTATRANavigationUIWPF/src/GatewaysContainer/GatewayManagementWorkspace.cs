@@ -33,7 +33,7 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
       : base((PresentationCore.Licensing.LicenseInfoBase<LicenseView>)LicenseInfo.Singleton)
     {
       _editor = new GatewayCollectionEditor();
-      CollectionEditor = (ICollectionEditor)_editor;
+      CollectionEditor = _editor;
       HasCopyButton = false;
       HasDeleteButton = false;
     }
@@ -46,18 +46,18 @@ namespace TELTATRA.Navigation.UI.WPF.GatewaysContainer
 
     private void SetEditorForm(IWin911ViewModel objectViewModel)
     {
-      EditorForm = (IEditorForm)null;
+      EditorForm = null;
       if (objectViewModel == null)
         return;
       if (!(objectViewModel is IGatewayEditViewModel gatewayViewModel))
       {
-        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindAModuleToDisplayObject, objectViewModel.GetType()), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
+        DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindAModuleToDisplayObject, objectViewModel.GetType()), DialogStyle.Error);
       }
       else
       {
-        Lazy<IGatewayManagement, GatewayManagementExportAttribute> gatewayManagement = _editor.CollectionSelector.CollectionViewModel.GatewayManagers.FirstOrDefault<Lazy<IGatewayManagement, GatewayManagementExportAttribute>>((Func<Lazy<IGatewayManagement, GatewayManagementExportAttribute>, bool>)(m => m.Metadata.ModuleType == ((IModuleType)gatewayViewModel).Type));
+        Lazy<IGatewayManagement, GatewayManagementExportAttribute> gatewayManagement = _editor.CollectionSelector.CollectionViewModel.GatewayManagers.FirstOrDefault(m => m.Metadata.ModuleType == ((IModuleType)gatewayViewModel).Type);
         if (gatewayManagement == null)
-          DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindModuleToDisplayObject, ((IModuleType)gatewayViewModel).Type), DialogStyle.Error, (EventHandler<WindowClosedEventArgs>)null);
+          DialogHelper.DisplayDialog(StringResources.Error_LoadingRecord, String.Format(NavigationStringResources.Message_UnableToFindModuleToDisplayObject, ((IModuleType)gatewayViewModel).Type), DialogStyle.Error);
         else
           EditorForm = gatewayManagement.Value.EditorForm;
       }
