@@ -53,20 +53,19 @@ using TELTATRA.BusinessCore.Interfaces.Services;
         }
 
         /// <summary>
-        /// Every endpoint passed in must be an HttpEndpoint, or the casts below throw; the whole
-        /// module list is replaced, not merged.
+        /// The whole module list is replaced, not merged.
         /// </summary>
         public static void UpdateEndpoints(List<Endpoint> modules)
         {
             // Drops endpoints whose module Type is blank and sorts the rest by namespace
             // descending, so a longer namespace comes before a shorter one it extends: "A.B"
             // precedes "A", and a module "A.B.Dal" then matches "A.B" rather than "A".
-            var tokenizedModuleList = Enumerable.OrderByDescending(Enumerable.Where(modules, m => !string.IsNullOrWhiteSpace(((HttpEndpoint)m).Information.Type)), m => ((HttpEndpoint)m).Information.ModuleNamespace).ToList();
+            var tokenizedModuleList = modules.Where(m => !string.IsNullOrWhiteSpace(m.Information.Type)).OrderByDescending(m => m.Information.ModuleNamespace).ToList();
             var dictionaries = new List<KeyValuePair<string, Endpoint>>();
 
             foreach (var tokenizedModule in tokenizedModuleList)
             {
-                dictionaries.Add(new KeyValuePair<string, Endpoint>(((HttpEndpoint)tokenizedModule).Information.ModuleNamespace, tokenizedModule));
+                dictionaries.Add(new KeyValuePair<string, Endpoint>(tokenizedModule.Information.ModuleNamespace, tokenizedModule));
             }
 
             // The new list is handed to TryUpdate as a whole instead of editing the current list
@@ -81,11 +80,11 @@ using TELTATRA.BusinessCore.Interfaces.Services;
         /// </summary>
         protected virtual async Task<CallInvoker> GetCallInvoker(Endpoint endpoint, Type objectType)
         {
-            var result = await ((HttpEndpoint)endpoint).GetCallInvoker(false);
+            var result = await endpoint.GetCallInvoker(false);
             if (!result.Succeeded)
             {
                 Logger.Log(LogType.Debug, "Unable to retrieve the CSLA DataPortal Proxy channel for " + objectType.AssemblyQualifiedName + ", retrying...");
-                result = await ((HttpEndpoint)endpoint).GetCallInvoker(true);
+                result = await endpoint.GetCallInvoker(true);
 
                 if (!result.Succeeded)
                 {
@@ -134,15 +133,15 @@ using TELTATRA.BusinessCore.Interfaces.Services;
                     // A matched endpoint with no known port triggers a refresh that also informs
                     // the launch service; if the port is still unknown afterwards, TryUpdatePorts
                     // throws and nothing is returned.
-                    if (((HttpEndpoint)endpoint.Value).Information.IsPortUnknown)
+                    if (endpoint.Value.Information.IsPortUnknown)
                     {
-                        await TryUpdatePorts(((HttpEndpoint)endpoint.Value).Information, true);
+                        await TryUpdatePorts(endpoint.Value.Information, true);
                     }
                     return endpoint.Value;
                 }
             }
 
-            if (module.StartsWith(((HttpEndpoint)LaunchInfoProvider.LaunchEndpoint).Information.ModuleNamespace))
+            if (module.StartsWith(LaunchInfoProvider.LaunchEndpoint.Information.ModuleNamespace))
             {
                 return LaunchInfoProvider.LaunchEndpoint;
             }
@@ -155,7 +154,7 @@ using TELTATRA.BusinessCore.Interfaces.Services;
             // The message puts each registered key on its own line, e.g. keys "A.B" and "A" give
             // "\nA.B\nA"; with an empty list no keys follow.
             throw new ArgumentException("Unable to find endpoint for " + module + ", registered modules are: " +
-                Enumerable.Aggregate(Enumerable.Select(ModuleServiceDictionary.Value, p => p.Key), "", (a, key) => a + "\n" + key));
+                ModuleServiceDictionary.Value.Select(p => p.Key).Aggregate("", (a, key) => a + "\n" + key));
         }
 
         /// <summary>
@@ -200,14 +199,14 @@ using TELTATRA.BusinessCore.Interfaces.Services;
                 // When module is the Information of a stored endpoint, as it is when called from
                 // GetEndpoint, this loop updates that same object, and the final check sees the
                 // new port.
-                var matchingTokenizedModuleInformation = ModuleServiceDictionary.Value.FirstOrDefault(m => ((HttpEndpoint)m.Value).Information.UniqueKey == newModuleInformation.UniqueKey);
+                var matchingTokenizedModuleInformation = ModuleServiceDictionary.Value.FirstOrDefault(m => m.Value.Information.UniqueKey == newModuleInformation.UniqueKey);
                 // If the new newModuleInformation was not contained present in our ModuleServiceDictionary, we do nothing.
                 // The returned module list from the LaunchServiceTransferListener is a list of all listening ModuleServices
                 // which can encompass anything from an unregistered grpc service to a http listener service operating with
                 // a single ModuleService instance.
                 if (matchingTokenizedModuleInformation.Value != null)
                 {
-                    ((HttpEndpoint)matchingTokenizedModuleInformation.Value).Information.Port = newModuleInformation.Port;
+                    matchingTokenizedModuleInformation.Value.Information.Port = newModuleInformation.Port;
                 }
             }
 
@@ -438,7 +437,7 @@ using TELTATRA.BusinessCore.Interfaces.Services;
             {
                 var client = await GetGrpcClient(endpoint, objectType);
                 // remember the port the request is sent to
-                originalPort = ((HttpEndpoint)endpoint).Information.Port;
+                originalPort = endpoint.Information.Port;
                 ResponseMessage response;
                 if (isSync)
                     response = client.Invoke(request);
@@ -449,13 +448,13 @@ using TELTATRA.BusinessCore.Interfaces.Services;
             catch (RpcException ex)
             {
                 // If an error is raised on the Navigation module we cannot retry with new port number
-                if (((HttpEndpoint)endpoint).Information.Type == "Navigation")
+                if (endpoint.Information.Type == "Navigation")
                 {
                     throw;
                 }
 
                 // We will properly only get these types of errors if it a port mismatch or off line
-                var portMismatch = ex.StatusCode == StatusCode.InvalidArgument && ex.Status.Detail != null && ex.Status.Detail.Contains("WIN911TargetModuleMismatch") && ((HttpEndpoint)endpoint).Information.Port == originalPort;
+                var portMismatch = ex.StatusCode == StatusCode.InvalidArgument && ex.Status.Detail != null && ex.Status.Detail.Contains("WIN911TargetModuleMismatch") && endpoint.Information.Port == originalPort;
                 var unAvailableRetry = ex.StatusCode == StatusCode.Unavailable;
 
                 // If it is not a port mismatch or a retryable exception being raised we will just raise the exception.
@@ -465,7 +464,7 @@ using TELTATRA.BusinessCore.Interfaces.Services;
                 }
 
                 // update the endpoints based on the errors raised
-                await TryUpdatePorts(((HttpEndpoint)endpoint).Information, portMismatch);
+                await TryUpdatePorts(endpoint.Information, portMismatch);
 
                 // re-invoke the request and see how that goes.
                 ResponseMessage response;
