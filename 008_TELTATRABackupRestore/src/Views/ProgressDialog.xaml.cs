@@ -37,9 +37,9 @@ namespace TELTATRA.BackupRestore.Views
             {
                 Process.Start(Logger.LogFilePath);
             }
-            catch (Exception e2)
+            catch (Exception ex)
             {
-                RadWindow.Alert(e2.ToString());
+                RadWindow.Alert(ex.ToString());
             }
         }
     }

@@ -375,7 +375,7 @@ namespace TELTATRA.BusinessCore.Business
 			if (null == value) value = property.DefaultValue;
 			if (null == skipped) skipped = new Dictionary<string, object>();
 
-			var info = typeof(T).GetProperty(((IMemberInfo)property).Name);
+			var info = typeof(T).GetProperty(property.Name);
 
 			if (null == info) throw new ArgumentException(@"The specified IPropertyInfo does not belong to object " + typeof(T).Name + @"!!");
 
@@ -385,7 +385,7 @@ namespace TELTATRA.BusinessCore.Business
 			}
 			else
 			{
-				Logger.Log(LogType.Warning, 0, 901, "Skipping property [" + ((IMemberInfo)property).Name + "]");
+				Logger.Log(LogType.Warning, 0, 901, "Skipping property [" + property.Name + "]");
 				skipped.Add(info.Name, value);
 			}
 		}

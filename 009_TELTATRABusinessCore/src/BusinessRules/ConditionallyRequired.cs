@@ -158,10 +158,10 @@ namespace TELTATRA.BusinessCore.BusinessRules
       InputProperties.Add(conditionalProperty);
       if (_isValid)
       {
-        if (matchObject is IPropertyInfo info1)
+        if (matchObject is IPropertyInfo matchProperty)
         {
-          InputProperties.Add(info1);
-          _isValid = conditionalProperty.Type == info1.Type;
+          InputProperties.Add(matchProperty);
+          _isValid = conditionalProperty.Type == matchProperty.Type;
         }
         else
         {

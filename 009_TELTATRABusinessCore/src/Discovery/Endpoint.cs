@@ -30,8 +30,7 @@ namespace TELTATRA.BusinessCore.Discovery
             if (forceCreateNew || !result.Succeeded)
                 return result;
 
-            var output = await VerifyChannelState(result).ConfigureAwait(true);
-            return output;
+            return await VerifyChannelState(result).ConfigureAwait(true);
         }
 
         protected virtual async ValueTask<GenericResult<CallInvoker>> VerifyChannelState(GenericResult<CallInvoker> channelResult)

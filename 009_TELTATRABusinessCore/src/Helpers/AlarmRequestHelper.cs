@@ -116,7 +116,7 @@ namespace TELTATRA.BusinessCore.Helpers
       var connectionHasLabels = connection.Labels.Any();
       var requestListHasLabels = requested.Any();
 
-      allowedLabelIds = Convert.ToBoolean(connectionHasLabels ^ requestListHasLabels)
+      allowedLabelIds = connectionHasLabels ^ requestListHasLabels
         ? connection.Labels.Union(requested).ToArray()
         : connection.Labels.Intersect(requested).ToArray();
 

@@ -55,9 +55,9 @@ namespace TELTATRA.BusinessCore.ServiceBases
 
             Logger.Log(LogType.Important, 0, $"Processing {request.Count} pages");
 
-            var response2 = await ProcessUpdateRequest(request.OrderBy(r => r.Key).SelectMany(r => r.Value).ToArray());
-            response2 = await ProcessUpdateResponse(response2);
-            return await SerializeResponse(response2);
+            var combinedResponse = await ProcessUpdateRequest(request.OrderBy(r => r.Key).SelectMany(r => r.Value).ToArray());
+            combinedResponse = await ProcessUpdateResponse(combinedResponse);
+            return await SerializeResponse(combinedResponse);
         }
 
         private async Task<WcfResponse> ProcessUpdateResponse(WcfResponse previousResponse)

@@ -73,8 +73,8 @@ namespace TELTATRA.Navigation.UI.WPF.FormatsContainer
 
         private async Task<GenericResult<FormatViewCollection>> FetchAll()
         {
-            var results = await Task.WhenAll(FormatManagers.Select(async gatewayManager =>
-                await FetchModuleAll(gatewayManager.Value.FormatCollectionEditor.Selector.ViewModel))
+            var results = await Task.WhenAll(FormatManagers.Select(async formatManager =>
+                await FetchModuleAll(formatManager.Value.FormatCollectionEditor.Selector.ViewModel))
                 .ToList());
 
             var formats =
