@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using TELTATRA.BusinessCore;
 using TELTATRA.BusinessCore.Enumerations;
 using TELTATRA.BusinessCore.Helpers;
 using TELTATRA.PresentationCore.Helpers;
@@ -21,7 +22,7 @@ namespace TELTATRA.Navigation.UI.WPF.Helpers
             }
             catch (Exception ex)
             {
-                Logger.Log(LogType.Debug, 0, 901, $"Problem upgrading User Settings \n{ex}");
+                Logger.Log(LogType.Debug, 0, (int)LogEvent.GENERALMESSAGE, $"Problem upgrading User Settings \n{ex}");
             }
         }
         public static NavigationUserSettings Configuration => Default.UserSettings ?? (Default.UserSettings = new NavigationUserSettings());

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Input;
 using ProtoBuf.Grpc.Client;
 using Telerik.Windows.Controls;
+using TELTATRA.BusinessCore;
 using TELTATRA.BusinessCore.Business;
 using TELTATRA.BusinessCore.Discovery;
 using TELTATRA.BusinessCore.Enumerations;
@@ -408,7 +409,7 @@ namespace TELTATRA.Navigation.UI.WPF.Startup
                }
             }
 
-            Logger.Log(LogType.Trace, 0, 901, "Address: " + _serviceEndpoint.Value.Information.Host + ".");
+            Logger.Log(LogType.Trace, 0, (int)LogEvent.GENERALMESSAGE, "Address: " + _serviceEndpoint.Value.Information.Host + ".");
             return GrpcClientFactory.CreateGrpcService<IModulesStateService>(channelInfo.Result);
          });
       }

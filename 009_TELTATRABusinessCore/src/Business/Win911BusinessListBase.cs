@@ -149,7 +149,7 @@ public abstract class Win911BusinessListBase<TCollection, TObject> : DynamicList
             }
             catch (Exception ex)
             {
-                Logger.LogException(ex, 0, 901, "Object Type: {1}{0}Object Id: {2}{0}", Environment.NewLine,
+                Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException, "Object Type: {1}{0}Object Id: {2}{0}", Environment.NewLine,
                     typeof(TObject).Name, item.Id);
             }
     }
@@ -326,7 +326,7 @@ public abstract class Win911BusinessListBase<TCollection, TObject> : DynamicList
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogException(ex, 0, 901, $"Error deleting set of {count}");
+                    Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException, $"Error deleting set of {count}");
                 }
                 finally
                 {
@@ -378,7 +378,7 @@ public abstract class Win911BusinessListBase<TCollection, TObject> : DynamicList
         }
         catch (Exception ex)
         {
-            Logger.LogException(ex, 0, 901, StringResources.Win911ReadOnlyListBase_ErrorUnableToFetch);
+            Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException, StringResources.Win911ReadOnlyListBase_ErrorUnableToFetch);
             throw;
         }
     }
@@ -467,7 +467,7 @@ public abstract class Win911BusinessListBase<TCollection, TObject> : DynamicList
             if (!result.Result.Any(item => item.Id == existing.Id))
                 result.Result.Add(existing);
 
-        Logger.Log(LogType.Debug, 0, 901,
+        Logger.Log(LogType.Debug, 0, (int)LogEvent.GENERALMESSAGE,
             $"{nameof(AppendNewItemsAsync)}, updates to object {existingCollection}, result successful: {result.Succeeded}, outcome: {result.Result}");
         return new GenericResult<IWin911BusinessObjectCollection>(result) {Result = result.Result};
     }

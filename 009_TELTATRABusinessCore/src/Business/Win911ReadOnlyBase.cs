@@ -310,7 +310,7 @@ namespace TELTATRA.BusinessCore.Business
                     }
                     catch (Exception ex)
                     {
-                       Logger.LogException(ex, 0, 901);
+                       Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
                     }
 
                     return value;
@@ -334,7 +334,7 @@ namespace TELTATRA.BusinessCore.Business
                     }
 				    catch (Exception ex)
 				    {
-				        Logger.LogException(ex, 0, 901);
+				        Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
 				    }
 
 				    return value;
@@ -385,7 +385,7 @@ namespace TELTATRA.BusinessCore.Business
 			}
 			else
 			{
-				Logger.Log(LogType.Warning, 0, 901, "Skipping property [" + property.Name + "]");
+				Logger.Log(LogType.Warning, 0, (int)LogEvent.GENERALMESSAGE, "Skipping property [" + property.Name + "]");
 				skipped.Add(info.Name, value);
 			}
 		}

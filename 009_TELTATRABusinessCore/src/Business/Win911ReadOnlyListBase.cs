@@ -512,7 +512,7 @@ namespace TELTATRA.BusinessCore.Business
             }
             catch (Exception ex)
             {
-                Logger.LogException(ex, 0, 901, StringResources.Win911ReadOnlyListBase_ErrorUnableToFetch);
+                Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException, StringResources.Win911ReadOnlyListBase_ErrorUnableToFetch);
                 throw;
             }
         }

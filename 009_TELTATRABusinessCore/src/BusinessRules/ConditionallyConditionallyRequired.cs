@@ -68,7 +68,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
       //If not valid, log exception
       if (!_isValid)
       {
-        Logger.LogException(new ArgumentException("Business Rule 'ConditionallyConditionallyRequired' is Invalid and could not be Executed"), 0, 901);
+        Logger.LogException(new ArgumentException("Business Rule 'ConditionallyConditionallyRequired' is Invalid and could not be Executed"), LogCode.NotSetup, (int)WIN911Exception.GeneralLogException);
       }
       //if is Enabled
       else if ((bool)context.InputPropertyValues[_enabledProperty] ^ _invertEnabled)
@@ -245,7 +245,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
         //log any exceptions
         foreach (var exception in exceptions)
         {
-          Logger.LogException(exception, 0, 901);
+          Logger.LogException(exception, 0, (int)WIN911Exception.GeneralLogException);
         }
       }
     }

@@ -83,7 +83,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
         return (sourceValue.CompareTo(_matchObject) == 0) ^ _invertCondition;
       }
 
-      Logger.LogException(new ArgumentException(StringResourceCore.Resources.StringResources.Error_ConditionallyRequired_Invalid), 0, 901);
+      Logger.LogException(new ArgumentException(StringResourceCore.Resources.StringResources.Error_ConditionallyRequired_Invalid), LogCode.NotSetup, (int)WIN911Exception.GeneralLogException);
       return false;
     }
 

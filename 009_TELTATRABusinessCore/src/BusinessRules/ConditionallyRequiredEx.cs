@@ -48,7 +48,7 @@ namespace TELTATRA.BusinessCore.BusinessRules
         return (sourceValue.CompareTo(_matchObject) == 0) ^ _invertCondition;
       }
 
-      Logger.LogException(new ArgumentException("Business Rule 'ConditionallyRequiredEx' is Invalid and could not be Executed"), 0, 901);
+      Logger.LogException(new ArgumentException("Business Rule 'ConditionallyRequiredEx' is Invalid and could not be Executed"), LogCode.NotSetup, (int)WIN911Exception.GeneralLogException);
       return false;
     }
 

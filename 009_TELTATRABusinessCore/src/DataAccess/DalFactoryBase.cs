@@ -53,7 +53,7 @@ namespace TELTATRA.BusinessCore.DataAccess
 
 			Logger.Log(LogType.Error,
 				0,
-				901,
+				(int)LogEvent.GENERALMESSAGE,
 				string.Format("Created DAL {0} can not be converted to {1}, verify it inherits from correct base class", createdDal.GetType(), typeof(IChildListDal<TCollection, TObject>)));
 
 			return null; // creation failed, give up
@@ -103,7 +103,7 @@ namespace TELTATRA.BusinessCore.DataAccess
 				{
 					Logger.Log(LogType.Error,
 						0,
-						901,
+						(int)LogEvent.GENERALMESSAGE,
 						"Failed to create Data Access Layer for business object named [" + typeToCreate +
 						"] - DAL type was null.");
 				}
@@ -112,7 +112,7 @@ namespace TELTATRA.BusinessCore.DataAccess
 			{
 				Logger.LogException(ex,
 					0,
-					901,
+					(int)WIN911Exception.GeneralLogException,
 					"Failed to create Data Access Layer for business object named [{0}] with DAL type [{1}] - error: ", typeToCreate,
 					(null == typeToResolve) ? "null" : typeToResolve.ToString());
 			}

@@ -54,7 +54,7 @@ namespace TELTATRA.BusinessCore.Discovery
                 }
                 catch (System.Exception ex)
                 {
-                    Logger.LogException(ex, 0, 901);//really broad catch to avoid aborting failures
+                    Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);//really broad catch to avoid aborting failures
                 }
                 return discoveryResponse != null ? discoveryResponse.Endpoints : new Collection<EndpointDiscoveryMetadata>();
             }

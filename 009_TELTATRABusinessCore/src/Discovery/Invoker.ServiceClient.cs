@@ -170,7 +170,7 @@ namespace TELTATRA.BusinessCore.Discovery
                 return result;
             }
 
-            Logger.Log(LogType.Warning, 1, 901, "First use of service client failed, retrying...");
+            Logger.Log(LogType.Warning, 1, (int)LogEvent.GENERALMESSAGE, "First use of service client failed, retrying...");
 
             address = getAddressDelegate(address);
 
@@ -187,7 +187,7 @@ namespace TELTATRA.BusinessCore.Discovery
             }
 
             var errorMessage = "Use of service client failed. Call aborted.";
-            Logger.Log(LogType.Error, 1, 901, errorMessage);
+            Logger.Log(LogType.Error, 1, (int)LogEvent.GENERALMESSAGE, errorMessage);
             return new GenericResult<TResult>(false, errorMessage);
         }
 
@@ -236,14 +236,14 @@ namespace TELTATRA.BusinessCore.Discovery
 
             if (!result.Succeeded)
             {
-                Logger.Log(LogType.Warning, 1, 901, "Unable to contact all WCF Services for {0}. Retrying...", address);
+                Logger.Log(LogType.Warning, 1, (int)LogEvent.GENERALMESSAGE, "Unable to contact all WCF Services for {0}. Retrying...", address);
 
                 result = await DynamicInvoke(method, address, LogType.Error);
             }
 
             if (!result.Succeeded)
             {
-                Logger.Log(LogType.Error, 1, 901, "Unable to contact all WCF Services for {0}. Calls aborted.", address);
+                Logger.Log(LogType.Error, 1, (int)LogEvent.GENERALMESSAGE, "Unable to contact all WCF Services for {0}. Calls aborted.", address);
             }
 
             return result;
@@ -266,7 +266,7 @@ namespace TELTATRA.BusinessCore.Discovery
             {
                 var message = string.Format("Unable to contact WCF Service at address: {0} : " 
                                                 + "{1}The following error was received: {2}", address, Environment.NewLine, exception);
-                Logger.Log(logLevel, 1, 901, message);
+                Logger.Log(logLevel, 1, (int)LogEvent.GENERALMESSAGE, message);
 
                 return new GenericResult<TResult>(exception);
             }
@@ -284,7 +284,7 @@ namespace TELTATRA.BusinessCore.Discovery
         /// and how often calling it.</remarks>
         private static async Task<TResult> TryInvokeService<TResult>(EndpointAddress address, Func<TServiceClient, Task<TResult>> method)
         {
-            Logger.Log(LogType.Debug, 0, 901, string.Format("Address: {0}, Method: {1}", address, method?.Method?.Name));
+            Logger.Log(LogType.Debug, 0, (int)LogEvent.GENERALMESSAGE, string.Format("Address: {0}, Method: {1}", address, method?.Method?.Name));
             using (TServiceClient service = new TServiceClient())
             {
                 service.Endpoint.Address = address;

@@ -111,7 +111,7 @@ namespace TELTATRA.BusinessCore.Discovery
                 await Task.Delay(retryDelay);
                 if (log)
                 {
-                    Logger.Log(LogType.Warning, (int)AppModule.BusinessCore, 901,
+                    Logger.Log(LogType.Warning, (int)AppModule.BusinessCore, (int)LogEvent.GENERALMESSAGE,
                         "Unable to contact all Services for {0}. Retrying...", endpoint.Information.Host);
                 }
 
@@ -120,7 +120,7 @@ namespace TELTATRA.BusinessCore.Discovery
 
             if (!result.Succeeded && log)
             {
-                Logger.Log(LogType.Error, (int)AppModule.BusinessCore, 901,
+                Logger.Log(LogType.Error, (int)AppModule.BusinessCore, (int)LogEvent.GENERALMESSAGE,
                     "Unable to contact all Services for {0}. Calls aborted.", endpoint.Information.Host);
             }
 

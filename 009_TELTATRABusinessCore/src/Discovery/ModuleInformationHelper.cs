@@ -101,7 +101,7 @@ namespace TELTATRA.BusinessCore.Discovery
             }
             catch (Exception ex)
             {
-                Logger.LogException(ex, 0, 901);
+                Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
                 throw;
             }
         }

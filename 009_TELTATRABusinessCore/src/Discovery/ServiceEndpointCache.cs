@@ -117,9 +117,9 @@ namespace TELTATRA.BusinessCore.Discovery
 
         public virtual IEndpoint GetRoundRobinAddress<TContract>(ModuleFilter filter = null)
         {
-            _logger.Log(LogType.Diagnostic, (int)AppModule.None, 901, "Fetching round robin address");
+            _logger.Log(LogType.Diagnostic, (int)AppModule.None, (int)LogEvent.GENERALMESSAGE, "Fetching round robin address");
             var hostList = GetAddresses<TContract>(filter).OrderBy(endpoint => endpoint.Information.Host).ToList();
-            _logger.Log(LogType.Diagnostic, (int)AppModule.None, 901, $"Cached Address Count = {hostList.Count}");
+            _logger.Log(LogType.Diagnostic, (int)AppModule.None, (int)LogEvent.GENERALMESSAGE, $"Cached Address Count = {hostList.Count}");
 
             if (hostList.Count > 0)
             {
@@ -129,12 +129,12 @@ namespace TELTATRA.BusinessCore.Discovery
                 {
                     if (_roundRobinIndexCache.ContainsKey(requestParameters))
                     {
-                        _logger.Log(LogType.Diagnostic, (int)AppModule.None, 901,
+                        _logger.Log(LogType.Diagnostic, (int)AppModule.None, (int)LogEvent.GENERALMESSAGE,
                             "Previous cache entry exists for request.");
                         indexForRequest = _roundRobinIndexCache[requestParameters];
                         if (indexForRequest >= hostList.Count)
                         {
-                            _logger.Log(LogType.Diagnostic, (int)AppModule.None, 901,
+                            _logger.Log(LogType.Diagnostic, (int)AppModule.None, (int)LogEvent.GENERALMESSAGE,
                                 "Previous cache entry requires wrapping.");
                             indexForRequest = 0;
                         }
@@ -143,12 +143,12 @@ namespace TELTATRA.BusinessCore.Discovery
                     }
                     else
                     {
-                        _logger.Log(LogType.Diagnostic, (int)AppModule.None, 901,
+                        _logger.Log(LogType.Diagnostic, (int)AppModule.None, (int)LogEvent.GENERALMESSAGE,
                             $"Adding round robin cache entry for latest request - Address Count = {hostList.Count}.");
                         _roundRobinIndexCache.Add(requestParameters, 1);
                     }
 
-                    _logger.Log(LogType.Diagnostic, (int)AppModule.None, 901, $"Returning address at index {indexForRequest}.");
+                    _logger.Log(LogType.Diagnostic, (int)AppModule.None, (int)LogEvent.GENERALMESSAGE, $"Returning address at index {indexForRequest}.");
                 }
 
                 return hostList[indexForRequest];

@@ -27,7 +27,7 @@ namespace TELTATRA.BusinessCore.Extensions
             }
             catch (Exception e)
             {
-                Logger.LogException(e, 0, 901, $"Error executing in background from:\n{stacktrace}");
+                Logger.LogException(e, Logger.Operational, Logger.Background, $"Error executing in background from:\n{stacktrace}");
                 return new GenericResult<T>(e);
             }
         }
@@ -48,7 +48,7 @@ namespace TELTATRA.BusinessCore.Extensions
             }
             catch (Exception e)
             {
-                Logger.LogException(e, 0, 901, $"Error executing in background from:\n{stacktrace}");
+                Logger.LogException(e, Logger.Operational, Logger.Background, $"Error executing in background from:\n{stacktrace}");
                 return new GenericResult(e);
             }
         }
@@ -73,7 +73,7 @@ namespace TELTATRA.BusinessCore.Extensions
                 }
                 catch (Exception e)
                 {
-                    Logger.LogException(e, 0, 901, $"Error executing in background from {callingMethod}");
+                    Logger.LogException(e, Logger.Operational, Logger.Background, $"Error executing in background from {callingMethod}");
                 }
             }, cancellationToken, TaskCreationOptions.PreferFairness, TaskScheduler.Current);
         }
@@ -95,7 +95,7 @@ namespace TELTATRA.BusinessCore.Extensions
                 }
                 catch (Exception e)
                 {
-                    Logger.LogException(e, 0, 901, $"Error executing in background from {callingMethod}");
+                    Logger.LogException(e, Logger.Operational, Logger.Background, $"Error executing in background from {callingMethod}");
                 }
             }, cancellationToken, TaskCreationOptions.PreferFairness, TaskScheduler.Current).Unwrap();
         }
@@ -148,7 +148,7 @@ namespace TELTATRA.BusinessCore.Extensions
             }
             catch (Exception e)
             {
-                Logger.LogException(e, 0, 901, $"Error executing programmed action with id {reentrancyId} from {callingMethod}");
+                Logger.LogException(e, Logger.Operational, Logger.Background, $"Error executing programmed action with id {reentrancyId} from {callingMethod}");
             }
 
             return true;

@@ -53,7 +53,7 @@ namespace TELTATRA.BusinessCore.Health
             {
                 // Restarting and Online statuses are logged.
                 if (status.Status is StartupStatus.Restarting or StartupStatus.Online)
-                     _logger.Log(LogType.Information, 0, 901, $"{status.Type}'s status is {status.Status}");                                            
+                     _logger.Log(LogType.Information, 0, (int)LogEvent.GENERALMESSAGE, $"{status.Type}'s status is {status.Status}");                                            
             }
 
             if (!notify)
@@ -69,13 +69,13 @@ namespace TELTATRA.BusinessCore.Health
         /// </summary>
         public async Task WaitSqlServer()
         {
-            _logger.Log(LogType.Debug, 0, 901, $"Testing SQL Server connection");
+            _logger.Log(LogType.Debug, 0, (int)LogEvent.GENERALMESSAGE, $"Testing SQL Server connection");
 
             // check db connection.
             var dbTest = await _databaseTest.TestConnection();
             if (!dbTest.Succeeded)
             {
-                _logger.Log(LogType.Information, 0, 901, $"SQL Server connection is NOT successful, Module will try to test again...\n{dbTest.Error}");
+                _logger.Log(LogType.Information, 0, (int)LogEvent.GENERALMESSAGE, $"SQL Server connection is NOT successful, Module will try to test again...\n{dbTest.Error}");
 
                 // now wait until service is available.
                 // notify module that is trying to see if the database is accessible
@@ -85,7 +85,7 @@ namespace TELTATRA.BusinessCore.Health
             }
             else
             {
-                _logger.Log(LogType.Debug, 0, 901, $"Module is able to connect and fetch information from SQL service.");
+                _logger.Log(LogType.Debug, 0, (int)LogEvent.GENERALMESSAGE, $"Module is able to connect and fetch information from SQL service.");
             }
 
             Update(new ModuleStatus(CurrentModule, StartupStatus.Online));
@@ -139,7 +139,7 @@ namespace TELTATRA.BusinessCore.Health
 
             if (ReferenceEquals(value, status)) // if its a new ModuleInformation for this module update.
             {
-                _logger.Log(LogType.Debug, 0, 901, $"Module has new status: {status}");
+                _logger.Log(LogType.Debug, 0, (int)LogEvent.GENERALMESSAGE, $"Module has new status: {status}");
                 Extensions.Run.Background(() => OnModuleStatusChanged(status));
             }
         }

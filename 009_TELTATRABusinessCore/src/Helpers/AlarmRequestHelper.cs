@@ -16,7 +16,7 @@ namespace TELTATRA.BusinessCore.Helpers
     /// </summary>
     public static AlarmRequestFilterResult FilterRequestedLabels(IConnection connection, List<Guid> requestedLabels, out List<Guid> filteredRequest)
     {
-      Logger.LogTrace(0, 901);
+      Logger.LogTrace(0, (int)LogEvent.GENERALMESSAGE);
       filteredRequest = new List<Guid>();
 
       if (requestedLabels == null)
@@ -26,7 +26,7 @@ namespace TELTATRA.BusinessCore.Helpers
 
       if (connection?.Labels == null)
       {
-        Logger.Log(LogType.Trace, 0, 901, "Bad Connection object supplied");
+        Logger.Log(LogType.Trace, 0, (int)LogEvent.GENERALMESSAGE, "Bad Connection object supplied");
         return AlarmRequestFilterResult.ConnectionIsInvalid;
       }
 
@@ -34,7 +34,7 @@ namespace TELTATRA.BusinessCore.Helpers
       {
         var connectionLabels = string.Join(StringResources.Message_ListSeperator, connection.Labels);
         var requestLabels = string.Join(StringResources.Message_ListSeperator, requestedLabels);
-        Logger.Log(LogType.Trace, 0, 901, $"Connection Labels: [{connectionLabels}], Requested Labels: [{requestLabels}]");
+        Logger.Log(LogType.Trace, 0, (int)LogEvent.GENERALMESSAGE, $"Connection Labels: [{connectionLabels}], Requested Labels: [{requestLabels}]");
 
         if (!requestedLabels.Any())
         {
@@ -42,7 +42,7 @@ namespace TELTATRA.BusinessCore.Helpers
           {
             // If the requested lables list is empty, return all labels in the connection's list.
             filteredRequest.AddRange(connection.Labels);
-            Logger.Log(LogType.Trace, 0, 901, string.Empty);
+            Logger.Log(LogType.Trace, 0, (int)LogEvent.GENERALMESSAGE, string.Empty);
             return AlarmRequestFilterResult.Success;
           }
           else
@@ -87,12 +87,12 @@ namespace TELTATRA.BusinessCore.Helpers
       }
       catch (Exception ex)
       {
-        Logger.LogException(ex, 0, 901);
+        Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
         return AlarmRequestFilterResult.NoMatches;
       }
       finally
       {
-        Logger.Log(LogType.Trace, 0, 901, "Allowed Labels: [{0}]", string.Join(", ", filteredRequest));
+        Logger.Log(LogType.Trace, 0, (int)LogEvent.GENERALMESSAGE, "Allowed Labels: [{0}]", string.Join(", ", filteredRequest));
       }
     }
 
@@ -106,7 +106,7 @@ namespace TELTATRA.BusinessCore.Helpers
       if (connection?.Labels == null)
       {
         allowedLabelIds = Array.Empty<Guid>();
-        Logger.Log(LogType.Trace, 0, 901, "Bad Connection object supplied");
+        Logger.Log(LogType.Trace, 0, (int)LogEvent.GENERALMESSAGE, "Bad Connection object supplied");
         return AlarmRequestFilterResult.ConnectionIsInvalid;
       }
 

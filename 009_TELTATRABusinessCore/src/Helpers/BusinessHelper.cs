@@ -131,7 +131,7 @@ namespace TELTATRA.BusinessCore.Helpers
             }
             catch (Exception ex)
             {
-                ex.LogException(0, 901);
+                ex.LogException(0, (int)WIN911Exception.GeneralLogException);
                 throw;
             }
 
@@ -172,7 +172,7 @@ namespace TELTATRA.BusinessCore.Helpers
                     }
                 }
 
-                new ArgumentException(builder.ToString(), ex).LogException(0, 901);
+                new ArgumentException(builder.ToString(), ex).LogException(0, (int)WIN911Exception.GeneralLogException);
                 throw;
             }
 
@@ -201,7 +201,7 @@ namespace TELTATRA.BusinessCore.Helpers
             }
             catch (Exception ex)
             {
-                ex.LogException(0, 901);
+                ex.LogException(0, (int)WIN911Exception.GeneralLogException);
                 throw;
             }
         }
@@ -228,7 +228,7 @@ namespace TELTATRA.BusinessCore.Helpers
             }
             catch (Exception ex)
             {
-                ex.LogException(0, 901);
+                ex.LogException(0, (int)WIN911Exception.GeneralLogException);
                 throw;
             }
         }
@@ -262,7 +262,7 @@ namespace TELTATRA.BusinessCore.Helpers
                             }
                             catch (Exception ex)
                             {
-                                Logger.Log(LogType.Verbose, 0, 901,
+                                Logger.Log(LogType.Verbose, 0, (int)LogEvent.GENERALMESSAGE,
                                     "The following exception occured on setting value: " + ex);
                             }
                         }

@@ -67,15 +67,15 @@ namespace TELTATRA.BusinessCore.Helpers
         public static string PerformXslt(object toTransform, IXslTemplateView xslTemplate,
             IXslTemplateView defaultTemplate = null)
         {
-            Logger.Log(LogType.Debug, 0, 901, "Beginning PerformXslt operation...");
+            Logger.Log(LogType.Debug, 0, (int)LogEvent.GENERALMESSAGE, "Beginning PerformXslt operation...");
 
             if (xslTemplate == null || !xslTemplate.IsValid)
             {
-                Logger.Log(LogType.Error, 0, 901, "Failed to load XSL Template, falling back to default.");
+                Logger.Log(LogType.Error, 0, (int)LogEvent.GENERALMESSAGE, "Failed to load XSL Template, falling back to default.");
 
                 if (defaultTemplate == null || !defaultTemplate.IsValid)
                 {
-                    Logger.Log(LogType.Error, 0, 901, "Could not load the default XSLT Template!");
+                    Logger.Log(LogType.Error, 0, (int)LogEvent.GENERALMESSAGE, "Could not load the default XSLT Template!");
 
                     return toTransform.ToString();
                 }
@@ -87,11 +87,11 @@ namespace TELTATRA.BusinessCore.Helpers
             {
                 
                 string xml = GetSerializedXML(toTransform, xslTemplate.GetDateTimeFormat());
-                Logger.Log(LogType.Verbose, 0, 901, $"Attempting to format the data for the {xslTemplate.MessagePart} message part:{Environment.NewLine+Environment.NewLine}Data: {xml}{Environment.NewLine+Environment.NewLine}XSL Template: {xslTemplate.Xsl}.");
+                Logger.Log(LogType.Verbose, 0, (int)LogEvent.GENERALMESSAGE, $"Attempting to format the data for the {xslTemplate.MessagePart} message part:{Environment.NewLine+Environment.NewLine}Data: {xml}{Environment.NewLine+Environment.NewLine}XSL Template: {xslTemplate.Xsl}.");
                 if (!TryPerformTransform(xml, xslTemplate.Xsl, $"{xslTemplate.Id}{xslTemplate.LastModifiedDate}", 
                     out string returnValue, out Exception transformException))
                 {
-                    Logger.Log(LogType.Error, 0, 901, "Could not perform transformation!" + Environment.NewLine + transformException.ToDebugString());
+                    Logger.Log(LogType.Error, 0, (int)LogEvent.GENERALMESSAGE, "Could not perform transformation!" + Environment.NewLine + transformException.ToDebugString());
                 }
                 else
                 {
@@ -100,7 +100,7 @@ namespace TELTATRA.BusinessCore.Helpers
             }
             catch (Exception ex)
             {
-                ex.LogException(0, 901);
+                ex.LogException(0, (int)WIN911Exception.GeneralLogException);
             }
 
             return toTransform.ToString();
@@ -184,7 +184,7 @@ namespace TELTATRA.BusinessCore.Helpers
             }
             catch (Exception ex)
             {
-                ex.LogException(0, 901, $"XML:{Environment.NewLine}{xml}{Environment.NewLine}{Environment.NewLine}XSL:{Environment.NewLine}{xsl}");
+                ex.LogException(0, (int)WIN911Exception.GeneralLogException, $"XML:{Environment.NewLine}{xml}{Environment.NewLine}{Environment.NewLine}XSL:{Environment.NewLine}{xsl}");
 
                 error = ex.InnerException ?? ex;
             }

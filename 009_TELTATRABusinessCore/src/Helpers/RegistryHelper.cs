@@ -18,7 +18,7 @@ namespace TELTATRA.BusinessCore.Helpers
 			catch (Exception ex)
 			{
 				// Something went wrong with the registry
-				Logger.LogException(ex, 0, 901);
+				Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
 				return defaultValue;
 			}
 		}
@@ -32,7 +32,7 @@ namespace TELTATRA.BusinessCore.Helpers
 			catch (Exception ex)
 			{
 				// Something went wrong with the registry
-				Logger.LogException(ex, 0, 901);
+				Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
 			}
 		}
 	}

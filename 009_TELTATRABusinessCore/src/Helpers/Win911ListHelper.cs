@@ -152,7 +152,7 @@ TObject : Csla.Core.BindableBase, IWin911BusinessObject, IComparable<TObject>
                 }
                 catch(Exception ex)
                 {
-                    Logger.LogException(ex, 0, 901);
+                    Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
                 }
             }
         });
@@ -271,12 +271,12 @@ TObject : Csla.Core.BindableBase, IWin911BusinessObject, IComparable<TObject>
     {
         try
         {
-            Logger.Log(LogType.Information, 0, 901, $"{typeof(TObject).Name} Getting Page: {page}");
+            Logger.Log(LogType.Information, 0, (int)LogEvent.GENERALMESSAGE, $"{typeof(TObject).Name} Getting Page: {page}");
             int size = pageSize ?? PageSize;
             TCollection result = await (parentId.HasValue ?
                 DataPortal.FetchAsync<TCollection>( new ChildPagedCriteria(parentId.Value, page, size)): 
                 DataPortal.FetchAsync<TCollection>( new PagedCriteria(page, size)));
-            Logger.Log(LogType.Information, 0, 901, $"Fetch Complete for Page {page} of object {typeof(TObject).Name}. Total Records: {result.Count}");
+            Logger.Log(LogType.Information, 0, (int)LogEvent.GENERALMESSAGE, $"Fetch Complete for Page {page} of object {typeof(TObject).Name}. Total Records: {result.Count}");
 
             RunWithPropertiesDisabled(() =>
             {
@@ -294,7 +294,7 @@ TObject : Csla.Core.BindableBase, IWin911BusinessObject, IComparable<TObject>
         }
         catch (Exception ex)
         {
-            Logger.LogException(ex, 0, 901);
+            Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
             IsFullCollection = true;
             return new GenericResult(ex);
         }

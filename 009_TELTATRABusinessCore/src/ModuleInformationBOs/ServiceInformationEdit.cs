@@ -60,7 +60,7 @@ namespace TELTATRA.BusinessCore.ModuleInformationBOs
             }
             catch (Exception e)
             {
-                Helpers.Logger.LogException(e, 0, 901, "An error occurred when evaluating service contract names.");
+                Helpers.Logger.LogException(e, 0, (int)WIN911Exception.GeneralLogException, "An error occurred when evaluating service contract names.");
 
                 return false;
             }

@@ -59,7 +59,7 @@ namespace TELTATRA.BusinessCore.ModuleInformationService {
 		void IDisposable.Dispose() {
             if (base.State == CommunicationState.Faulted)
             {
-	            Logger.Log(LogType.Warning, 0, 901,
+	            Logger.Log(LogType.Warning, 0, (int)LogEvent.GENERALMESSAGE,
 					StringResources.Message_FaultedStateDisposal, GetType().FullName);
                 base.Abort();
             }
@@ -71,7 +71,7 @@ namespace TELTATRA.BusinessCore.ModuleInformationService {
                 }
                 catch (Exception ex)
                 {
-	                Logger.LogException(ex, 0, 901);
+	                Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
                     base.Abort();
                 }
             }

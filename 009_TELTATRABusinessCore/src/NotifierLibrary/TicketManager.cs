@@ -50,13 +50,13 @@ namespace TELTATRA.BusinessCore.NotifierLibrary
                 if (!_ticketMap.ContainsKey(alarmId))
                 {
                     ticket = GenerateTicketNumber();
-                    Logger.Log(LogType.Trace, 0,901, StringResourceCore.Resources.StringResources.TicketManager_GetTicket_Generated_Ticket, ticket);
+                    Logger.Log(LogType.Trace, 0,(int)LogEvent.GENERALMESSAGE, StringResourceCore.Resources.StringResources.TicketManager_GetTicket_Generated_Ticket, ticket);
                     _ticketMap.Add(alarmId, ticket);
                 }
                 else
                 {
                     ticket = _ticketMap[alarmId];
-                    Logger.Log(LogType.Trace, 0, 901, StringResourceCore.Resources.StringResources.TicketManager_GetTicket_Retrieved_Ticket, ticket);
+                    Logger.Log(LogType.Trace, 0, (int)LogEvent.GENERALMESSAGE, StringResourceCore.Resources.StringResources.TicketManager_GetTicket_Retrieved_Ticket, ticket);
                 }
 
                 return ticket;

@@ -33,7 +33,7 @@ namespace TELTATRA.BusinessCore.ServiceBases
 
         protected override void Dispose(bool disposing)
         {
-            Logger.LogTrace(0, 901);
+            Logger.LogTrace(0, (int)LogEvent.GENERALMESSAGE);
 
             if (disposing)
             {

@@ -38,7 +38,7 @@ namespace TELTATRA.BusinessCore.ServiceReferenceExtensions
         {
             if (State == CommunicationState.Faulted)
             {
-                Logger.Log(LogType.Warning, 1, 901, StringResources.Message_FaultedStateDisposal, GetType().FullName);
+                Logger.Log(LogType.Warning, 1, (int)LogEvent.GENERALMESSAGE, StringResources.Message_FaultedStateDisposal, GetType().FullName);
                 Abort();
             }
             else
@@ -49,7 +49,7 @@ namespace TELTATRA.BusinessCore.ServiceReferenceExtensions
                 }
                 catch (Exception e)
                 {
-                    Logger.LogException(e, 0, 901);
+                    Logger.LogException(e, 0, (int)WIN911Exception.GeneralLogException);
                     Abort();
                 }
             }

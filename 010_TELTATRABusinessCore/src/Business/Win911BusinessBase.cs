@@ -508,7 +508,7 @@ namespace TELTATRA.BusinessCore.Business
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogException(ex, 0, 901);
+                    Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException);
                     return propertyInfo.DefaultValue;
                 }
             });
@@ -538,7 +538,7 @@ namespace TELTATRA.BusinessCore.Business
                 }
                 else
                 {
-                    Logger.Log(LogType.Warning, 0, 901, "Skipping property [" + propertyInfo.Name + "]");
+                    Logger.Log(LogType.Warning, 0, (int)LogEvent.GENERALMESSAGE, "Skipping property [" + propertyInfo.Name + "]");
                     skipped.Add(propertyInfo.Name, value);
                 }
             }

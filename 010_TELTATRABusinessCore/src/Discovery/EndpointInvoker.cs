@@ -70,7 +70,7 @@ namespace TELTATRA.BusinessCore.Discovery
                 return result;
 
             if (log)
-                Logger.Log(LogType.Warning, 1, 901, "First use of service client failed, retrying...");
+                Logger.Log(LogType.Warning, 1, (int)LogEvent.GENERALMESSAGE, "First use of service client failed, retrying...");
 
             endpoint = getEndpointDelegate(endpoint);
 
@@ -90,7 +90,7 @@ namespace TELTATRA.BusinessCore.Discovery
                 errorMessage += " Error details: " + result.Error;
 
             if (log)
-                Logger.Log(LogType.Error, 1, 901, errorMessage);
+                Logger.Log(LogType.Error, 1, (int)LogEvent.GENERALMESSAGE, errorMessage);
 
             return new GenericResult<TResult>(false, errorMessage);
         }
@@ -128,7 +128,7 @@ namespace TELTATRA.BusinessCore.Discovery
                     }
                 }
 
-                Logger.Log(LogType.Debug, 0, 901,
+                Logger.Log(LogType.Debug, 0, (int)LogEvent.GENERALMESSAGE,
                     $"Target Module: {endpoint.Information.Type}, Address: {endpoint.Information.Host}, Method: {method.Method.Name}");
 
                 port = endpoint.Information.Port;
@@ -224,7 +224,7 @@ namespace TELTATRA.BusinessCore.Discovery
                 $"Unable to contact Module '{moduleType}', Service '{typeof(TServiceContract).FullName}', at address '{host}':{Environment.NewLine}The following error was received: {exception}";
 
             if (log)
-                Logger.Log(logLevel, 1, 901, message);
+                Logger.Log(logLevel, 1, (int)LogEvent.GENERALMESSAGE, message);
 
             return new GenericResult<TResult>(false, message);
         }
