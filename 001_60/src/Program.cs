@@ -2,8 +2,8 @@
  * Reads the local-machine registry to find a .NET Framework release and any 6.x version names
  * under the x64 and x86 dotnet setup keys. It then writes the results as TRUE/FALSE string values
  * under one fixed CLSID key and exits with a code that sums up the 6.x findings. The steps run in
- * a fixed order: the framework check sets valueKeyD, the x64 scan and then the x86 scan fold into
- * flag, and only then are the values written. The exit code is flag (911, 64, 86 or 1), or -1 when
+ * a fixed order: the framework check sets dotNetFramework48Found, the x64 scan and then the x86 scan fold into
+ * exitCode, and only then are the values written. The process exits with exitCode (911, 64, 86 or 1), or -1 when
  * any registry step throws.
  */
 using System;
@@ -39,18 +39,18 @@ namespace _60
             string valueDotNet6x64 = "6064";
             string valueDotNet6x86 = "6086";
             string valueDotNet6x = "60";
-            string valueWebView2 = "480";
-            string valueKeyD = "FALSE";
-            // flag starts at 911, meaning no 6.x entry was found. The x64 scan sets it to 64. The
+            string valueDotNetFramework48 = "480";
+            string dotNetFramework48Found = "FALSE";
+            // exitCode starts at 911, meaning no 6.x entry was found. The x64 scan sets it to 64. The
             // x86 scan then turns 64 into 1, or any other value into 86.
-            int flag = 911;
+            int exitCode = 911;
             // Every OpenSubKey below asks for write access. If access is denied, or any create or
             // write fails, control lands in the outer catch and the process exits with -1 instead
-            // of flag.
+            // of exitCode.
             try
             {
                 // The inner try keeps a failed framework check from stopping detection; it only
-                // leaves valueKeyD at FALSE.
+                // leaves dotNetFramework48Found at FALSE.
                 try
                 {
                     // GetValue returns null when the key is missing, and the "0" default when the
@@ -61,16 +61,16 @@ namespace _60
                         // Only the first character is compared: a Release of 528049 gives TRUE,
                         // and 461814 gives FALSE.
                         if (release.ToString().StartsWith("5"))
-                            valueKeyD = "TRUE";
+                            dotNetFramework48Found = "TRUE";
                     }
-                    else valueKeyD = "FALSE";
+                    else dotNetFramework48Found = "FALSE";
                 }
                 catch (Exception e)
                 {
-                    valueKeyD = "FALSE";
+                    dotNetFramework48Found = "FALSE";
                 }
                 // When the dotnet root key is absent, both the x64 and x86 scans are skipped and
-                // flag stays at 911.
+                // exitCode stays at 911.
                 if (Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pathdotNetInstalledVersions, true) != null)
                 {
                     if (Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pathdotNetInstalledVersions64, true) != null)
@@ -89,7 +89,7 @@ namespace _60
                                 {
                                     if (valueInsideSDK64.StartsWith("6."))
                                     {
-                                        flag = 64;
+                                        exitCode = 64;
                                         break;
                                     }
                                 }
@@ -99,18 +99,18 @@ namespace _60
                         {
                             // The desktop shared-runtime key is read only when the sdk key is
                             // missing entirely. An sdk key that exists without any 6.x name leaves
-                            // flag unchanged, and this key is not consulted.
+                            // exitCode unchanged, and this key is not consulted.
                             var regFX64Values = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pathInstalled64FXRegValues, true);
                             if (regFX64Values != null)
                             {
-                                string[] valuesInsideSDK64 = regFX64Values.GetValueNames();
-                                if (valuesInsideSDK64.Length != 0)
+                                string[] valuesInsideFX64 = regFX64Values.GetValueNames();
+                                if (valuesInsideFX64.Length != 0)
                                 {
-                                    foreach (var valueInsideSDK64 in valuesInsideSDK64)
+                                    foreach (var valueInsideFX64 in valuesInsideFX64)
                                     {
-                                        if (valueInsideSDK64.StartsWith("6."))
+                                        if (valueInsideFX64.StartsWith("6."))
                                         {
-                                            flag = 64;
+                                            exitCode = 64;
                                             break;
                                         }
                                     }
@@ -122,22 +122,22 @@ namespace _60
                     if (Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pathdotNetInstalledVersions32, true) != null)
                     {
                         // The x86 scan runs after the x64 scan so it can combine with the x64
-                        // result held in flag.
+                        // result held in exitCode.
                         var regSDK86Values = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pathInstalled32SDKRegValues, true);
                         if (regSDK86Values != null)
                         {
-                            string[] valuesInsideSDKInt32 = regSDK86Values.GetValueNames();
-                            if (valuesInsideSDKInt32.Length != 0)
+                            string[] valuesInsideSDK86 = regSDK86Values.GetValueNames();
+                            if (valuesInsideSDK86.Length != 0)
                             {
-                                foreach (var valueInsideSDKInt32 in valuesInsideSDKInt32)
+                                foreach (var valueInsideSDK86 in valuesInsideSDK86)
                                 {
-                                    if (valueInsideSDKInt32.StartsWith("6."))
+                                    if (valueInsideSDK86.StartsWith("6."))
                                     {
                                         // Worked cases: x64 found, then x86 found, gives 64 then
                                         // 1. x64 not found, then x86 found, gives 911 then 86.
-                                        if (flag == 64)
-                                            flag = 1;
-                                        else flag = 86;
+                                        if (exitCode == 64)
+                                            exitCode = 1;
+                                        else exitCode = 86;
                                         break;
                                     }
                                 }
@@ -150,16 +150,16 @@ namespace _60
                             var regFX32Values = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pathInstalled32FXRegValues, true);
                             if (regFX32Values != null)
                             {
-                                string[] valuesInsideSDK86 = regFX32Values.GetValueNames();
-                                if (valuesInsideSDK86.Length != 0)
+                                string[] valuesInsideFX86 = regFX32Values.GetValueNames();
+                                if (valuesInsideFX86.Length != 0)
                                 {
-                                    foreach (var valueInsideSDK86 in valuesInsideSDK86)
+                                    foreach (var valueInsideFX86 in valuesInsideFX86)
                                     {
-                                        if (valueInsideSDK86.StartsWith("6."))
+                                        if (valueInsideFX86.StartsWith("6."))
                                         {
-                                            if (flag == 64)
-                                                flag = 1;
-                                            else flag = 86;
+                                            if (exitCode == 64)
+                                                exitCode = 1;
+                                            else exitCode = 86;
                                             break;
                                         }
                                     }
@@ -169,7 +169,7 @@ namespace _60
                     }
                 }
                 // Values are written only when the CLSID parent key exists. Otherwise nothing is
-                // recorded, but the exit code still reports flag.
+                // recorded, but the exit code still reports exitCode.
                 if (Microsoft.Win32.Registry.LocalMachine.OpenSubKey(pathToDotNet, true) != null)
                 {
                     Microsoft.Win32.RegistryKey dotNetKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subpathToDotNet, true);
@@ -178,11 +178,11 @@ namespace _60
                         // On this branch the key is newly created, and all four values are written
                         // through the returned handle.
                         dotNetKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(subpathToDotNet);
-                        dotNetKey.SetValue(valueWebView2, valueKeyD);
-                        // The mapping is: flag 1 sets all three 6.x values to TRUE; 64 sets only
+                        dotNetKey.SetValue(valueDotNetFramework48, dotNetFramework48Found);
+                        // The mapping is: exitCode 1 sets all three 6.x values to TRUE; 64 sets only
                         // 6064 to TRUE; 86 sets only 6086 to TRUE; 911 sets all three to FALSE.
                         // The value 60 is FALSE in every case except 1.
-                        if (flag == 1)
+                        if (exitCode == 1)
                         {
                             dotNetKey.SetValue(valueDotNet6x, "TRUE");
                             dotNetKey.SetValue(valueDotNet6x64, "TRUE");
@@ -191,17 +191,17 @@ namespace _60
                         else
                         {
                             dotNetKey.SetValue(valueDotNet6x, "FALSE");
-                            if (flag == 64)
+                            if (exitCode == 64)
                             {
                                 dotNetKey.SetValue(valueDotNet6x64, "TRUE");
                                 dotNetKey.SetValue(valueDotNet6x86, "FALSE");
                             }
-                            if (flag == 86)
+                            if (exitCode == 86)
                             {
                                 dotNetKey.SetValue(valueDotNet6x64, "FALSE");
                                 dotNetKey.SetValue(valueDotNet6x86, "TRUE");
                             }
-                            if (flag == 911)
+                            if (exitCode == 911)
                             {
                                 dotNetKey.SetValue(valueDotNet6x64, "FALSE");
                                 dotNetKey.SetValue(valueDotNet6x86, "FALSE");
@@ -214,8 +214,8 @@ namespace _60
                         // On this branch the key already exists. Value 480 goes through the open
                         // handle, while the 6.x values go through the static Registry.SetValue on
                         // the full path, which reaches the same key.
-                        dotNetKey.SetValue(valueWebView2, valueKeyD);
-                        if (flag == 1)
+                        dotNetKey.SetValue(valueDotNetFramework48, dotNetFramework48Found);
+                        if (exitCode == 1)
                         {
                             Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x, "TRUE");
                             Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x64, "TRUE");
@@ -224,17 +224,17 @@ namespace _60
                         else
                         {
                             Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x, "FALSE");
-                            if (flag == 64)
+                            if (exitCode == 64)
                             {
                                 Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x64, "TRUE");
                                 Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x86, "FALSE");
                             }
-                            if (flag == 86)
+                            if (exitCode == 86)
                             {
                                 Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x64, "FALSE");
                                 Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x86, "TRUE");
                             }
-                            if (flag == 911)
+                            if (exitCode == 911)
                             {
                                 Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x64, "FALSE");
                                 Microsoft.Win32.Registry.SetValue(newsubpathToDotNet, valueDotNet6x86, "FALSE");
@@ -252,7 +252,7 @@ namespace _60
             }
             // This is reached only when nothing threw, and it reports the detection result as the
             // process exit code.
-            Environment.Exit(flag);
+            Environment.Exit(exitCode);
         }
     }
 }
