@@ -1,2 +1,2 @@
-// AppClosingEventArgs is built from 011's file (Announcer/Helpers), in its own namespace.
+// AppClosingEventArgs lives in the Control Center's Announcer.Helpers namespace.
 global using TELTATRA.ControlCenter.WPF.Announcer.Helpers;
