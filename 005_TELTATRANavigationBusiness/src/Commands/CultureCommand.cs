@@ -35,8 +35,7 @@ namespace TELTATRA.Navigation.Business.Commands
 
     protected override async Task PerformExecuteAsync()
     {
-      var result = await CultureManagerProgramData.GetCultureFromProgramDataAsync();
-      CultureCode = result;
+      CultureCode = await CultureManagerProgramData.GetCultureFromProgramDataAsync();
     }
   }
 }

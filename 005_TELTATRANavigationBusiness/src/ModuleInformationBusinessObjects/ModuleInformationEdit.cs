@@ -133,8 +133,8 @@ namespace TELTATRA.Navigation.Business.ModuleInformationBusinessObjects
     {
       if (Services != null)
       {
-        foreach (var i in Services)
-          ((Win911BusinessBase<ServiceInformationEdit>)i).MakeNew(keepAllPropertyValues);
+        foreach (var service in Services)
+          service.MakeNew(keepAllPropertyValues);
       }
 
       base.MakeChildrenNew(keepAllPropertyValues);

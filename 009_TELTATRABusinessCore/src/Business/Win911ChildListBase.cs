@@ -330,14 +330,12 @@ public abstract class Win911ChildListBase<TCollection, TObject> : BusinessListBa
     public virtual async Task<GenericResult> FetchAllPagedAsync(int startPage = 0, Guid? parentId = null,
         int? pageSize = null)
     {
-        GenericResult? result = await Helper.FetchAllPagedAsync(startPage, pageSize, parentId);
-        return result;
+        return await Helper.FetchAllPagedAsync(startPage, pageSize, parentId);
     }
 
     public virtual async Task<GenericResult> FetchFirstPageAsync(Guid? parentId = null, int? pageSize = null)
     {
-        GenericResult? result = await Helper.GetNextPageAsync(0, pageSize, parentId);
-        return result;
+        return await Helper.GetNextPageAsync(0, pageSize, parentId);
     }
 
     public virtual void StopPagedFetch()
@@ -386,8 +384,7 @@ public abstract class Win911ChildListBase<TCollection, TObject> : BusinessListBa
     public static async Task<GenericResult<TCollection>> FetchAllAsync(
         FetchCallbackOn returnOn = FetchCallbackOn.DeserializationComplete)
     {
-        GenericResult<TCollection>? result = await FetchAllAsync(returnOn, _dalFactoryType);
-        return result;
+        return await FetchAllAsync(returnOn, _dalFactoryType);
     }
 
     /// <summary>
@@ -414,8 +411,7 @@ public abstract class Win911ChildListBase<TCollection, TObject> : BusinessListBa
     /// <returns><see cref="TCollection" /></returns>
     public static async Task<GenericResult<TCollection>> SearchAsync(IEnumerable<Guid> ids)
     {
-        GenericResult<TCollection>? result = await SearchAsync(ids, _dalFactoryType);
-        return result;
+        return await SearchAsync(ids, _dalFactoryType);
     }
 
     /// <summary>
@@ -439,8 +435,7 @@ public abstract class Win911ChildListBase<TCollection, TObject> : BusinessListBa
     /// <returns><see cref="TCollection" /></returns>
     public static async Task<GenericResult<TCollection>> SearchAsync(SearchCriteria<TObject> criteria)
     {
-        GenericResult<TCollection>? result = await SearchAsync(criteria, _dalFactoryType);
-        return result;
+        return await SearchAsync(criteria, _dalFactoryType);
     }
 
     /// <summary>
@@ -468,9 +463,8 @@ public abstract class Win911ChildListBase<TCollection, TObject> : BusinessListBa
     /// <returns><see cref="TCollection" /></returns>
     public static async Task<GenericResult<TCollection>> FetchAllFromImportAsync()
     {
-        GenericResult<TCollection>? result = await FetchAllAsync(
+        return await FetchAllAsync(
             FetchCallbackOn.DeserializationComplete, ObjectNameHelper.GetImportDalFactory(typeof(TObject)));
-        return result;
     }
 
     /// <summary>
@@ -480,8 +474,7 @@ public abstract class Win911ChildListBase<TCollection, TObject> : BusinessListBa
     /// <param name="ids">A collection of <see cref="TObject" /> id's</param>
     public static async Task<GenericResult<TCollection>> SearchFromImportAsync(IEnumerable<Guid> ids)
     {
-        GenericResult<TCollection>? result = await SearchAsync(ids, ObjectNameHelper.GetImportDalFactory(typeof(TObject)));
-        return result;
+        return await SearchAsync(ids, ObjectNameHelper.GetImportDalFactory(typeof(TObject)));
     }
 
     /// <summary>
@@ -492,8 +485,7 @@ public abstract class Win911ChildListBase<TCollection, TObject> : BusinessListBa
     /// <param name="criteria"><see cref="SearchCriteria{TObject}" /></param>
     public static async Task<GenericResult<TCollection>> SearchFromImportAsync(SearchCriteria<TObject> criteria)
     {
-        GenericResult<TCollection>? result = await SearchAsync(criteria, ObjectNameHelper.GetImportDalFactory(typeof(TObject)));
-        return result;
+        return await SearchAsync(criteria, ObjectNameHelper.GetImportDalFactory(typeof(TObject)));
     }
     #endregion
     #endregion

@@ -252,13 +252,13 @@ namespace TELTATRA.PresentationCore.Controls
                 {
                     // Children that are not DependencyObjects, such as plain string content, are
                     // skipped and not descended into.
-                    if (child is DependencyObject child1)
+                    if (child is DependencyObject dependencyChild)
                     {
                         if (child is T t)
                         {
                             yield return t;
                         }
-                        foreach (var childOfChild in FindLogicalChildren<T>(child1))
+                        foreach (var childOfChild in FindLogicalChildren<T>(dependencyChild))
                         {
                             yield return childOfChild;
                         }

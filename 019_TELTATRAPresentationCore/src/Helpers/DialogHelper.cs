@@ -24,11 +24,11 @@ public static class DialogHelper
             }
         }
 
-        var windows1 = Application.Current?.Windows?.Cast<Window>().ToList();
+        var applicationWindows = Application.Current?.Windows?.Cast<Window>().ToList();
 
-        if (windows1 != null && windows1.Any())
+        if (applicationWindows != null && applicationWindows.Any())
         {
-            var currentWindow = windows1.FirstOrDefault(a => a.IsActive);
+            var currentWindow = applicationWindows.FirstOrDefault(a => a.IsActive);
             if (currentWindow != null)
             {
                 return currentWindow;
@@ -36,7 +36,7 @@ public static class DialogHelper
         }
 
         ContentControl? currentActiveWindow = (ContentControl?)windows?.LastOrDefault(w => w.IsLoaded) ??
-                                              windows1?.LastOrDefault(w => w.IsLoaded);
+                                              applicationWindows?.LastOrDefault(w => w.IsLoaded);
 
         if (currentActiveWindow == null)
         {

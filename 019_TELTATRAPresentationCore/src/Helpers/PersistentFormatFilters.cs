@@ -16,11 +16,11 @@ public static class PersistentFormatFilters
     {
         try
         {
-            var ofilters = grid.FilterDescriptors;
-            if (ofilters != null)
+            var gridFilters = grid.FilterDescriptors;
+            if (gridFilters != null)
             {
                 _filterDescriptors.Clear();
-                foreach (var filter in ofilters)
+                foreach (var filter in gridFilters)
                 {
                     _filterDescriptors.Add(filter);
                 }
@@ -45,9 +45,9 @@ public static class PersistentFormatFilters
             {
                 TelerikFilterHelper.SetDefaultLanguageFilter(grid);
                
-                var ofilters = grid.FilterDescriptors;
-                if (ofilters == null) return;
-                foreach (var filter in ofilters)
+                var gridFilters = grid.FilterDescriptors;
+                if (gridFilters == null) return;
+                foreach (var filter in gridFilters)
                 {
                     _filterDescriptors.Add(filter);
                 }

@@ -541,9 +541,7 @@ public abstract class Win911ViewModel<TViewModel, TObject> :
     {
         get
         {
-            ITrackStatus trackStatus = (Model as ITrackStatus);
-
-            return trackStatus != null && ((ITrackStatus)Model).IsNew;
+            return Model is ITrackStatus trackStatus && trackStatus.IsNew;
         }
     }
 
