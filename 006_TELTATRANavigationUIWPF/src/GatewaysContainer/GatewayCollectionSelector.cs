@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 using TELTATRA.Navigation.Strings.Resources;
 using TELTATRA.PresentationCore.Controls.CollectionSelector;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Telerik.Windows.Controls;
 using TELTATRA.BusinessCore.Interfaces;
 using TELTATRA.Navigation.Business;
 using TELTATRA.Navigation.Business.Licensing;
