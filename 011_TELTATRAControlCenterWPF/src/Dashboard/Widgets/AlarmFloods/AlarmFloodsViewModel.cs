@@ -56,14 +56,11 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AlarmFloods
         /// </summary>
         internal static int CountFloodIntervals(List<DateTime> filter, DateTime start, TimeSpan startTimeAgo, int operators)
         {
-            // One slot per ten-minute interval. For the 30-day range that is 43200 / 10 = 4320.
-            var numIntevalsInRange = (int)Math.Abs(startTimeAgo.TotalMinutes) / 10;
-
             var end = start - startTimeAgo;
             // Floors to a ten-minute boundary so each slot's start equals a grouping key.
             start = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute / 10 * 10, 0);
             // Counted from the floored start so the last slot is the one that holds the end time.
-            numIntevalsInRange = (int)((end - start).TotalMinutes / 10) + 1;
+            var numIntevalsInRange = (int)((end - start).TotalMinutes / 10) + 1;
             Dictionary<DateTime, int> alarmsGroupedByInterval = filter
                 .GroupBy(a => new DateTime(a.Year, a.Month, a.Day, a.Hour, a.Minute / 10 * 10, 0))
                 .ToDictionary(g => g.Key, g => g.Count());

@@ -57,14 +57,11 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AverageAlarmsPerHourDurin
         /// </summary>
         internal static string AverageDuringFlood(List<DateTime> filter, DateTime start, DateTime end, TimeSpan startTimeAgo, int operators)
         {
-            // With a negative StartTimeAgo of -7 days this gives 10080 / 10 = 1008 intervals.
-            var numIntevalsInRange = (int)Math.Abs(startTimeAgo.TotalMinutes) / 10;
-
             // Flooring to the ten-minute mark makes the interval keys line up with the bucket
             // keys. It also stretches the hour span below by up to ten minutes.
             start = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute / 10 * 10, 0);
             // Counted from the rounded start so the last interval is the bucket that holds the end time.
-            numIntevalsInRange = (int)((end - start).TotalMinutes / 10) + 1;
+            var numIntevalsInRange = (int)((end - start).TotalMinutes / 10) + 1;
             Dictionary<DateTime, int> alarmsGroupedByInterval = filter
 .GroupBy(a => new DateTime(a.Year, a.Month, a.Day, a.Hour, a.Minute / 10 * 10, 0))
 .ToDictionary(g => g.Key, g => g.Count());

@@ -49,15 +49,11 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AvgAlarmsPerHourNonFlood
             // Only the start times are loaded into memory, because the bucketing below builds
             // DateTime values that run client-side.
             var filter = context.Strategies.Where(x => x.StartTime > start && x.StartTime <= end).Select( y => y.StartTime).ToList();
-            // StartTimeAgo is negative, so the absolute value is taken. For -1 day that gives 1440
-            // minutes, which is 144 ten-minute intervals.
-            var numIntevalsInRange = (int)Math.Abs(Configuration.StartTimeAgo.TotalMinutes) / 10;
-
             // Rounds the start down to its ten-minute boundary (14:37 becomes 14:30) so that
             // interval keys match the group keys built below.
             start = new DateTime(start.Year, start.Month, start.Day, start.Hour, start.Minute / 10 * 10, 0);
             // Counted from the rounded start so the last interval is the bucket that holds the end time.
-            numIntevalsInRange = (int)((end - start).TotalMinutes / 10) + 1;
+            var numIntevalsInRange = (int)((end - start).TotalMinutes / 10) + 1;
             // Each alarm is keyed by the start of its ten-minute bucket. Buckets with no alarms
             // have no entry.
             Dictionary<DateTime, int> alarmsGroupedByInterval = filter
