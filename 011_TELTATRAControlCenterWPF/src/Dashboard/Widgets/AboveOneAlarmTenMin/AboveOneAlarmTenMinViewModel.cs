@@ -34,14 +34,11 @@ namespace TELTATRA.ControlCenter.WPF.Dashboard.Widgets.AboveOneAlarmTenMin
                 DateTime endTime = DateTime.Now;
                 DateTime startTime = endTime.Add(Configuration.StartTimeAgo);
                 List<DateTime> startStrategies = db.Strategies.Where(x => x.StartTime > startTime && x.StartTime <= endTime).Select(x => x.StartTime).ToList();
-                // Interval count from the span length; 24 hours gives 1440 / 10 = 144 intervals.
-                int totalIntervals = (int)Math.Abs(Configuration.StartTimeAgo.TotalMinutes) / 10;
-
                 // Round startTime to start of the first interval
                 startTime = new DateTime(startTime.Year, startTime.Month, startTime.Day, startTime.Hour, (startTime.Minute / 10) * 10, 0);
 
-                // Extend the count so the intervals reach the current time, including the last partial one
-                totalIntervals = (int)Math.Ceiling(Math.Abs((endTime - startTime).TotalMinutes) / 10);
+                // Count the intervals up to the current time, including the last partial one
+                int totalIntervals = (int)Math.Ceiling(Math.Abs((endTime - startTime).TotalMinutes) / 10);
 
                 // Group alarms by 10-minute intervals
                 var alarmsGroupedByInterval = startStrategies
