@@ -193,8 +193,7 @@ namespace TELTATRA.BusinessCore.Business
         /// <returns></returns>
         public async Task<GenericResult> FetchAllPagedAsync(int startPage = 0, Guid? parentId = null, int? pageSize = null)
         {
-            var pagedResult = await Helper.FetchAllPagedAsync(startPage, pageSize, parentId);
-            return pagedResult;
+            return await Helper.FetchAllPagedAsync(startPage, pageSize, parentId);
         }
 
         /// <summary>
