@@ -12,6 +12,9 @@ using TELTATRA.BusinessCore.ObservableDictionary;
 using TELTATRA.ContractsCore.DistributedObserver;
 using Xunit;
 
+// Mono can crash when test classes load assemblies and AppDomains at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TELTATRA.BusinessCore.Tests
 {
     /// <summary>
