@@ -112,10 +112,12 @@ namespace TELTATRA.ControlCenter.Tests
                     old.GetCollection("AlarmFormat").Insert(new BsonDocument { ["AlarmFormatString"] = "{Name}", ["AlarmTimeFormat"] = "LongTime" });
                 }
 
+                // a system saved without a host is passed over
+                new ConfigurationRepository().Save(new ConfigurationEdit { ConfigurationItems = { new ConfigurationItemEdit { Name = "no host" } } });
                 Assert.True(((IPendingMigration)Activator.CreateInstance(migrationType, new RuntimeLogger())).MigrateUp().Succeeded);
 
                 Assert.Equal(2, db.Database.UserVersion);
-                var item = new ConfigurationRepository().GetDefault().Result.ConfigurationItems.Single();
+                var item = new ConfigurationRepository().GetDefault().Result.ConfigurationItems.Single(i => i.Name == "plant-server");
                 Assert.Equal(("plant-server", true, TimeSpan.FromSeconds(30), "Dispatcher lost", true, true), (item.Name, item.AnnouncerWarningEnabled, item.WarningRepeatTime, item.WarningMessage, item.IsAnnouncedInActiveUnack, item.AnnouncerEnabled));
                 Assert.Equal(("plant-server", 4020), (item.NavigationHost, item.NavigationPort));
                 var condition = new SubscriptionRepository().GetDefault().Result.AnnouncementConditions.Single();

@@ -492,10 +492,8 @@ namespace TELTATRA.ControlCenter.WPF.Migration
             }
             else
             {
-                // NavigationHost is dereferenced without a null check, so an existing item with a
-                // null host throws here.
                 configurationItemEdit = configurationEdit.ConfigurationItems.FirstOrDefault(c =>
-                    c.NavigationHost.Equals(dispatcherHostAddress, StringComparison.InvariantCultureIgnoreCase));
+                    string.Equals(c.NavigationHost, dispatcherHostAddress, StringComparison.InvariantCultureIgnoreCase));
             }
             return configurationItemEdit != null;
         }
