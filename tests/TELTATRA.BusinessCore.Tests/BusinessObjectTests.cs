@@ -119,6 +119,21 @@ namespace TELTATRA.BusinessCore.Tests
         }
 
         [Fact]
+        public async Task ReaderWithoutAColumnLoadsTheWidgetOnlyPartly()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Rows.Add("from reader");
+            var reader = new Csla.Data.SafeDataReader(table.CreateDataReader());
+            reader.Read();
+            var widget = (await WidgetEdit.CreateAsync()).ValidResult;
+
+            Assert.False(BusinessHelper.TryLoadFromDataReader(widget, reader, out var skipped));
+            Assert.Equal("from reader", widget.Name);
+            Assert.Contains(skipped.Keys, p => p.Name == nameof(WidgetEdit.Phone));
+        }
+
+        [Fact]
         public async Task MissingObjectIsNotFetched()
         {
             Assert.Equal(Guid.Empty, (await WidgetEdit.FetchAsync(Guid.NewGuid())).ValidResult.Id);

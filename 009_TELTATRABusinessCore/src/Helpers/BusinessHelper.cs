@@ -264,6 +264,7 @@ namespace TELTATRA.BusinessCore.Helpers
                             {
                                 Logger.Log(LogType.Verbose, 0, (int)LogEvent.GENERALMESSAGE,
                                     "The following exception occured on setting value: " + ex);
+                                skippedProperties[property] = null;
                             }
                         }
                         else
