@@ -353,11 +353,12 @@ namespace TELTATRA.ControlCenter.WPF.Announcer.ViewModels
             try
             {
                 // FileMode.Open throws FileNotFoundException, an IOException, if the file vanished
-                // after it was picked; that case is shown as an error dialog.
-                using FileStream file = File.Open(filePath, FileMode.Open);
+                // after it was picked, and UnauthorizedAccessException if it may not be read; both
+                // are shown as an error dialog.
+                using FileStream file = File.Open(filePath, FileMode.Open, FileAccess.Read);
                 await Import(file);
             }
-            catch (IOException exception)
+            catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
             {
                 Dialog.ShowError(exception.Message);
             }
