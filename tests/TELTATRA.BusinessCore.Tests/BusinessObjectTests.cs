@@ -111,6 +111,12 @@ namespace TELTATRA.BusinessCore.Tests
             var list = (await WidgetEditCollection.SearchAsync(new[] { a.Id, b.Id })).ValidResult;
             Assert.Equal(new[] { "list a", "list b" }, list.Select(w => w.Name).OrderBy(n => n).ToArray());
 
+            // an item that fails to save is reported once the others are saved
+            list.Single(w => w.Name == "list a").Name = "";
+            list.Single(w => w.Name == "list b").Name = "list b saved";
+            await Assert.ThrowsAsync<AggregateException>(() => list.SaveAllAsync());
+            Assert.Equal("list b saved", DalFactory.Rows[b.Id].Name);
+
             await DataPortal.DeleteAsync<WidgetEditCollection>(new Csla.Core.MobileList<Guid> { a.Id, b.Id });
             Assert.False(DalFactory.Rows.ContainsKey(a.Id) || DalFactory.Rows.ContainsKey(b.Id));
 

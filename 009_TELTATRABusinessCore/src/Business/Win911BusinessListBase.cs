@@ -137,11 +137,13 @@ public abstract class Win911BusinessListBase<TCollection, TObject> : DynamicList
     }
 
     /// <summary>
-    ///     Perform save operations on every item in the collection.
+    ///     Perform save operations on every item in the collection; the items that fail to save are
+    ///     reported together, in an <see cref="AggregateException" />, once the others are saved.
     /// </summary>
     public async Task SaveAllAsync()
     {
         var toSave = this.ToList();
+        var errors = new List<Exception>();
         foreach (var item in toSave)
             try
             {
@@ -151,7 +153,9 @@ public abstract class Win911BusinessListBase<TCollection, TObject> : DynamicList
             {
                 Logger.LogException(ex, 0, (int)WIN911Exception.GeneralLogException, "Object Type: {1}{0}Object Id: {2}{0}", Environment.NewLine,
                     typeof(TObject).Name, item.Id);
+                errors.Add(ex);
             }
+        if (errors.Count > 0) throw new AggregateException(errors);
     }
 
     #region Fetching Functions
