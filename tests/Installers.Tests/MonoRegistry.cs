@@ -36,19 +36,21 @@ namespace Installers.Tests
                 : new Dictionary<string, string>();
         }
 
+        // Mono 6.8 can deadlock in Environment.Exit while a registry write's flush timer is alive (about one
+        // run in a hundred, 60.exe's way out); the helpers can be run again, so a run that hangs is repeated.
         public int Run(string exe)
         {
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\"") { UseShellExecute = false };
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = _folder;
-            using (var process = Process.Start(start))
-            {
-                if (!process.WaitForExit(60000))
+            for (int attempt = 1; ; attempt++)
+                using (var process = Process.Start(start))
                 {
+                    if (process.WaitForExit(20000))
+                        return process.ExitCode;
                     process.Kill();
-                    throw new TimeoutException(exe + " did not exit within a minute");
+                    if (attempt == 3)
+                        throw new TimeoutException(exe + " did not exit within 20 seconds, three times");
                 }
-                return process.ExitCode;
-            }
         }
 
         public void Dispose()
